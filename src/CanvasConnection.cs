@@ -1,0 +1,14 @@
+using log4net.Config;
+using System.Runtime.InteropServices;
+
+namespace SolleVex
+{
+    [ClassInterface(ClassInterfaceType.AutoDual)]
+    internal class CanvasConnection : CanvasApiBase
+    {
+        public CanvasConnection()
+        {
+        }
+
+    }//public class
+}

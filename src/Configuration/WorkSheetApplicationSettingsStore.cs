@@ -1,0 +1,314 @@
+using System;
+
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Office.Interop.Excel;
+using Microsoft.Office.Tools.Excel;
+using Microsoft.Office.Interop.Word;
+using SolleVex.Utilities;
+using SolleVex.Exceptions;
+using System.Security.Cryptography;
+using SolleVex.Exceptions.Server;
+using SolleVex.Exceptions.Server.PageRequest;
+using SolleVex.Configuration;
+using Microsoft.Office.Core;
+using SolleVex.Exceptions.Server.SubmissionImport;
+using SolleVex.Managers;
+
+namespace SolleVex.Configuration
+{
+    internal class WorkSheetApplicationSettingsConstants
+    {
+        /// <summary>
+        /// Excel limits a worksheet name to 31 characters.
+        /// </summary>
+        public const int EXCEL_SPREADSHEET_NAME_MAX = 31;
+        public const string APPSETTINGS_SHEET_NAME = "CanvasAppSettingsWorksheet";
+        public const int APPSETTINGS_SHEET_DEFAULT_WIDTH = 20;
+
+        public const string APP_SETTING_LAST_SUBMISSION_RETRIEVED = "LastSubmissionRetrieved";
+        public const string APP_SETTING_LAST_SUBMISSION_APP_SELECTED = "LastSubmissionAppSelected";
+        public const string APP_SETTING_LAST_SUBMISSION_MAP_SELECTED = "LastSubmissionMapSelected";
+        public const string APP_SETTING_LAST_APP_SELECTED = "LastAppSelected";
+
+        public const string MESSAGE_APPSETTINGS_WORKSHEET_VALIDATION_CAPTION = "Application Settings Worksheet Validation";
+        public const string MESSAGE_APPSETTINGS_WORKSHEET_VALIDATION_INVALID = "Invalid Application Settings worksheet.";
+        public const string MESSAGE_APPSETTINGS_WORKSHEET_VALIDATION_VALID = "Valid Application Settings worksheet.";
+        public const string MESSAGE_APPSETTINGS_WORKSHEET_VALIDATION_INVALID_WITH_MESSAGE = "Invalid Application Settings worksheet: {0}";
+        public const string MESSAGE_APPSETTINGS_WORKSHEET_VALIDATION_INVALID_WITH_MESSAGE_AND_ROWCOLUMN = "Invalid Application Settings worksheet at row {0} column {1}: {2}";
+
+        public const string MESSAGE_APPSETTINGS_WORKSHEET_VALIDATION_INVALID_INITIAL_READ_WITH_MESSAGE = "Invalid Application Settings worksheet: {0}. \n\n Correct, validate, and reload the Application Settings worksheet before continuing any other work.";
+        public const string MESSAGE_APPSETTINGS_WORKSHEET_VALIDATION_INVALID_INITIAL_READ_WITH_MESSAGE_AND_ROWCOLUMN = "Invalid Application Settings worksheet at row {0} column {1}: {2}. \n\n Correct, validate, and reload the Application Settings worksheet before continuing any other work.";
+
+        public const string APPSETTINGS_READ_EXCEPTION_INVALID_CONFIGURATION_PROPERTY = "Invalid Application Setting Property";
+
+        public const string MESSAGE_APPLICATIONSETTINGS_WORKSHEET_LOAD_CONFIGURATION_CAPTION = "Load Application Settings Worksheet.";
+        public const string MESSAGE_APPLICATIONSETTINGS_WORKSHEET_LOAD_CONFIGURATION_SUCCESS = "Application Settings successfully loaded.";
+
+        public const string APPSETTING_READ_EXCEPTION_MISSING_LAST_RETRIEVED_SUBMISSION = "Missing last submission retrieved property.";
+
+        public const string REFERENCE_REQUEST_VALIDATION_MISSING_WORKSHEET = "{0} worksheet is missing";
+    }
+}
+
+namespace SolleVex.Configuration
+{
+    /// <summary>
+    /// Reads settings from the hidden worksheet as rows of name in the column given by currentLevel
+    /// and value one column to the right.
+    /// </summary>
+    internal class WorkSheetApplicationSettingsStoreReader_1
+    {
+        private ApplicationSettingscs applicationSettings;
+        private Microsoft.Office.Interop.Excel.Worksheet applicationSettingsWorkSheet;
+
+        /// <summary>
+        /// Both counters are 1-based to match Excel's Cells indexing; currentRow only moves
+        /// forward, so reading again needs a new instance.
+        /// </summary>
+        private int currentRow = 1;
+        private int currentLevel = 1;
+
+        private string tempString;
+        private bool? tempBoolean;
+        private int? tempInt;
+
+        private string lastAppSelected;
+        private string lastMapSelected;
+
+        public WorkSheetApplicationSettingsStoreReader_1(ApplicationSettingscs applicationSettings, Microsoft.Office.Interop.Excel.Worksheet worksheet)
+        {
+            this.applicationSettings = applicationSettings;
+            this.applicationSettingsWorkSheet = worksheet;
+        }
+
+        public void read(ApplicationSettingscs applicationSettings, Microsoft.Office.Interop.Excel.Worksheet worksheet)
+        {
+            this.applicationSettings = applicationSettings;
+            this.applicationSettingsWorkSheet = worksheet;
+            read();
+        }
+
+        /// <summary>
+        /// Scans row by row until more than 100 empty name cells in a row, so settings separated by
+        /// gaps of up to 100 blank rows are still read. Any unknown name throws, reporting its row
+        /// and level.
+        /// </summary>
+        public void read()
+        {
+            int emptyRowIterationCount = 0;
+            string configurationPropertyName = null;
+
+            Int64 InteropLastSubmissionReceived = 0;
+   
+            while (true)
+            {
+                configurationPropertyName = readName();
+
+                if (configurationPropertyName == null)
+                {
+                    // after a long run of consecutive empty rows, the end of the settings is reached
+                    if (emptyRowIterationCount > 100)
+                    {
+                        return;
+                    }
+
+                    emptyRowIterationCount++;
+                    this.currentRow++;
+                    continue;
+                }
+
+                // Resetting here means only consecutive empty rows count toward the stop
+                // condition.
+                emptyRowIterationCount = 0;
+
+                switch (configurationPropertyName)
+                {
+                    
+                    case WorkSheetApplicationSettingsConstants.APP_SETTING_LAST_SUBMISSION_RETRIEVED:
+                            tempInt = this.readInt();
+
+                            double? temp = Convert.ToDouble(tempInt);
+
+                            InteropLastSubmissionReceived = Convert.ToInt64(temp);
+
+                            // A long never equals a string, so this condition is always true and
+                            // the stored value is always 0.
+                            if (!InteropLastSubmissionReceived.Equals(WorkSheetApplicationSettingsConstants.APP_SETTING_LAST_SUBMISSION_RETRIEVED))
+                                
+                                InteropLastSubmissionReceived = 0;
+                            
+                            this.applicationSettings.LastSubmissionReceived = InteropLastSubmissionReceived;
+
+                            this.currentRow++;
+                        break;
+                    case WorkSheetApplicationSettingsConstants.APP_SETTING_LAST_SUBMISSION_APP_SELECTED:
+                            
+                            this.lastAppSelected = readString();
+                         
+                            // A blank cell, or a cell holding the setting's own key text, is
+                            // treated as no selection and stored as an empty string.
+                            if(this.lastAppSelected == null || this.lastAppSelected.Equals(WorkSheetApplicationSettingsConstants.APP_SETTING_LAST_APP_SELECTED))
+
+                                lastAppSelected = string.Empty;
+                            
+                            this.applicationSettings.LastSubmissionAppSelected = this.lastAppSelected;
+
+                            this.currentRow++;
+                        break;
+                    
+                    case WorkSheetApplicationSettingsConstants.APP_SETTING_LAST_SUBMISSION_MAP_SELECTED:
+
+                            this.lastMapSelected = readString();
+
+                            // Same rule as the app selection: blank or key text becomes an empty
+                            // string.
+                            if (this.lastMapSelected == null || this.lastMapSelected.Equals(WorkSheetApplicationSettingsConstants.APP_SETTING_LAST_SUBMISSION_MAP_SELECTED))
+
+                                this.lastMapSelected = string.Empty;
+
+                            this.applicationSettings.LastSubmissionMapSelected = this.lastMapSelected;
+
+                            this.currentRow++;
+
+                        break;
+                    default:
+                        throw new CanvasConfigurationReadException("Invalid Application Setting Property:" + configurationPropertyName, currentRow, currentLevel);
+                }
+            }
+        }
+
+        protected void readComplete(int? lastSubmissionReceived)
+        {
+            if(lastSubmissionReceived==null){
+                throw new CanvasConfigurationReadException(WorkSheetApplicationSettingsConstants.APPSETTING_READ_EXCEPTION_MISSING_LAST_RETRIEVED_SUBMISSION, null, null);
+            }
+        }
+
+        protected string readName()
+        {
+            string value = null;
+
+            try
+            {
+                // Text returns the cell as displayed, so numbers come back formatted; any COM
+                // failure is treated as an empty cell.
+                value = ((Microsoft.Office.Interop.Excel.Range)this.applicationSettingsWorkSheet.Cells[this.currentRow, this.currentLevel]).Text;
+            }
+            catch (Exception)
+            {
+                value = null;
+            }
+
+            // Empty text is turned into null so callers have one test for "no name here".
+            if (value == null || value.Length == 0)
+            {
+                return null;
+            }
+
+            return value;
+        }
+
+        /// <summary>
+        /// Reads the given column of the current row; used for higher-level name columns left of
+        /// currentLevel.
+        /// </summary>
+        protected string readString(int column)
+        {
+            string value = null;
+
+            try
+            {
+                value = ((Microsoft.Office.Interop.Excel.Range)this.applicationSettingsWorkSheet.Cells[this.currentRow, column]).Text;
+            }
+            catch (Exception)
+            {
+                value = null;
+            }
+
+            if (value == null || value.Length == 0)
+            {
+                return null;
+            }
+
+            return value;
+        }
+
+        protected string readString()
+        {
+            string value = null;
+
+            try
+            {
+                value = ((Microsoft.Office.Interop.Excel.Range)this.applicationSettingsWorkSheet.Cells[this.currentRow, this.currentLevel + 1]).Text;
+            }
+            catch (Exception)
+            {
+                value = null;
+            }
+
+            if (value == null || value.Length == 0)
+            {
+                return null;
+            }
+
+            return value;
+        }
+
+        protected bool? readBoolean()
+        {
+            Nullable<bool> value = null;
+
+            try
+            {
+                // Value2 arrives as object; a cell that is not a bool makes the cast throw, and
+                // that becomes null.
+                value = ((Microsoft.Office.Interop.Excel.Range)this.applicationSettingsWorkSheet.Cells[this.currentRow, this.currentLevel + 1]).Value2;
+            }
+            catch (Exception)
+            {
+                value = null;
+            }
+
+            return value;
+        }
+
+        protected int? readInt()
+        {
+            Nullable<int> value = null;
+
+            try
+            {
+                // Excel stores numbers as double, so a numeric cell makes the cast to int? throw
+                // and gives null; only an empty cell or an exception reaches the caller, both as
+                // null.
+                value = ((Microsoft.Office.Interop.Excel.Range)this.applicationSettingsWorkSheet.Cells[this.currentRow, this.currentLevel + 1]).Value2;
+            }
+            catch (Exception)
+            {
+                value = null;
+            }
+
+            return value;
+        }
+
+        /// <summary>
+        /// True when any column left of currentLevel holds text, meaning this row starts a new
+        /// enclosing section; at level 1 there are no such columns and the answer is always false.
+        /// </summary>
+        protected bool rowContainsHigherLevelName()
+        {
+            for (int currentColumn = 1; currentColumn < this.currentLevel; currentColumn++)
+            {
+                this.tempString = this.readString(currentColumn);
+
+                if (tempString != null)
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+    }
+}
