@@ -47,12 +47,12 @@ namespace SolleVex
             get { return workbookContext.SolleVexCOM; }
             set { workbookContext.SolleVexCOM = value; }
         }
-        public static SolleVex.Configuration.Configuration_1 Configuration
+        public static SolleVex.Configuration.Configuration Configuration
         {
             get { return workbookContext.Configuration; }
             set { workbookContext.Configuration = value; }
         }
-        public static WorksheetConfigurationStore_1 ConfigurationStore
+        public static WorksheetConfigurationStore ConfigurationStore
         {
             get { return workbookContext.ConfigurationStore; }
             set { workbookContext.ConfigurationStore = value; }

@@ -10,8 +10,7 @@ using SolleVex.Configuration;
 using Microsoft.Office.Interop.Excel;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
-using DataPacket;
-using dispatchData = DataPacket.DispatchUpdateDataPacket;
+using dispatchData = SolleVex.DispatchUpdateDataPacket;
 
 namespace SolleVex
 {

@@ -6,9 +6,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
-using SolleVex.Forms;
 using SolleVex.Configuration;
-using SolleVex.Utilities;
 using System.Data;
 using Microsoft.Office.Interop.Excel;
 

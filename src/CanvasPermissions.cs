@@ -1,5 +1,4 @@
 using log4net;
-using Microsoft.VisualStudio.Tools.Applications.Runtime;
 using System;
 using System.Linq;
 using System.Runtime.InteropServices;

@@ -67,7 +67,7 @@ namespace SolleVex
             CanvasBase.Logger.Log(new Log(){
                 LogLevel = Log.LogLevels.INFO,
                 Message = string.Format("Starting Reference Data Upload")
-            }, IsAsync, synchronous: true);          
+            }, IsAsync, pause: true);          
 
             OnApplyReferenceDataUploadPreProcessing(EventArgs.Empty);
 
@@ -79,7 +79,7 @@ namespace SolleVex
             {
                 LogLevel = Log.LogLevels.INFO,
                 Message = string.Format("Validation Starting")
-            }, IsAsync, synchronous: true);
+            }, IsAsync, pause: true);
 
             var validationTimer = new System.Diagnostics.Stopwatch();
             validationTimer.Start();
@@ -97,7 +97,7 @@ namespace SolleVex
                 LogLevel = Log.LogLevels.INFO,
                 Message = string.Format("Validation Completed (Elapsed time: {0:00}:{1:00}:{2:00})",
                         validvationElapsed.Hours, validvationElapsed.Minutes, validvationElapsed.Seconds)
-            }, IsAsync, synchronous: true);
+            }, IsAsync, pause: true);
 
             //Connect to Canvas with the defined data
             CanvasConnection canvasConnection = new CanvasConnection()
@@ -116,7 +116,7 @@ namespace SolleVex
             {
                 LogLevel = Log.LogLevels.DEBUG,
                 Message = string.Format("XML Creation Starting")
-            }, IsAsync, synchronous: true);
+            }, IsAsync, pause: true);
 
             var creationTimer = new System.Diagnostics.Stopwatch();
             creationTimer.Start();
@@ -132,7 +132,7 @@ namespace SolleVex
                 LogLevel = Log.LogLevels.DEBUG,
                 Message = string.Format("XML Creation Completed (Elapsed time: {0:00}:{1:00}:{2:00})",
                         creationElapsed.Hours, creationElapsed.Minutes, creationElapsed.Seconds)
-            }, IsAsync, synchronous: true);
+            }, IsAsync, pause: true);
         
             
             var url = (referenceUpdateData.BaseCanvasAPIURLSet) ? referenceUpdateData.BaseCanvasAPIURL : CanvasApplication.Configuration.BaseCanvasAPIURL;
@@ -153,7 +153,7 @@ namespace SolleVex
                                         {
                                             LogLevel = Log.LogLevels.INFO,
                                             Message = string.Format("Uploading Reference Data from {0}", referenceUpdateDataPacket.WorksheetName)
-                                        }, IsAsync, synchronous: true);
+                                        }, IsAsync, pause: true);
 
                 // This is true whenever Append has any value, including false. It is not used
                 // further in this method.
@@ -167,13 +167,13 @@ namespace SolleVex
                 {
                     LogLevel = Log.LogLevels.INFO,
                     Message = string.Format("Upload Reference Data from {0} complete", referenceUpdateDataPacket.WorksheetName)
-                }, IsAsync, synchronous: true);
+                }, IsAsync, pause: true);
             }
                                        
             CanvasBase.Logger.Log(new Log(){
                 LogLevel = Log.LogLevels.INFO,
                 Message = string.Format("Completed All Reference Data Upload")
-            }, IsAsync, synchronous: false);
+            }, IsAsync, pause: false);
 
             OnApplyReferenceDataUploadPostProcessing(EventArgs.Empty);
 
@@ -228,7 +228,7 @@ namespace SolleVex
             CanvasBase.Logger.Log(new Log(){
                 LogLevel = Log.LogLevels.INFO,
                 Message = "Starting Validation"
-            }, IsAsync, synchronous: false);
+            }, IsAsync, pause: false);
 
             //validations at the request level
             ValidateRequest(referenceUpdateData);
@@ -240,7 +240,7 @@ namespace SolleVex
             CanvasBase.Logger.Log(new Log(){
                 LogLevel = Log.LogLevels.INFO,
                 Message = "Validation Complete"
-            }, IsAsync, synchronous: false);
+            }, IsAsync, pause: false);
 
         }
 
@@ -263,7 +263,7 @@ namespace SolleVex
                 {
                     LogLevel = Log.LogLevels.INFO,
                     Message = string.Format("Credential set {0} does not exist", request.CredentialSetName)
-                }, IsAsync, synchronous: false);
+                }, IsAsync, pause: false);
 
                 //exception if credential set does not exist
                 throw new SolleVex.Exceptions.CanvasReferenceUpdateException(string.Format("Credential set {0} does not exist", request.CredentialSetName));
@@ -289,7 +289,7 @@ namespace SolleVex
                     {
                         LogLevel = Log.LogLevels.INFO,
                         Message = string.Format("{0} worksheet is missing", referenceUpdateWorksheet.WorksheetName)
-                    }, IsAsync, synchronous: false);
+                    }, IsAsync, pause: false);
 
                     //throw ex with message of worksheet is missing
                     throw new SolleVex.Exceptions.CanvasReferenceUpdateException(string.Format("{0} worksheet is missing", referenceUpdateWorksheet.WorksheetName));
@@ -321,7 +321,7 @@ namespace SolleVex
                 {
                     LogLevel = Log.LogLevels.ERROR,
                     Message = message
-                }, IsAsync, synchronous: false);
+                }, IsAsync, pause: false);
 
                 //throw message that says number of columns is greater than 15
                 throw new SolleVex.Exceptions.CanvasReferenceUpdateException(message);
@@ -365,7 +365,7 @@ namespace SolleVex
                     {
                         LogLevel = Log.LogLevels.ERROR,
                         Message = msg
-                    }, IsAsync, synchronous: false);
+                    }, IsAsync, pause: false);
 
                     // An empty-data failure is raised as a dispatch exception, unlike the other
                     // validation failures, which use the reference update exception.
@@ -457,7 +457,7 @@ namespace SolleVex
                     {
                         LogLevel = Log.LogLevels.INFO,
                         Message = string.Format("{0} is an empty worksheet.", referenceData.WorksheetName)
-                    }, IsAsync, synchronous: false);
+                    }, IsAsync, pause: false);
                     throw new SolleVex.Exceptions.CanvasReferenceUpdateException(string.Format("{0} is an empty worksheet.", referenceData.WorksheetName));
                 }
 

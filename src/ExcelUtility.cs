@@ -209,7 +209,7 @@ namespace SolleVex
         /// </summary>
         /// <param name="fileName"></param>
         /// <returns></returns>
-        public static Configuration LoadLocalConfigurationFile(string fileName)
+        public static System.Configuration.Configuration LoadLocalConfigurationFile(string fileName)
         {
             var fileMap = new ExeConfigurationFileMap();
 

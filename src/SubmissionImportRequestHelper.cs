@@ -7,10 +7,8 @@ using Microsoft.Office.Interop.Excel;
 using log4net;
 using log4net.Repository.Hierarchy;
 using SolleVex.Configuration;
-using SolleVex.Responses;
 using SolleVex.Classes;
 using SolleVex.Exceptions;
-using SolleVex.Objects;
 using SolleVex.UserForms;
 using System.Threading.Tasks;
 

@@ -1,9 +1,7 @@
 using Excel = Microsoft.Office.Interop.Excel;
 using System;
 using SolleVex.Classes;
-using SolleVex.Utilities;
 using SolleVex.Exceptions;
-using SolleVex.Events;
 using System.Runtime.InteropServices;
 using System.Threading;
 

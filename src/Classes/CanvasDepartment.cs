@@ -1,6 +1,4 @@
-using SolleVex.Events;
 using SolleVex.Exceptions;
-using SolleVex.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -9,7 +9,6 @@ namespace SolleVex.Classes
 
     using SolleVex;
     using SolleVex.COM;
-    using SolleVex.Classes.Services;
 
     /// <summary>Defines a class to provide Com Interoperability for SolleVex.</summary>
     [ComVisible(true)]

@@ -17,12 +17,12 @@ namespace SolleVex.Classes
         /// null through a setter.
         /// </summary>
         private SolleVexCOM solleVexCOM = new SolleVexCOM();
-        private Configuration.Configuration_1 configuration = new Configuration.Configuration_1(false);
+        private Configuration.Configuration configuration = new Configuration.Configuration(false);
         /// <summary>
         /// The stores and the history start null and must be assigned before use, because nothing
         /// in this class creates them.
         /// </summary>
-        private WorksheetConfigurationStore_1 configurationStore;
+        private WorksheetConfigurationStore configurationStore;
         private ApplicationSettingscs appSettings = new ApplicationSettingscs();
         private WorksheetApplicationSettingStore applicationSettingsStore;
         private ApplicationRequestsHistory applicationRequestsHistory;
@@ -48,8 +48,8 @@ namespace SolleVex.Classes
 
         public Workbook Workbook { get => workbook; set => workbook = value; }
         public SolleVexCOM SolleVexCOM { get => solleVexCOM; set => solleVexCOM = value; }
-        public Configuration.Configuration_1 Configuration { get => configuration; set => configuration = value; }
-        public WorksheetConfigurationStore_1 ConfigurationStore { get => configurationStore; set => configurationStore = value; }
+        public Configuration.Configuration Configuration { get => configuration; set => configuration = value; }
+        public WorksheetConfigurationStore ConfigurationStore { get => configurationStore; set => configurationStore = value; }
         public ApplicationSettingscs ApplicationSettings { get => appSettings; set => appSettings = value; }
         public WorksheetApplicationSettingStore ApplicationSettingsStore { get => applicationSettingsStore; set => applicationSettingsStore = value; }
         public ApplicationRequestsHistory ApplicationRequestsHistory { get => applicationRequestsHistory; set => applicationRequestsHistory = value; }

@@ -1,12 +1,7 @@
 using System.Windows.Forms;
 using Microsoft.Office.Interop.Excel;
-using Microsoft.Office.Interop.Word;
-using SolleVex.Utilities;
 using SolleVex.Exceptions;
 using System.Security.Cryptography;
-using SolleVex.Exceptions.Server;
-using SolleVex.Exceptions.Server.PageRequest;
-using Microsoft.Office.Tools.Excel;
 
 using log4net;
 

@@ -5,6 +5,177 @@ using System.Runtime.InteropServices;
 namespace SolleVex.Configuration
 {
     /// <summary>
+    /// A submission download for one application into one or more worksheets (the download uses
+    /// the first). The service address and credential set are optional: while their Set flags are
+    /// false, the configuration's own address and default credential set are used.
+    /// </summary>
+    public class SubmissionImportRequest : ConfigurationElementBase
+    {
+        private string application = "";
+        private bool adHoc;
+        private bool continueFromLast;
+        private ApplicationRequestHistory applicationRequestHistory;
+        /// <summary>
+        /// Null until a form is chosen.
+        /// </summary>
+        private int? formID = null;
+
+        private List<SubmissionImportRequestWorksheet> worksheets = new List<SubmissionImportRequestWorksheet>();
+
+        /// <summary>
+        /// Each range is sent as query parameters only while its Set flag is true; assigning null
+        /// clears the flag.
+        /// </summary>
+        private SubmissionImportRequestDateRange dateRange = null;
+        private bool dateRangeSet = false;
+
+        private SubmissionImportRequestSecondsRange secondsRange = null;
+        private bool secondsRangeSet = false;
+
+        private string baseCanvasAPIURL = null;
+        private bool baseCanvasAPIURLSet = false;
+
+        private string credentialSetName = null;
+        private bool credentialSetNameSet = false;
+
+        private int? maxSubmissions = null;
+        private string searchApplication = null;
+
+        public string Application
+        {
+            get { return this.application; }
+            set { this.application = value; }
+        }
+
+        public bool AdHoc
+        {
+            get { return this.adHoc; }
+            set { this.adHoc = value; }
+        }
+
+        public bool ContinueFromLast
+        {
+            get { return this.continueFromLast; }
+            set { this.continueFromLast = value; }
+        }
+
+        public ApplicationRequestHistory ApplicationRequestHistory
+        {
+            get { return this.applicationRequestHistory; }
+            set { this.applicationRequestHistory = value; }
+        }
+
+        public int? FormID
+        {
+            get { return this.formID; }
+            set { this.formID = value; }
+        }
+
+        /// <summary>
+        /// No setter: callers add to this one list, which always exists.
+        /// </summary>
+        public List<SubmissionImportRequestWorksheet> Worksheets
+        {
+            get
+            {
+                return this.worksheets;
+            }
+        }
+
+        public SubmissionImportRequestDateRange DateRange
+        {
+            get
+            {
+                return this.dateRange;
+            }
+            set
+            {
+                ConfigurationElementBase.setOptProp<SubmissionImportRequestDateRange>(ref this.dateRange, ref this.dateRangeSet, value, null);
+            }
+        }
+
+        public bool DateRangeSet
+        {
+            get
+            {
+                return this.dateRangeSet;
+            }
+        }
+
+        public SubmissionImportRequestSecondsRange SecondsRange
+        {
+            get
+            {
+                return this.secondsRange;
+            }
+            set
+            {
+                ConfigurationElementBase.setOptProp<SubmissionImportRequestSecondsRange>(ref this.secondsRange, ref this.secondsRangeSet, value, null);
+            }
+        }
+
+        public bool SecondsRangeSet
+        {
+            get
+            {
+                return this.secondsRangeSet;
+            }
+        }
+
+        public string BaseCanvasAPIURL
+        {
+            get
+            {
+                return this.baseCanvasAPIURL;
+            }
+            set
+            {
+                ConfigurationElementBase.setOptProp<string>(ref this.baseCanvasAPIURL, ref this.baseCanvasAPIURLSet, value, null);
+            }
+        }
+
+        public bool BaseCanvasAPIURLSet
+        {
+            get
+            {
+                return this.baseCanvasAPIURLSet;
+            }
+        }
+
+        public string CredentialSetName
+        {
+            get
+            {
+                return this.credentialSetName;
+            }
+            set
+            {
+                ConfigurationElementBase.setOptProp<string>(ref this.credentialSetName, ref this.credentialSetNameSet, value, null);
+            }
+        }
+
+        public bool CredentialSetNameSet
+        {
+            get
+            {
+                return this.credentialSetNameSet;
+            }
+        }
+
+        public int? MaxSubmissions
+        {
+            get { return this.maxSubmissions; }
+            set { this.maxSubmissions = value; }
+        }
+
+        public string SearchApplication
+        {
+            get { return this.searchApplication; }
+            set { this.searchApplication = value; }
+        }
+    }
+
+    /// <summary>
     /// Exposed to COM with a fixed GUID so Office-side code can create it; changing the GUID breaks
     /// existing COM callers.
     /// </summary>

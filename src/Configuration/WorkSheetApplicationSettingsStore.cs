@@ -3,17 +3,10 @@ using System;
 using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Office.Interop.Excel;
-using Microsoft.Office.Tools.Excel;
-using Microsoft.Office.Interop.Word;
-using SolleVex.Utilities;
 using SolleVex.Exceptions;
 using System.Security.Cryptography;
-using SolleVex.Exceptions.Server;
-using SolleVex.Exceptions.Server.PageRequest;
 using SolleVex.Configuration;
 using Microsoft.Office.Core;
-using SolleVex.Exceptions.Server.SubmissionImport;
-using SolleVex.Managers;
 
 namespace SolleVex.Configuration
 {

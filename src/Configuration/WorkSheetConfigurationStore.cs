@@ -1,6 +1,5 @@
 using System;
 using SolleVex.Exceptions;
-using SolleVex.Common;
 
 namespace SolleVex.Configuration
 {

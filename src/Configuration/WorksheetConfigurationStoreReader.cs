@@ -2,8 +2,6 @@ using System;
 using log4net;
 using Excel = Microsoft.Office.Interop.Excel;
 using SolleVex.Exceptions;
-using SolleVex.Services;
-using SolleVex.Helpers;
 
 namespace SolleVex.Configuration
 {

@@ -5,14 +5,12 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Drawing;
 using SolleVex.Exceptions;
-using SolleVex.Helpers;
 using System.Threading.Tasks;
 using System.Net;
 using System.ComponentModel;
 
 namespace SolleVex.UserForms
 {
-    using CanvasApiConnector;
 
     public partial class frmToolkitSettings : BaseForm
     {

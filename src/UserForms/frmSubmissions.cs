@@ -124,7 +124,7 @@ namespace SolleVex.UserForms {
                     // History is keyed by the form name and the request type. A new entry with 0
                     // marks a first download.
                     SolleVex.Configuration.ApplicationRequestHistory arh =
-                        Classes.CanvasApplication.ApplicationRequestsHistory.getRequestHistory(submissionImportRequest.Application,
+                        CanvasApplication.ApplicationRequestsHistory.getRequestHistory(submissionImportRequest.Application,
                             SolleVex.Configuration.ApplicationRequestHistory.REQUEST_TYPE.SUBMISSION);
 
                     if (arh == null) {
@@ -395,7 +395,7 @@ namespace SolleVex.UserForms {
 
             row = 2;
             bool exceptionWasThrown = false;
-            CanvasSubmissionMapException canvasSubmissionMapException = new CanvasSubmissionMapException();
+            CanvasSubmissionMapException canvasSubmissionMapException = new CanvasSubmissionMapException(null);
             // Reads one version row per pass and stops at the first row whose column A is empty. A
             // bad row does not stop the scan. Its error is recorded and reading continues, and
             // only the last recorded error is thrown after the loop.
@@ -605,8 +605,8 @@ namespace SolleVex.UserForms {
             // marshals to the form with BeginInvoke before touching the log list.
             await Task.Run(() => {
                 try {
-                    Classes.CanvasApplication.ProgressStatusProgressAsync = new Progress<StatusProgressAsync>();
-                    Classes.CanvasApplication.ProgressStatusProgressAsync.ProgressChanged +=
+                    CanvasApplication.ProgressStatusProgressAsync = new Progress<StatusProgressAsync>();
+                    CanvasApplication.ProgressStatusProgressAsync.ProgressChanged +=
                         (s, e) => {
                             this.BeginInvoke((MethodInvoker)(() => {
                                 bool fNeedReload = false;
@@ -628,8 +628,8 @@ namespace SolleVex.UserForms {
                             }));
                         };
 
-                    Classes.CanvasApplication.IProgressStatusProgressAsync =
-                        Classes.CanvasApplication.ProgressStatusProgressAsync;
+                    CanvasApplication.IProgressStatusProgressAsync =
+                        CanvasApplication.ProgressStatusProgressAsync;
 
                     this.canvasSubmissionData.IsAsync = true;
 
@@ -677,7 +677,7 @@ namespace SolleVex.UserForms {
 
                         // Saved in every case, so a form seen for the first time gets an entry
                         // even when nothing was downloaded.
-                        SolleVex.Classes.CanvasApplication.ApplicationRequestsHistory.setRequestHistory(
+                        CanvasApplication.ApplicationRequestsHistory.setRequestHistory(
                             submissionImportRequest.ApplicationRequestHistory);
 
                         setLastSubmissionEndDateValue();
@@ -686,8 +686,8 @@ namespace SolleVex.UserForms {
                             CanvasApplication.ApplicationSettings.LastSubmissionMapSelected = this.cboMapConfiguration.Text;
                         }
 
-                        SolleVex.Classes.CanvasApplication.ApplicationSettingsStore.Write(
-                            SolleVex.Classes.CanvasApplication.ApplicationSettings);
+                        CanvasApplication.ApplicationSettingsStore.Write(
+                            CanvasApplication.ApplicationSettings);
                     }));
                 }
             });
@@ -739,12 +739,12 @@ namespace SolleVex.UserForms {
             try {
                 canvasFormsData.IsAsync = false;
                 canvasForms = canvasFormsData.GetAllFormsData(
-                    SolleVex.Classes.CanvasApplication.Configuration.BaseCanvasAPIURL,
-                    SolleVex.Classes.CanvasApplication.Configuration.DefaultCredentialSet.Username,
-                    SolleVex.Classes.CanvasApplication.Configuration.DefaultCredentialSet.Password,
+                    CanvasApplication.Configuration.BaseCanvasAPIURL,
+                    CanvasApplication.Configuration.DefaultCredentialSet.Username,
+                    CanvasApplication.Configuration.DefaultCredentialSet.Password,
                     ct,
-                    SolleVex.Classes.CanvasApplication.Configuration.DefaultCredentialSet.UseApiKey,
-                    SolleVex.Classes.CanvasApplication.Configuration.DefaultCredentialSet.ApiKey
+                    CanvasApplication.Configuration.DefaultCredentialSet.UseApiKey,
+                    CanvasApplication.Configuration.DefaultCredentialSet.ApiKey
                     );
 
                 List<CanvasForm> publishedorPendingCanvasForms = new List<CanvasForm>();
@@ -763,7 +763,7 @@ namespace SolleVex.UserForms {
 
                 // When continuing from the last download is disabled in configuration, the option
                 // is hidden and forced off.
-                if (!(Classes.CanvasApplication.Configuration.ContinueFromLast)) {
+                if (!(CanvasApplication.Configuration.ContinueFromLast)) {
                     pnlContinueFromLast.Visible = false;
                     pnlContinueFromLast.Enabled = false;
                     chkContinueFromLast.Checked = false;
@@ -977,7 +977,7 @@ namespace SolleVex.UserForms {
         private void setLastSubmissionEndDateValue() {
             if (this.chkContinueFromLast.Checked) {
                 SolleVex.Configuration.ApplicationRequestHistory arh =
-                    Classes.CanvasApplication.ApplicationRequestsHistory.getRequestHistory(this.cboAppNames.Text,
+                    CanvasApplication.ApplicationRequestsHistory.getRequestHistory(this.cboAppNames.Text,
                         SolleVex.Configuration.ApplicationRequestHistory.REQUEST_TYPE.SUBMISSION);
                 if (arh == null) {
                     this.lblLastSubmissionEndDateValue.Text = "(none)";
