@@ -25,6 +25,10 @@ namespace SolleVex.Tests
             Config written = (Config)store.Activate();
             Worksheet sheet = workbook.Worksheets["CanvasConfigurationWorksheet"];
             Assert.Equal(XlSheetVisibility.xlSheetVeryHidden, sheet.Visible);
+            Config sample = (Config)store.Read();
+            Assert.Equal(WorksheetConfigurationStoreConstants.CONFIG_DEFAULT_PASSWORD, sample.Password);
+            Assert.Equal(WorksheetConfigurationStoreConstants.CONFIG_DEFAULT_BASE_CANVAS_API_URL, sample.BaseCanvasAPIURL);
+            Assert.Equal(WorksheetConfigurationStoreConstants.CONFIG_DEFAULT_CS_USERNAME, sample.DefaultCredentialSet.Username);
 
             // A login changes the default credential set and writes the whole configuration again.
             written.DefaultCredentialSet.Username = "user@example.com";
