@@ -18,6 +18,27 @@ namespace Microsoft.Office.Interop.Excel
 
         public bool DisplayAlerts { get; set; } = true;
 
+        // The COM add-ins the host has loaded, each with the object it hands to macros.
+        public COMAddIns COMAddIns { get; } = new COMAddIns();
+
+        // Excel raises WorkbookActivate for a workbook that is opened, created or switched to, and
+        // WorkbookBeforeClose before one closes; Workbook.Activate and Workbook.Close raise them here.
+        public event AppEvents_WorkbookActivateEventHandler WorkbookActivate;
+
+        public event AppEvents_WorkbookBeforeCloseEventHandler WorkbookBeforeClose;
+
+        internal void RaiseWorkbookActivate(Workbook Wb)
+        {
+            WorkbookActivate?.Invoke(Wb);
+        }
+
+        internal bool RaiseWorkbookBeforeClose(Workbook Wb)
+        {
+            bool cancel = false;
+            WorkbookBeforeClose?.Invoke(Wb, ref cancel);
+            return cancel;
+        }
+
         // Host hook: makes a macro callable through Run. Names are case-insensitive, as in Excel.
         public void RegisterMacro(string name, Func<object[], object> macro)
         {
@@ -40,4 +61,8 @@ namespace Microsoft.Office.Interop.Excel
             return macro(args.ToArray());
         }
     }
+
+    public delegate void AppEvents_WorkbookActivateEventHandler(Workbook Wb);
+
+    public delegate void AppEvents_WorkbookBeforeCloseEventHandler(Workbook Wb, ref bool Cancel);
 }

@@ -32,5 +32,20 @@ namespace Microsoft.Office.Interop.Excel
         public Sheets Sheets => Worksheets;
 
         public Names Names { get; }
+
+        public void Activate()
+        {
+            Application.ActiveWorkbook = this;
+            Application.RaiseWorkbookActivate(this);
+        }
+
+        // Closes without saving (the host saves); handlers of WorkbookBeforeClose may cancel it.
+        public void Close()
+        {
+            if (!Application.RaiseWorkbookBeforeClose(this) && Application.ActiveWorkbook == this)
+            {
+                Application.ActiveWorkbook = null;
+            }
+        }
     }
 }
