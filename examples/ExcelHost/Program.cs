@@ -28,7 +28,7 @@ namespace ExcelHost
                 Console.Error.WriteLine("Usage: ExcelHost <workbook folder>");
                 return 2;
             }
-            string folder = Path.GetFullPath(args[0]);
+            string folder = Path.GetFullPath(args[0]).TrimEnd(Path.DirectorySeparatorChar);
             Application.EnableVisualStyles();
 
             Excel.Application excel = new Excel.Application();
