@@ -45,10 +45,7 @@ namespace SolleVex
                 CanvasApplication.ApplicationRequestsHistory.Activate();
                 CanvasApplication.Configuration.IsActivating = true;
             }
-            using (frmToolkitSettings form = new frmToolkitSettings())
-            {
-                form.ShowDialog();
-            }
+            ShowDialog(new frmToolkitSettings());
             if (CanvasApplication.Configuration.IsActivating)
             {
                 CanvasApplication.ConfigurationStore.InActivate();
@@ -61,10 +58,7 @@ namespace SolleVex
         {
             if (IsActivated())
             {
-                using (frmSubmissions form = new frmSubmissions())
-                {
-                    form.ShowDialog();
-                }
+                ShowDialog(new frmSubmissions());
             }
         }
 
@@ -72,10 +66,7 @@ namespace SolleVex
         {
             if (IsActivated())
             {
-                using (frmReferenceData form = new frmReferenceData())
-                {
-                    form.ShowDialog();
-                }
+                ShowDialog(new frmReferenceData());
             }
         }
 
@@ -83,10 +74,7 @@ namespace SolleVex
         {
             if (IsActivated())
             {
-                using (frmDispatch form = new frmDispatch())
-                {
-                    form.ShowDialog();
-                }
+                ShowDialog(new frmDispatch());
             }
         }
 
@@ -103,6 +91,14 @@ namespace SolleVex
             if (IsActivated())
             {
                 CanvasApplication.ConfigurationStore.HideWorkSheet();
+            }
+        }
+
+        private static void ShowDialog(Form form)
+        {
+            using (form)
+            {
+                form.ShowDialog();
             }
         }
 

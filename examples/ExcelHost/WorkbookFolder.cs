@@ -60,17 +60,16 @@ namespace ExcelHost
 
         public static void Save(Excel.Workbook workbook, string folder)
         {
-            List<string> lines = new List<string>();
-            foreach (Excel.Worksheet sheet in workbook.Worksheets)
+            List<Excel.Worksheet> sheets = workbook.Worksheets.Cast<Excel.Worksheet>().ToList();
+            foreach (Excel.Worksheet sheet in sheets)
             {
                 Write(sheet, Path.Combine(folder, sheet.Name + ".csv"));
-                lines.Add(sheet.Name + "\t" + sheet.Visible);
             }
-            foreach (string gone in loaded.Where(name => !lines.Any(line => line.StartsWith(name + "\t", StringComparison.OrdinalIgnoreCase))))
+            foreach (string gone in loaded.Where(name => !sheets.Any(sheet => string.Equals(sheet.Name, name, StringComparison.OrdinalIgnoreCase))))
             {
                 File.Delete(Path.Combine(folder, gone + ".csv"));
             }
-            File.WriteAllLines(Path.Combine(folder, SheetList), lines);
+            File.WriteAllLines(Path.Combine(folder, SheetList), sheets.Select(sheet => sheet.Name + "\t" + sheet.Visible));
         }
 
         private static void Read(Excel.Worksheet sheet, string path)

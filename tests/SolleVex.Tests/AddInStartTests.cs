@@ -66,7 +66,7 @@ namespace SolleVex.Tests
             {
                 closer.Tick += (sender, e) =>
                 {
-                    foreach (Form form in new List<Form>(Application.OpenForms.Cast<Form>()))
+                    foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                     {
                         opened.Add(form.Text);
                         form.Close();
