@@ -13,7 +13,17 @@ namespace SolleVex
     {
         public void checkThatExcelConnectorIsEnabled(String url, String username, String password, CancellationToken cancellationToken, Boolean useApiKey, String apiKey)
         {
-            return;
+            RequestUri = Configuration.WorksheetConfigurationStoreConstants.CONFIG_DEFAULT_PERMISSIONS_CHECK_URI;
+            string rawPermissions = getExcelConnectorPermissions(url, username, password, cancellationToken, useApiKey, apiKey);
+            // getExcelConnectorPermissions logs the reason of a failure and answers "proxyfail".
+            if (rawPermissions == "proxyfail")
+            {
+                throw new Exceptions.CanvasException("The connection test failed: the service could not be reached or refused the request. The Log tab shows the reason.");
+            }
+            if (!ConvertRawtoObject(rawPermissions))
+            {
+                throw new Exceptions.CanvasPermissionsException();
+            }
         }
 
         public bool ConvertRawtoObject(string rawPermissions)

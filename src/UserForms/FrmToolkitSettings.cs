@@ -612,10 +612,11 @@ namespace SolleVex.UserForms
                 case 1:
                     checkBoxShowDEBUGLogEntries.Visible = false;
                     break;
-                case 2:
+                case 3:
                     checkBoxShowDEBUGLogEntries.Visible = true;
                     break;
                 default:
+                    checkBoxShowDEBUGLogEntries.Visible = false;
                     break;
             }
         }
