@@ -18,7 +18,7 @@ namespace SolleVex
             // getExcelConnectorPermissions logs the reason of a failure and answers "proxyfail".
             if (rawPermissions == "proxyfail")
             {
-                throw new Exceptions.CanvasException("The connection test failed: the service could not be reached or refused the request. The Log tab shows the reason.");
+                throw new Exceptions.CanvasException("The service could not be reached or refused the request; the log shows the reason.");
             }
             if (!ConvertRawtoObject(rawPermissions))
             {
