@@ -82,7 +82,8 @@ namespace CanvasServer
             lock (this)
             {
                 XElement user = FindUser(query["username"], query["password"], request.Headers["Authorization"]);
-                if (!new[] { "GET permissions_check", "GET forms.xml", "GET departments.xml", "GET submissions.xml", "POST reference_datas", "POST dispatch_items" }.Contains(route))
+                Func<XElement> handler = Route(route, user, query, body);
+                if (handler == null)
                 {
                     status = 404;
                     answer = null;
@@ -91,32 +92,11 @@ namespace CanvasServer
                 {
                     answer = Error(1, "Permission denied: unknown user name, or a wrong password or API key.");
                 }
-                else if (route == "GET permissions_check")
-                {
-                    bool enabled = query["feature"] == "excel" && (bool?)user.Attribute("Excel") == true;
-                    answer = new XElement("CanvasResult", new XElement("Enabled", enabled ? "true" : "false"));
-                }
-                else if (route == "GET forms.xml")
-                {
-                    answer = new XElement("CanvasResult", new XElement("Forms",
-                        forms.Elements("Form").Where(form => query["name"] == null || (string)form.Element("Name") == query["name"])));
-                }
-                else if (route == "GET departments.xml")
-                {
-                    answer = new XElement("CanvasResult", departments);
-                }
-                else if (route == "GET submissions.xml")
-                {
-                    answer = Submissions(query);
-                }
-                else if (route == "POST reference_datas")
-                {
-                    answer = ReferenceData(query["Department"] ?? "", XElement.Parse(body));
-                }
                 else
                 {
-                    answer = Dispatch(XElement.Parse(body));
-                    status = answer.Element("Error") == null ? 201 : 200;
+                    answer = handler();
+                    // The service answers 201 for a dispatch item it created.
+                    status = route == "POST dispatch_items" && answer.Element("Error") == null ? 201 : 200;
                 }
             }
             Console.WriteLine("{0} {1} -> {2}", route, query["username"], answer?.Element("Error")?.Element("Description")?.Value ?? status.ToString());
@@ -125,6 +105,30 @@ namespace CanvasServer
             context.Response.ContentType = "application/xml";
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();
+        }
+
+        /// <summary>What answers the route, or null for a route the service does not have.</summary>
+        private Func<XElement> Route(string route, XElement user, NameValueCollection query, string body)
+        {
+            switch (route)
+            {
+                case "GET permissions_check":
+                    return () => new XElement("CanvasResult", new XElement("Enabled",
+                        query["feature"] == "excel" && (bool?)user.Attribute("Excel") == true ? "true" : "false"));
+                case "GET forms.xml":
+                    return () => new XElement("CanvasResult", new XElement("Forms",
+                        forms.Elements("Form").Where(form => query["name"] == null || (string)form.Element("Name") == query["name"])));
+                case "GET departments.xml":
+                    return () => new XElement("CanvasResult", departments);
+                case "GET submissions.xml":
+                    return () => Submissions(query);
+                case "POST reference_datas":
+                    return () => ReferenceData(query["Department"] ?? "", XElement.Parse(body));
+                case "POST dispatch_items":
+                    return () => Dispatch(XElement.Parse(body));
+                default:
+                    return null;
+            }
         }
 
         /// <summary>The user named, when the password or the Bearer API key is theirs; otherwise null.</summary>
@@ -159,12 +163,14 @@ namespace CanvasServer
             {
                 return Error(2, "form_id is required.");
             }
+            long begin = query["begin_second"] == null ? long.MinValue : long.Parse(query["begin_second"]);
+            long end = query["end_second"] == null ? long.MaxValue : long.Parse(query["end_second"]);
             List<XElement> found = submissions.Elements("Submission")
                 .Where(submission => (int)submission.Element("Form").Attribute("Id") == formId)
-                .Where(submission => query["begin_second"] == null || Seconds(submission) >= long.Parse(query["begin_second"]))
-                .Where(submission => query["end_second"] == null || Seconds(submission) <= long.Parse(query["end_second"]))
                 .Where(submission => string.IsNullOrEmpty(query["department"]) || (string)submission.Attribute("Department") == query["department"])
-                .OrderBy(Seconds).ToList();
+                .Select(submission => new { submission, at = Seconds(submission) })
+                .Where(dated => dated.at >= begin && dated.at <= end)
+                .OrderBy(dated => dated.at).Select(dated => dated.submission).ToList();
             int page = query["page"] == null ? 1 : int.Parse(query["page"]);
             return new XElement("CanvasResult",
                 new XElement("TotalPages", Math.Max(1, (found.Count + pageSize - 1) / pageSize)),
