@@ -296,6 +296,7 @@ namespace SolleVex
 
         public string PostReferenceData(string url, string username, string password, string uploadXML, CancellationToken cancellationToken, ReferenceUpdateDataPacket refPacket, string selectedDepartment, bool useApiKey, string apiKey)
         {
+            string requestUri = this.requestUri;
             string result = string.Empty;
             using (HttpClient client = new HttpClient(Configuration.ProxyConfig.GetHttpClientHandler()))
             {
@@ -357,6 +358,7 @@ namespace SolleVex
 
         public string PostDispatchData(string url, string username, string password, string uploadXML, CancellationToken cancellationToken, bool useApiKey, string apiKey)
         {
+            string requestUri = this.requestUri;
             using (HttpClient client = new HttpClient(Configuration.ProxyConfig.GetHttpClientHandler()))
             {
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
