@@ -19,6 +19,7 @@ namespace CanvasServer
     public class CanvasServer : IDisposable
     {
         private readonly HttpListener listener = new HttpListener();
+        private volatile bool stopped;
         private readonly XElement users;
         private readonly XElement departments;
         private readonly XElement forms;
@@ -57,7 +58,7 @@ namespace CanvasServer
                     {
                         context = listener.GetContext();
                     }
-                    catch (Exception) when (!listener.IsListening)
+                    catch (Exception) when (stopped)
                     {
                         return;
                     }
@@ -68,6 +69,7 @@ namespace CanvasServer
 
         public void Dispose()
         {
+            stopped = true;
             listener.Close();
         }
 
