@@ -946,6 +946,11 @@ namespace SolleVex
             submissionImportPacket.FormID = submissionData.FormID.Value;
             submissionImportPacket.DateRange = submissionData.DateRange;
             submissionImportPacket.SecondsRange = submissionData.SecondsRange;
+            submissionImportPacket.DisplayDateRange = new SolleVex.Configuration.SubmissionImportRequestDateRange
+            {
+                StartDate = UnixTimeUtility.ConvertToUtcDateTime(submissionData.SecondsRange.StartSeconds.Value),
+                EndDate = UnixTimeUtility.ConvertToUtcDateTime(submissionData.SecondsRange.EndSeconds.Value)
+            };
             submissionImportPacket.MaxSubmissions = submissionData.MaxSubmissions;
             submissionImportPacket.SearchApplication = submissionData.SearchApplication;
 

@@ -48,8 +48,7 @@ namespace SolleVex
         public SubmissionImportRequestSecondsRange SecondsRange { get => secondsRange; set => secondsRange = value; }
 
         /// <summary>
-        /// The range shown in the Start Date and End Date columns. Nothing assigns it yet, so it
-        /// stays null.
+        /// The range shown in the Start Date and End Date columns: the request's seconds range.
         /// </summary>
         public SubmissionImportRequestDateRange DisplayDateRange { get => displayDateRange; set => displayDateRange = value; }
         public int? MaxSubmissions { get => maxSubmissions; set => maxSubmissions = value; }

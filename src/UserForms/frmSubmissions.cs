@@ -137,19 +137,13 @@ namespace SolleVex.UserForms {
                     submissionImportRequest.FormID = selectedForm.Id;
 
                     if (this.rdoDownloadAutomatically.Checked) {
-                        // Excel limits sheet names to 31 characters.
-                        submissionWorksheet.WorksheetName =
-                            this.cboAppNames.Text.Length > 31 ?
-                                this.cboAppNames.Text.Substring(0, 31) :
-                                this.cboAppNames.Text;
+                        // The sheet takes the name the existing-sheet check above looks for.
+                        submissionWorksheet.WorksheetName = CreateValidWorksheetName(this.cboAppNames.Text);
                         submissionImportRequest.Worksheets.Add(submissionWorksheet);
                     }
 
                     if (this.rdoDownloadMap.Checked) {
-                        submissionWorksheet.WorksheetName =
-                            this.cboAppNames.Text.Length > 31 ?
-                                this.cboAppNames.Text.Substring(0, 31) :
-                                this.cboAppNames.Text;
+                        submissionWorksheet.WorksheetName = CreateValidWorksheetName(this.cboAppNames.Text);
                         submissionWorksheet.MapSheetName = this.cboMapConfiguration.Text;
                         submissionImportRequest.Worksheets.Add(submissionWorksheet);
                         try {
@@ -224,6 +218,7 @@ namespace SolleVex.UserForms {
                     // does not affect the next one.
                     this.Cancellation = new CancellationTokenSource();
                     CancelAction cancelAction = new CancelAction() {
+                        CancelTokenSource = this.Cancellation
                     };
 
                     // The UI thread stays free while this awaits, so the same button can be

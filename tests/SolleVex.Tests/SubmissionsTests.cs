@@ -1,0 +1,205 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using SolleVex.Configuration;
+using SolleVex.Exceptions;
+using SolleVex.UserForms;
+using Xunit;
+using CanvasApi = CanvasServer.CanvasServer;
+using Excel = Microsoft.Office.Interop.Excel;
+
+namespace SolleVex.Tests
+{
+    public class SubmissionsTests
+    {
+        private const string ResponseIdColumn = "Response ID";
+
+        /// <summary>A workbook logged in as ann against the stand-in, as a login in Settings leaves it.</summary>
+        private static Ribbon LoggedIn(CanvasApi server, out Excel.Workbook workbook)
+        {
+            Excel.Application excel = new Excel.Application();
+            workbook = new Excel.Workbook(excel);
+            ThisAddIn addIn = new ThisAddIn { Application = excel };
+            addIn.Start();
+            CanvasApplication.ConfigurationStore.Activate();
+            CanvasApplication.ApplicationSettingsStore.Activate();
+            CanvasApplication.ApplicationRequestsHistory.Activate();
+            CanvasApplication.Configuration.DefaultCredentialSet.Username = "ann@example.com";
+            CanvasApplication.Configuration.DefaultCredentialSet.Password = "secret1";
+            CanvasApplication.Configuration.BaseCanvasAPIURL = server.Address;
+            CanvasApplication.Configuration.IsActivated = true;
+            return (Ribbon)addIn.Ribbon;
+        }
+
+        private static T Control<T>(frmSubmissions dialog, string name)
+        {
+            return (T)typeof(frmSubmissions).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+        }
+
+        /// <summary>
+        /// Submissions from the ribbon, as a user downloads: picks Site Inspection and the date window,
+        /// lets <paramref name="choose"/> set the other options, clicks Download, answers each message
+        /// box with <paramref name="answer"/> and closes the dialog once the download's own message is answered.
+        /// Gives the message boxes' captions.
+        /// </summary>
+        private static List<string> Download(Ribbon ribbon, DateTime from, DateTime to, Action<frmSubmissions> choose = null, DialogResult answer = DialogResult.No)
+        {
+            List<string> captions = new List<string>();
+            int ticks = 0;
+            using (Timer driver = new Timer { Interval = 100 })
+            {
+                driver.Tick += (sender, e) =>
+                {
+                    List<Form> forms = Application.OpenForms.Cast<Form>().ToList();
+                    frmSubmissions dialog = forms.OfType<frmSubmissions>().FirstOrDefault();
+                    foreach (Form box in forms.Where(form => form != dialog))
+                    {
+                        captions.Add(box.Text);
+                        box.DialogResult = answer;
+                    }
+                    if (dialog != null && ticks++ == 0)
+                    {
+                        ComboBox forms_ = Control<ComboBox>(dialog, "cboAppNames");
+                        forms_.SelectedItem = forms_.Items.Cast<CanvasForm>().Single(form => form.Name == "Site Inspection");
+                        Control<DateTimePicker>(dialog, "dtpFromDate").Value = from;
+                        Control<DateTimePicker>(dialog, "dtpToDate").Value = to;
+                        choose?.Invoke(dialog);
+                        // Clicked after this tick returns, so the timer ticks on while the overwrite question is open.
+                        dialog.BeginInvoke((Action)Control<Button>(dialog, "btnSubmission").PerformClick);
+                    }
+                    else if (dialog != null && forms.Count == 1 && (captions.Any(caption => caption != "Overwrite Submission Data") || ticks > 300))
+                    {
+                        dialog.Close();
+                    }
+                };
+                driver.Start();
+                ribbon.OnSubmissions(null);
+            }
+            return captions;
+        }
+
+        /// <summary>The values of a column of the sheet, found by its header, below the header.</summary>
+        private static List<string> Column(Excel.Workbook workbook, string sheetName, string header)
+        {
+            Excel.Worksheet sheet = workbook.Worksheets[sheetName];
+            int column = Enumerable.Range(1, 30).First(col => sheet.Cells[1, col].Text == header);
+            return Enumerable.Range(2, 10).Select(row => (string)sheet.Cells[row, column].Text).TakeWhile(text => text != "").ToList();
+        }
+
+        [Fact]
+        public void ADownloadFetchesEveryPageIntoTheSheetNamedAfterTheForm()
+        {
+            using (CanvasApi server = StandIn.Start(pageSize: 2))
+            {
+                Ribbon ribbon = LoggedIn(server, out Excel.Workbook workbook);
+                List<string> listed = null;
+
+                Assert.Equal(new[] { "Submission Download" }, Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 30),
+                    dialog => listed = Control<ComboBox>(dialog, "cboAppNames").Items.Cast<CanvasForm>().Select(form => form.Name).ToList()));
+
+                Assert.Equal(new[] { "Site Inspection", "Delivery Check" }, listed);
+                Assert.Equal(new[] { "500100000001", "500200000002", "500300000003" }, Column(workbook, "Site Inspection", ResponseIdColumn));
+                Assert.Equal(new[] { "North yard", "Main office", "South gate" }, Column(workbook, "Site Inspection", "Site"));
+                Assert.Equal(new[] { "12.5", "4.25", "7" }, Column(workbook, "Site Inspection", "Load kg"));
+                Assert.Equal(new[] { "Field", "Office", "Field" }, Column(workbook, "Site Inspection", "Department"));
+                Excel.Worksheet sheet = workbook.Worksheets["Site Inspection"];
+                Assert.Equal("CXLID^Response ID", sheet.Cells[1, 9].Comment.text);
+            }
+        }
+
+        [Fact]
+        public void AnsweringNoToTheOverwriteQuestionAppendsBelowAndAppendingNeedsTheSheet()
+        {
+            using (CanvasApi server = StandIn.Start())
+            {
+                Ribbon ribbon = LoggedIn(server, out Excel.Workbook workbook);
+
+                Assert.Equal(new[] { "Submission Download Error", "Submission Download" }, Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 3),
+                    dialog => Control<CheckBox>(dialog, "chkAppendData").Checked = true));
+                Assert.DoesNotContain(workbook.Worksheets.Cast<Excel.Worksheet>(), sheet => sheet.Name == "Site Inspection");
+
+                Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 3));
+                Assert.Equal(new[] { "Overwrite Submission Data", "Submission Download" }, Download(ribbon, new DateTime(2026, 11, 4), new DateTime(2026, 11, 30)));
+                Assert.Equal(new[] { "500100000001", "500200000002", "500300000003" }, Column(workbook, "Site Inspection", ResponseIdColumn));
+
+                Download(ribbon, new DateTime(2026, 11, 4), new DateTime(2026, 11, 30), answer: DialogResult.Yes);
+                Assert.Equal(new[] { "500300000003" }, Column(workbook, "Site Inspection", ResponseIdColumn));
+            }
+        }
+
+        [Fact]
+        public void ContinueFromLastFetchesOnlyWhatCameAfterTheLastDownload()
+        {
+            using (CanvasApi server = StandIn.Start())
+            {
+                Ribbon ribbon = LoggedIn(server, out Excel.Workbook workbook);
+                CanvasApplication.Configuration.ContinueFromLast = true;
+                Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 3));
+
+                Download(ribbon, DateTime.Today, DateTime.Today, dialog =>
+                {
+                    Control<CheckBox>(dialog, "chkContinueFromLast").Checked = true;
+                    Control<CheckBox>(dialog, "chkAppendData").Checked = true;
+                });
+
+                Assert.Equal(new[] { "500100000001", "500200000002", "500300000003" }, Column(workbook, "Site Inspection", ResponseIdColumn));
+                ApplicationRequestsHistory stored = new ApplicationRequestsHistory(workbook);
+                stored.Load();
+                ApplicationRequestHistory history = stored.getRequestHistory("Site Inspection", ApplicationRequestHistory.REQUEST_TYPE.SUBMISSION);
+                Assert.Equal("500300000003", history.LastResponseID);
+                Assert.Equal(new DateTime(2026, 11, 5, 8, 5, 30, DateTimeKind.Utc), UnixTimeUtility.ConvertToUtcDateTime(history.LastEndSecond));
+            }
+        }
+
+        /// <summary>A sheet named Map holding the rows given, one array of cell texts a row.</summary>
+        private static void MapSheet(Excel.Workbook workbook, params string[][] rows)
+        {
+            Excel.Worksheet sheet = workbook.Worksheets.Cast<Excel.Worksheet>().FirstOrDefault(found => found.Name == "Map") ?? workbook.Worksheets.Add();
+            sheet.Name = "Map";
+            sheet.Cells.Clear();
+            for (int row = 0; row < rows.Length; row++)
+            {
+                for (int col = 0; col < rows[row].Length; col++)
+                {
+                    sheet.Cells[row + 1, col + 1].Value = rows[row][col];
+                }
+            }
+        }
+
+        [Fact]
+        public void AMapSheetWritesOnlyItsColumnsInItsOrderAndItsFaultsAreNamed()
+        {
+            using (CanvasApi server = StandIn.Start())
+            {
+                Ribbon ribbon = LoggedIn(server, out Excel.Workbook workbook);
+                string MapFault(params string[][] rows)
+                {
+                    MapSheet(workbook, rows);
+                    MethodInfo load = typeof(frmSubmissions).GetMethod("LoadRequestWorksheetColumnsFromMapSheet", BindingFlags.NonPublic | BindingFlags.Instance);
+                    TargetInvocationException thrown = Assert.Throws<TargetInvocationException>(() => load.Invoke(new frmSubmissions(), new object[] { new SubmissionImportRequestWorksheet { MapSheetName = "Map" } }));
+                    return Assert.IsType<CanvasSubmissionMapException>(thrown.InnerException).Message;
+                }
+
+                Assert.Equal("Missing Version Header Label", MapFault(new[] { "Versions", "Place" }));
+                Assert.Equal("No Columns Found", MapFault(new[] { "Version" }));
+                Assert.StartsWith("Duplicate column names", MapFault(new[] { "Version", "Place", "PLACE" }, new[] { "2", "Site", "Site" }));
+                Assert.Equal("Non-numeric Version ID.", MapFault(new[] { "Version", "Place" }, new[] { "two", "Site" }));
+                Assert.Equal("Wildcard(s) were found but no Wildcard row was found.", MapFault(new[] { "Version", "Place" }, new[] { "2", "*" }));
+                Assert.Equal("No Values Found", MapFault(new[] { "Version", "Place" }, new[] { "2" }));
+
+                MapSheet(workbook, new[] { "Version", "Who", "Place" }, new[] { "2", "Username", "Site" });
+                Assert.Equal(new[] { "Submission Download" }, Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 30), dialog =>
+                {
+                    Control<RadioButton>(dialog, "rdoDownloadMap").Checked = true;
+                    Control<ComboBox>(dialog, "cboMapConfiguration").SelectedItem = "Map";
+                }));
+                Excel.Worksheet sheet = workbook.Worksheets["Site Inspection"];
+                Assert.Equal(new[] { "Who", "Place", "" }, Enumerable.Range(1, 3).Select(col => (string)sheet.Cells[1, col].Text));
+                Assert.Equal(new[] { "carl@example.com", "ann@example.com", "carl@example.com" }, Column(workbook, "Site Inspection", "Who"));
+                Assert.Equal(new[] { "North yard", "Main office", "South gate" }, Column(workbook, "Site Inspection", "Place"));
+            }
+        }
+    }
+}
