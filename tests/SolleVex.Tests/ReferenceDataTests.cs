@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using SolleVex.Configuration;
+using SolleVex.Exceptions;
+using Xunit;
+using CanvasApi = CanvasServer.CanvasServer;
+using Excel = Microsoft.Office.Interop.Excel;
+
+namespace SolleVex.Tests
+{
+    public class ReferenceDataTests
+    {
+        /// <summary>A started add-in on a new workbook, logged in as ann against the stand-in.</summary>
+        private static Excel.Workbook LoggedInWorkbook(CanvasApi server)
+        {
+            Excel.Application excel = new Excel.Application();
+            Excel.Workbook workbook = new Excel.Workbook(excel);
+            new ThisAddIn { Application = excel }.Start();
+            CanvasApplication.Configuration.BaseCanvasAPIURL = server.Address;
+            CanvasApplication.Configuration.DefaultCredentialSet.Username = "ann@example.com";
+            CanvasApplication.Configuration.DefaultCredentialSet.Password = "secret1";
+            return workbook;
+        }
+
+        /// <summary>Adds a sheet with one comma-separated line a row.</summary>
+        private static void AddSheet(Excel.Workbook workbook, string name, params string[] lines)
+        {
+            Excel.Worksheet sheet = workbook.Worksheets.Add(After: workbook.Worksheets[workbook.Worksheets.Count]);
+            sheet.Name = name;
+            for (int row = 0; row < lines.Length; row++)
+            {
+                string[] values = lines[row].Split(',');
+                for (int column = 0; column < values.Length; column++)
+                {
+                    if (values[column].Length > 0)
+                    {
+                        sheet.Cells[row + 1, column + 1].Value = values[column];
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Uploads the sheets as the Reference Data dialog does, the options alike for every sheet,
+        /// and closes the message boxes that report the upload.
+        /// </summary>
+        private static void Upload(string department, bool append, bool firstColumnIsUserGroup, params string[] sheets)
+        {
+            ReferenceUpdateRequest request = new ReferenceUpdateRequest();
+            foreach (string sheet in sheets)
+            {
+                request.Worksheets.Add(new ReferenceUpdateWorksheet { WorksheetName = sheet, FirstColumnIsUserGroup = firstColumnIsUserGroup, Append = append });
+            }
+            CanvasApplication.IProgressStatusProgressAsync = new Progress<StatusProgressAsync>();
+            using (System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                closer.Tick += (sender, e) => Application.OpenForms.Cast<Form>().ToList().ForEach(box => box.Close());
+                closer.Start();
+                new CanvasReferenceData { IsAsync = true }.PostReferenceData(request, CancellationToken.None, department);
+            }
+        }
+
+        private static List<string> Rows(XElement table)
+        {
+            return table.Element("Rows").Elements("r").Select(row => string.Join(",", row.Elements("v").Select(value => value.Value))).ToList();
+        }
+
+        [Fact]
+        public void TwoSheetsReachTheStandInAsTwoTablesOfTheDepartmentWithTheirRows()
+        {
+            using (CanvasApi server = StandIn.Start())
+            {
+                Excel.Workbook workbook = LoggedInWorkbook(server);
+                AddSheet(workbook, "Sites", "Site,City", "North Yard,Leeds", "South Yard,York");
+                AddSheet(workbook, "Crews", "Crew,Lead,Size", "A,Ann,4");
+
+                Upload("Field", false, false, "Sites", "Crews");
+
+                Assert.Equal(new[] { "Field/Crews", "Field/Sites" }, server.ReferenceTables.Keys.OrderBy(key => key));
+                XElement sites = server.ReferenceTables["Field/Sites"];
+                Assert.Equal("Update", (string)sites.Attribute("Action"));
+                Assert.Equal(new[] { "Site", "City" }, sites.Element("Columns").Elements("c").Select(column => column.Value));
+                Assert.Equal(new[] { "North Yard,Leeds", "South Yard,York" }, Rows(sites));
+                Assert.Equal(new[] { "A,Ann,4" }, Rows(server.ReferenceTables["Field/Crews"]));
+            }
+        }
+
+        [Fact]
+        public void AnEmptySheetOrOneOfMoreThanFifteenColumnsStopsTheUploadBeforeAnythingIsPosted()
+        {
+            using (CanvasApi server = StandIn.Start())
+            {
+                Excel.Workbook workbook = LoggedInWorkbook(server);
+                AddSheet(workbook, "Sites", "Site,City", "North Yard,Leeds");
+                AddSheet(workbook, "Blank");
+                AddSheet(workbook, "Wide", string.Join(",", Enumerable.Range(1, 16).Select(n => "C" + n)), string.Join(",", Enumerable.Range(1, 16)));
+                AddSheet(workbook, "Fifteen", string.Join(",", Enumerable.Range(1, 15).Select(n => "C" + n)), string.Join(",", Enumerable.Range(1, 15)));
+
+                Assert.Equal("Blank is an empty worksheet.", Assert.Throws<CanvasReferenceUpdateException>(() => Upload("", false, false, "Sites", "Blank")).Message);
+                Assert.StartsWith("Too many columns", Assert.Throws<CanvasReferenceUpdateException>(() => Upload("", false, false, "Sites", "Wide")).Message);
+                Assert.Empty(server.ReferenceTables);
+
+                Upload("(default)", false, false, "Fifteen");
+                Assert.Equal(15, server.ReferenceTables["/Fifteen"].Element("Columns").Elements("c").Count());
+            }
+        }
+
+        [Fact]
+        public void AppendToAMissingTableGivesItsOwnMessageAndToAnExistingTableAddsTheRows()
+        {
+            using (CanvasApi server = StandIn.Start())
+            {
+                Excel.Workbook workbook = LoggedInWorkbook(server);
+                AddSheet(workbook, "Staff", "User Group,Name", "Crew A,Ann");
+
+                CanvasException missing = Assert.Throws<CanvasException>(() => Upload("Office", true, true, "Staff"));
+                Assert.Contains("does not support appending to the Staff reference data table.", missing.Message);
+                Assert.Empty(server.ReferenceTables);
+
+                Upload("Office", false, true, "Staff");
+                Upload("Office", true, true, "Staff");
+                Assert.Equal(new[] { "Crew A,Ann", "Crew A,Ann" }, Rows(server.ReferenceTables["Office/Staff"]));
+            }
+        }
+    }
+}
