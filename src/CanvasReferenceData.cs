@@ -411,6 +411,8 @@ namespace SolleVex
                     // first header name used in the XML rely on. Only packets flagged
                     // FirstColumnIsUserGroup get this value.
                     referenceUpdateData[iRow].UserGroupColumn = "A";
+                    referenceUpdateData[iRow].UsingUserGroups = true;
+                    referenceUpdateData[iRow].UserGroupColumnPosition = 1;
                    
                 }
             }

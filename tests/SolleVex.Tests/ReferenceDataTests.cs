@@ -126,5 +126,23 @@ namespace SolleVex.Tests
                 Assert.Equal(new[] { "Crew A,Ann", "Crew A,Ann" }, Rows(server.ReferenceTables["Office/Staff"]));
             }
         }
+
+        [Fact]
+        public void FirstColumnIsUserGroupSendsThatColumnAndABlankUserGroupCellStopsTheUploadNamingRowAndColumn()
+        {
+            using (CanvasApi server = StandIn.Start())
+            {
+                Excel.Workbook workbook = LoggedInWorkbook(server);
+                AddSheet(workbook, "Staff", "User Group,Name", "Crew A,Ann");
+                AddSheet(workbook, "Groups", "User Group,Name", "Crew A,Carl", ",Dora");
+
+                Upload("Field", false, true, "Staff");
+                Assert.Equal("User Group", (string)server.ReferenceTables["Field/Staff"].Attribute("UserGroupColumn"));
+
+                CanvasException blank = Assert.Throws<CanvasDispatchException>(() => Upload("Field", false, true, "Groups"));
+                Assert.StartsWith("Row: 3, Column: A in worksheet Groups", blank.Message);
+                Assert.False(server.ReferenceTables.ContainsKey("Field/Groups"));
+            }
+        }
     }
 }
