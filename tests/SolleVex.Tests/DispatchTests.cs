@@ -1,0 +1,211 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using SolleVex.Configuration;
+using SolleVex.Exceptions;
+using Xunit;
+using CanvasApi = CanvasServer.CanvasServer;
+using Excel = Microsoft.Office.Interop.Excel;
+
+namespace SolleVex.Tests
+{
+    public class DispatchTests
+    {
+        /// <summary>A started add-in on a new workbook, logged in as ann at the stand-in as the Settings dialog leaves it.</summary>
+        private static ThisAddIn LogIn(CanvasApi server, Excel.Workbook workbook)
+        {
+            ThisAddIn addIn = new ThisAddIn { Application = workbook.Application };
+            addIn.Start();
+            CanvasApplication.ConfigurationStore.Activate();
+            CanvasApplication.ApplicationSettingsStore.Activate();
+            CanvasApplication.ApplicationRequestsHistory.Activate();
+            CanvasApplication.Configuration.DefaultCredentialSet.Username = "ann@example.com";
+            CanvasApplication.Configuration.DefaultCredentialSet.Password = "secret1";
+            CanvasApplication.Configuration.BaseCanvasAPIURL = server.Address;
+            CanvasApplication.Configuration.IsActivated = true;
+            CanvasApplication.ConfigurationStore.Write(CanvasApplication.Configuration);
+            return addIn;
+        }
+
+        /// <summary>A sheet of the workbook named name, the rows typed in as a user enters them.</summary>
+        private static Excel.Worksheet Sheet(Excel.Workbook workbook, string name, params string[][] rows)
+        {
+            Excel.Worksheet sheet = workbook.Worksheets.Add(After: workbook.Worksheets[workbook.Worksheets.Count]);
+            sheet.Name = name;
+            for (int r = 0; r < rows.Length; r++)
+            {
+                for (int c = 0; c < rows[r].Length; c++)
+                {
+                    sheet.Cells[r + 1, c + 1].Value2 = rows[r][c];
+                }
+            }
+            return sheet;
+        }
+
+        /// <summary>
+        /// Uploads the sheet to the form as frmDispatch's Upload does, closing each message box that
+        /// comes; gives the boxes as "caption: text" (Mono's message box holds its text in msgbox_text).
+        /// </summary>
+        private static List<string> Dispatch(string sheet, string form)
+        {
+            DispatchRequest request = new DispatchRequest();
+            request.Worksheets.Add(new DispatchRequestWorksheet { WorksheetName = sheet, DestinationFormName = form });
+            CanvasApplication.IProgressStatusProgressAsync = new Progress<StatusProgressAsync>();
+            List<string> boxes = new List<string>();
+            using (System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                closer.Tick += (sender, e) =>
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().ToList())
+                    {
+                        boxes.Add(box.Text + ": " + box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box));
+                        box.Close();
+                    }
+                };
+                closer.Start();
+                new CanvasDispatchData { IsAsync = true }.PostDispatchData(request, new CancellationTokenSource().Token);
+            }
+            return boxes;
+        }
+
+        private static List<string> Items(Form dialog, string comboBox)
+        {
+            ComboBox box = (ComboBox)typeof(frmDispatch).GetField(comboBox, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+            return box.Items.Cast<object>().Select(box.GetItemText).ToList();
+        }
+
+        private static string Status(Excel.Worksheet sheet, int row)
+        {
+            return sheet.Cells[row, sheet.UsedRange.Columns.Count].Text;
+        }
+
+        [Fact]
+        public void ASheetOfThreeRowsReachesTheServiceAsThreeItemsAndEachRowShowsItDelivered()
+        {
+            using (CanvasApi server = StandIn.Start())
+            {
+                Excel.Workbook workbook = new Excel.Workbook(new Excel.Application(), "Book1");
+                Ribbon ribbon = (Ribbon)LogIn(server, workbook).Ribbon;
+                Excel.Worksheet jobs = Sheet(workbook, "Jobs",
+                    new[] { "User e-mail", "App Name", "Scheduled At", "Dispatch Name", "Description", "Duration", "Reminder", "Send Invite", "Department", "Site" },
+                    new[] { "carl@example.com", "Site Inspection", "'12/14/2026 10:30", "North yard check", "Check the north yard", "60", "15", "TRUE", "Field", "North yard" },
+                    new[] { "ann@example.com", "Site Inspection", "", "Main office check", "", "", "", "", "Office", "Main office" },
+                    new[] { "carl@example.com", "Site Inspection", "", "South gate check", "", "", "", "", "Field", "South gate" });
+
+                // The dialog offers the workbook's own sheets and the published forms.
+                List<string> sheets = null;
+                List<string> forms = null;
+                using (System.Windows.Forms.Timer reader = new System.Windows.Forms.Timer { Interval = 100 })
+                {
+                    reader.Tick += (sender, e) =>
+                    {
+                        foreach (frmDispatch dialog in Application.OpenForms.OfType<frmDispatch>().ToList())
+                        {
+                            sheets = Items(dialog, "cboWorkSheets");
+                            forms = Items(dialog, "cboCanvasForms");
+                            dialog.Close();
+                        }
+                    };
+                    reader.Start();
+                    ribbon.OnDispatch(null);
+                }
+                Assert.Equal(new[] { "Sheet1", "Jobs" }, sheets);
+                Assert.Equal(new[] { "Site Inspection" }, forms);
+
+                Assert.Equal(new[] { "Dispatch Upload: Successful upload of 3 rows." }, Dispatch("Jobs", forms[0]));
+                Assert.Equal(new[] { "carl@example.com", "ann@example.com", "carl@example.com" }, server.DispatchItems.Select(item => (string)item.Attribute("User")));
+                XElement first = server.DispatchItems[0];
+                Assert.Equal("Site Inspection", (string)first.Attribute("FormName"));
+                Assert.Equal("North yard check", (string)first.Attribute("DispatchName"));
+                Assert.Equal("Check the north yard", (string)first.Attribute("Description"));
+                // Scheduled At is read as local time and goes in UTC.
+                Assert.Equal(new DateTime(2026, 12, 14, 10, 30, 0, DateTimeKind.Local).ToUniversalTime().ToString("MM/dd/yyyy HH:mm"), (string)first.Attribute("ScheduleAt"));
+                Assert.Equal("60", (string)first.Attribute("Duration"));
+                Assert.Equal("15", (string)first.Attribute("Reminder"));
+                Assert.Equal("True", (string)first.Attribute("SendInvite"));
+                Assert.Equal(new[] { "Field", "Office", "Field" }, server.DispatchItems.Select(item => (string)item.Attribute("Department")));
+                Assert.Equal(new[] { "North yard", "Main office", "South gate" }, server.DispatchItems.Select(item => (string)item.Elements("DIEntry").Single(entry => (string)entry.Attribute("Label") == "Site").Attribute("Value")));
+
+                Assert.Equal("Dispatch Status Column", jobs.Cells[1, 11].Text);
+                Assert.All(new[] { 2, 3, 4 }, row => Assert.StartsWith("DELIVERED - ", Status(jobs, row)));
+            }
+        }
+
+        [Fact]
+        public void ARefusedRowKeepsItsStatusAndItsErrorIsListedAndADeliveredRowIsNotSentAgain()
+        {
+            using (CanvasApi server = StandIn.Start())
+            {
+                Excel.Workbook workbook = new Excel.Workbook(new Excel.Application());
+                LogIn(server, workbook);
+                Excel.Worksheet jobs = Sheet(workbook, "Jobs",
+                    new[] { "User e-mail", "Site", "Dispatch Status Column" },
+                    new[] { "carl@example.com", "North yard", "DELIVERED - 12/01/2026  09:00:00 AM" },
+                    new[] { "dave@example.com", "Back lot" },
+                    new[] { "ann@example.com", "Main office" });
+
+                List<string> boxes = Dispatch("Jobs", "Site Inspection");
+                Assert.Equal("Dispatch Upload: Successful upload of 1 rows.", boxes[0]);
+                Assert.Contains("Error Id: 22 Error Description: There is no user dave@example.com.", boxes[1]);
+                Assert.Equal(new[] { "ann@example.com" }, server.DispatchItems.Select(item => (string)item.Attribute("User")));
+                Assert.Equal("DELIVERED - 12/01/2026  09:00:00 AM", Status(jobs, 2));
+                Assert.DoesNotContain("DELIVERED", Status(jobs, 3));
+                Assert.StartsWith("DELIVERED - ", Status(jobs, 4));
+            }
+        }
+
+        [Fact]
+        public void NoRowIsSentFromASheetWithoutTheUserEmailColumnOrWithABlankRowOrAnotherAppName()
+        {
+            using (CanvasApi server = StandIn.Start())
+            {
+                Excel.Workbook workbook = new Excel.Workbook(new Excel.Application());
+                LogIn(server, workbook);
+                Sheet(workbook, "NoEmail", new[] { "User", "Site" }, new[] { "carl@example.com", "North yard" });
+                Sheet(workbook, "BlankRow", new[] { "User e-mail", "Site" }, new[] { "carl@example.com", "North yard" }, new string[0], new[] { "ann@example.com", "Main office" });
+                Sheet(workbook, "NoValue", new[] { "Site", "User e-mail" }, new[] { "North yard", "carl@example.com" }, new[] { "Main office" });
+                Sheet(workbook, "OtherApp", new[] { "User e-mail", "App Name" }, new[] { "carl@example.com", "Site Inspection" }, new[] { "ann@example.com", "Delivery Check" });
+
+                string missingColumn = "Missing User E-mail Column. Please add the User E-mail column with the user to assign the dispatch to in worksheet ";
+                Assert.Equal(missingColumn + "NoEmail", Assert.ThrowsAny<CanvasException>(() => Dispatch("NoEmail", "Site Inspection")).Message);
+                Assert.Equal(missingColumn + "BlankRow", Assert.ThrowsAny<CanvasException>(() => Dispatch("BlankRow", "Site Inspection")).Message);
+                Assert.Equal("Missing User E-mail Value. Please add the User E-mail to assign the dispatch to in worksheet NoValue", Assert.ThrowsAny<CanvasException>(() => Dispatch("NoValue", "Site Inspection")).Message);
+                Assert.Equal("App Name from row(s) must match selected Application.", Assert.ThrowsAny<Exception>(() => Dispatch("OtherApp", "Site Inspection")).Message);
+                Assert.Empty(server.DispatchItems);
+            }
+        }
+
+        [Fact]
+        public void DatesAndTimesGoInTheOrderTheirCellFormatShowsAndAnUnreadableScheduledAtIsRefused()
+        {
+            using (CanvasApi server = StandIn.Start())
+            {
+                Excel.Workbook workbook = new Excel.Workbook(new Excel.Application());
+                LogIn(server, workbook);
+                Excel.Worksheet jobs = Sheet(workbook, "Jobs",
+                    new[] { "User e-mail", "Visit Date", "Due Date", "Start", "Length", "Lap", "Arrive" },
+                    new[] { "carl@example.com" });
+                string[] formats = { "dd/mm/yyyy", "yyyy/mm/dd", "h:mm AM/PM", "[h]:mm:ss", "mm:ss", "h:mm" };
+                object[] values = { new DateTime(2026, 12, 13), new DateTime(2026, 12, 13), 0.5625, 0.5625 + 15 / 86400.0, 90 / 86400.0, 0.5625 };
+                for (int i = 0; i < formats.Length; i++)
+                {
+                    jobs.Cells[2, i + 2].NumberFormat = formats[i];
+                    jobs.Cells[2, i + 2].Value = values[i];
+                }
+
+                Dispatch("Jobs", "Site Inspection");
+                XElement item = server.DispatchItems.Single();
+                Assert.Equal(new[] { "13/12/2026", "2026/12/13", "01:30 PM", "13:30:15", "01:30", "13:30" },
+                    new[] { "Visit Date", "Due Date", "Start", "Length", "Lap", "Arrive" }.Select(label => (string)item.Elements("DIEntry").Single(entry => (string)entry.Attribute("Label") == label).Attribute("Value")));
+
+                Sheet(workbook, "BadDate", new[] { "User e-mail", "Scheduled At" }, new[] { "ann@example.com", "'next week" });
+                Assert.Equal("Invalid Scheduled At Date.", Assert.ThrowsAny<CanvasException>(() => Dispatch("BadDate", "Site Inspection")).Message);
+                Assert.Single(server.DispatchItems);
+            }
+        }
+    }
+}
