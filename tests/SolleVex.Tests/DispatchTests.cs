@@ -15,22 +15,6 @@ namespace SolleVex.Tests
 {
     public class DispatchTests
     {
-        /// <summary>A started add-in on a new workbook, logged in as ann at the stand-in as the Settings dialog leaves it.</summary>
-        private static ThisAddIn LogIn(CanvasApi server, Excel.Workbook workbook)
-        {
-            ThisAddIn addIn = new ThisAddIn { Application = workbook.Application };
-            addIn.Start();
-            CanvasApplication.ConfigurationStore.Activate();
-            CanvasApplication.ApplicationSettingsStore.Activate();
-            CanvasApplication.ApplicationRequestsHistory.Activate();
-            CanvasApplication.Configuration.DefaultCredentialSet.Username = "ann@example.com";
-            CanvasApplication.Configuration.DefaultCredentialSet.Password = "secret1";
-            CanvasApplication.Configuration.BaseCanvasAPIURL = server.Address;
-            CanvasApplication.Configuration.IsActivated = true;
-            CanvasApplication.ConfigurationStore.Write(CanvasApplication.Configuration);
-            return addIn;
-        }
-
         /// <summary>A sheet of the workbook named name, the rows typed in as a user enters them.</summary>
         private static Excel.Worksheet Sheet(Excel.Workbook workbook, string name, params string[][] rows)
         {
@@ -89,7 +73,7 @@ namespace SolleVex.Tests
             using (CanvasApi server = StandIn.Start())
             {
                 Excel.Workbook workbook = new Excel.Workbook(new Excel.Application(), "Book1");
-                Ribbon ribbon = (Ribbon)LogIn(server, workbook).Ribbon;
+                Ribbon ribbon = (Ribbon)StandIn.LogIn(server, workbook).Ribbon;
                 Excel.Worksheet jobs = Sheet(workbook, "Jobs",
                     new[] { "User e-mail", "App Name", "Scheduled At", "Dispatch Name", "Description", "Duration", "Reminder", "Send Invite", "Department", "Site" },
                     new[] { "carl@example.com", "Site Inspection", "'12/14/2026 10:30", "North yard check", "Check the north yard", "60", "15", "TRUE", "Field", "North yard" },
@@ -141,7 +125,7 @@ namespace SolleVex.Tests
             using (CanvasApi server = StandIn.Start())
             {
                 Excel.Workbook workbook = new Excel.Workbook(new Excel.Application());
-                LogIn(server, workbook);
+                StandIn.LogIn(server, workbook);
                 Excel.Worksheet jobs = Sheet(workbook, "Jobs",
                     new[] { "User e-mail", "Site", "Dispatch Status Column" },
                     new[] { "carl@example.com", "North yard", "DELIVERED - 12/01/2026  09:00:00 AM" },
@@ -164,7 +148,7 @@ namespace SolleVex.Tests
             using (CanvasApi server = StandIn.Start())
             {
                 Excel.Workbook workbook = new Excel.Workbook(new Excel.Application());
-                LogIn(server, workbook);
+                StandIn.LogIn(server, workbook);
                 Sheet(workbook, "NoEmail", new[] { "User", "Site" }, new[] { "carl@example.com", "North yard" });
                 Sheet(workbook, "BlankRow", new[] { "User e-mail", "Site" }, new[] { "carl@example.com", "North yard" }, new string[0], new[] { "ann@example.com", "Main office" });
                 Sheet(workbook, "NoValue", new[] { "Site", "User e-mail" }, new[] { "North yard", "carl@example.com" }, new[] { "Main office" });
@@ -185,7 +169,7 @@ namespace SolleVex.Tests
             using (CanvasApi server = StandIn.Start())
             {
                 Excel.Workbook workbook = new Excel.Workbook(new Excel.Application());
-                LogIn(server, workbook);
+                StandIn.LogIn(server, workbook);
                 Excel.Worksheet jobs = Sheet(workbook, "Jobs",
                     new[] { "User e-mail", "Visit Date", "Due Date", "Start", "Length", "Lap", "Arrive" },
                     new[] { "carl@example.com" });

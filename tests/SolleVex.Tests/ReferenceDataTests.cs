@@ -14,15 +14,11 @@ namespace SolleVex.Tests
 {
     public class ReferenceDataTests
     {
-        /// <summary>A started add-in on a new workbook, logged in as ann against the stand-in.</summary>
+        /// <summary>A new workbook, logged in as ann against the stand-in.</summary>
         private static Excel.Workbook LoggedInWorkbook(CanvasApi server)
         {
-            Excel.Application excel = new Excel.Application();
-            Excel.Workbook workbook = new Excel.Workbook(excel);
-            new ThisAddIn { Application = excel }.Start();
-            CanvasApplication.Configuration.BaseCanvasAPIURL = server.Address;
-            CanvasApplication.Configuration.DefaultCredentialSet.Username = "ann@example.com";
-            CanvasApplication.Configuration.DefaultCredentialSet.Password = "secret1";
+            Excel.Workbook workbook = new Excel.Workbook(new Excel.Application());
+            StandIn.LogIn(server, workbook);
             return workbook;
         }
 

@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using CanvasApi = CanvasServer.CanvasServer;
+using Excel = Microsoft.Office.Interop.Excel;
 
 namespace SolleVex.Tests
 {
@@ -18,6 +19,22 @@ namespace SolleVex.Tests
             CanvasApi server = new CanvasApi(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SampleData"), port, pageSize);
             server.Start();
             return server;
+        }
+
+        /// <summary>A started add-in on the workbook, logged in as ann at the stand-in as the Settings dialog leaves it.</summary>
+        internal static ThisAddIn LogIn(CanvasApi server, Excel.Workbook workbook)
+        {
+            ThisAddIn addIn = new ThisAddIn { Application = workbook.Application };
+            addIn.Start();
+            CanvasApplication.ConfigurationStore.Activate();
+            CanvasApplication.ApplicationSettingsStore.Activate();
+            CanvasApplication.ApplicationRequestsHistory.Activate();
+            CanvasApplication.Configuration.DefaultCredentialSet.Username = "ann@example.com";
+            CanvasApplication.Configuration.DefaultCredentialSet.Password = "secret1";
+            CanvasApplication.Configuration.BaseCanvasAPIURL = server.Address;
+            CanvasApplication.Configuration.IsActivated = true;
+            CanvasApplication.ConfigurationStore.Write(CanvasApplication.Configuration);
+            return addIn;
         }
     }
 }

@@ -16,21 +16,11 @@ namespace SolleVex.Tests
     {
         private const string ResponseIdColumn = "Response ID";
 
-        /// <summary>A workbook logged in as ann against the stand-in, as a login in Settings leaves it.</summary>
+        /// <summary>The ribbon of a new workbook logged in as ann against the stand-in.</summary>
         private static Ribbon LoggedIn(CanvasApi server, out Excel.Workbook workbook)
         {
-            Excel.Application excel = new Excel.Application();
-            workbook = new Excel.Workbook(excel);
-            ThisAddIn addIn = new ThisAddIn { Application = excel };
-            addIn.Start();
-            CanvasApplication.ConfigurationStore.Activate();
-            CanvasApplication.ApplicationSettingsStore.Activate();
-            CanvasApplication.ApplicationRequestsHistory.Activate();
-            CanvasApplication.Configuration.DefaultCredentialSet.Username = "ann@example.com";
-            CanvasApplication.Configuration.DefaultCredentialSet.Password = "secret1";
-            CanvasApplication.Configuration.BaseCanvasAPIURL = server.Address;
-            CanvasApplication.Configuration.IsActivated = true;
-            return (Ribbon)addIn.Ribbon;
+            workbook = new Excel.Workbook(new Excel.Application());
+            return (Ribbon)StandIn.LogIn(server, workbook).Ribbon;
         }
 
         private static T Control<T>(frmSubmissions dialog, string name)
