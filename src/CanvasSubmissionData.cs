@@ -861,7 +861,8 @@ namespace SolleVex
             submissionImportPacket.AdHoc = submissionData.AdHoc;
             submissionImportPacket.ContinueFromLast = submissionData.ContinueFromLast;
 
-            // Setup Mapping
+            // Setup Mapping; a request without a mapsheet writes every column, even after a mapped one.
+            this.requestUsingDefinedColumns = false;
             if (submissionImportPacket.MapSheetName != null)
             {
                 this.requestUsingDefinedColumns = true;

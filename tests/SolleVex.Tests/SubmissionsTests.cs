@@ -143,6 +143,16 @@ namespace SolleVex.Tests
             }
         }
 
+        /// <summary>The request the dialog builds for Site Inspection and a date window, into its sheet.</summary>
+        private static SubmissionImportRequest Request(DateTime from, DateTime to)
+        {
+            SubmissionImportRequest request = new SubmissionImportRequest { Application = "Site Inspection", FormID = 101 };
+            request.ApplicationRequestHistory = new ApplicationRequestHistory(request.Application, ApplicationRequestHistory.REQUEST_TYPE.SUBMISSION);
+            request.Worksheets.Add(new SubmissionImportRequestWorksheet { WorksheetName = "Site Inspection", Append = false });
+            request.SecondsRange = new SubmissionImportRequestSecondsRange { StartSeconds = UnixTimeUtility.ConvertToUnixTimestamp(from), EndSeconds = UnixTimeUtility.ConvertToUnixTimestamp(to) };
+            return request;
+        }
+
         /// <summary>A sheet named Map holding the rows given, one array of cell texts a row.</summary>
         private static void MapSheet(Excel.Workbook workbook, params string[][] rows)
         {
@@ -189,6 +199,15 @@ namespace SolleVex.Tests
                 Assert.Equal(new[] { "Who", "Place", "" }, Enumerable.Range(1, 3).Select(col => (string)sheet.Cells[1, col].Text));
                 Assert.Equal(new[] { "carl@example.com", "ann@example.com", "carl@example.com" }, Column(workbook, "Site Inspection", "Who"));
                 Assert.Equal(new[] { "North yard", "Main office", "South gate" }, Column(workbook, "Site Inspection", "Place"));
+
+                // The dialog keeps one CanvasSubmissionData: a download without the map after a mapped one writes every column.
+                CanvasSubmissionData data = new CanvasSubmissionData();
+                SubmissionImportRequest mapped = Request(new DateTime(2026, 11, 1), new DateTime(2026, 11, 30));
+                mapped.Worksheets[0].MapSheetName = "Map";
+                mapped.Worksheets[0].Columns.Add(new SubmissionImportRequestWorksheetColumn { AppVersion = 2, ColumnName = "Place", ColumnPosition = 1, Label = "Site" });
+                data.GetSubmissionData(mapped, new SubmissionRequestStats(), new CancelAction(), null);
+                data.GetSubmissionData(Request(new DateTime(2026, 11, 1), new DateTime(2026, 11, 30)), new SubmissionRequestStats(), new CancelAction(), null);
+                Assert.Equal(new[] { "500100000001", "500200000002", "500300000003" }, Column(workbook, "Site Inspection", ResponseIdColumn));
             }
         }
     }
