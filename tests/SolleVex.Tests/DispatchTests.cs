@@ -15,21 +15,6 @@ namespace SolleVex.Tests
 {
     public class DispatchTests
     {
-        /// <summary>A sheet of the workbook named name, the rows typed in as a user enters them.</summary>
-        private static Excel.Worksheet Sheet(Excel.Workbook workbook, string name, params string[][] rows)
-        {
-            Excel.Worksheet sheet = workbook.Worksheets.Add(After: workbook.Worksheets[workbook.Worksheets.Count]);
-            sheet.Name = name;
-            for (int r = 0; r < rows.Length; r++)
-            {
-                for (int c = 0; c < rows[r].Length; c++)
-                {
-                    sheet.Cells[r + 1, c + 1].Value2 = rows[r][c];
-                }
-            }
-            return sheet;
-        }
-
         /// <summary>
         /// Uploads the sheet to the form as frmDispatch's Upload does, closing each message box that
         /// comes; gives the boxes as "caption: text" (Mono's message box holds its text in msgbox_text).
@@ -74,7 +59,7 @@ namespace SolleVex.Tests
             {
                 Excel.Workbook workbook = new Excel.Workbook(new Excel.Application(), "Book1");
                 Ribbon ribbon = (Ribbon)StandIn.LogIn(server, workbook).Ribbon;
-                Excel.Worksheet jobs = Sheet(workbook, "Jobs",
+                Excel.Worksheet jobs = StandIn.Sheet(workbook, "Jobs",
                     new[] { "User e-mail", "App Name", "Scheduled At", "Dispatch Name", "Description", "Duration", "Reminder", "Send Invite", "Department", "Site" },
                     new[] { "carl@example.com", "Site Inspection", "'12/14/2026 10:30", "North yard check", "Check the north yard", "60", "15", "TRUE", "Field", "North yard" },
                     new[] { "ann@example.com", "Site Inspection", "", "Main office check", "", "", "", "", "Office", "Main office" },
@@ -126,7 +111,7 @@ namespace SolleVex.Tests
             {
                 Excel.Workbook workbook = new Excel.Workbook(new Excel.Application());
                 StandIn.LogIn(server, workbook);
-                Excel.Worksheet jobs = Sheet(workbook, "Jobs",
+                Excel.Worksheet jobs = StandIn.Sheet(workbook, "Jobs",
                     new[] { "User e-mail", "Site", "Dispatch Status Column" },
                     new[] { "carl@example.com", "North yard", "DELIVERED - 12/01/2026  09:00:00 AM" },
                     new[] { "dave@example.com", "Back lot" },
@@ -149,10 +134,10 @@ namespace SolleVex.Tests
             {
                 Excel.Workbook workbook = new Excel.Workbook(new Excel.Application());
                 StandIn.LogIn(server, workbook);
-                Sheet(workbook, "NoEmail", new[] { "User", "Site" }, new[] { "carl@example.com", "North yard" });
-                Sheet(workbook, "BlankRow", new[] { "User e-mail", "Site" }, new[] { "carl@example.com", "North yard" }, new string[0], new[] { "ann@example.com", "Main office" });
-                Sheet(workbook, "NoValue", new[] { "Site", "User e-mail" }, new[] { "North yard", "carl@example.com" }, new[] { "Main office" });
-                Sheet(workbook, "OtherApp", new[] { "User e-mail", "App Name" }, new[] { "carl@example.com", "Site Inspection" }, new[] { "ann@example.com", "Delivery Check" });
+                StandIn.Sheet(workbook, "NoEmail", new[] { "User", "Site" }, new[] { "carl@example.com", "North yard" });
+                StandIn.Sheet(workbook, "BlankRow", new[] { "User e-mail", "Site" }, new[] { "carl@example.com", "North yard" }, new string[0], new[] { "ann@example.com", "Main office" });
+                StandIn.Sheet(workbook, "NoValue", new[] { "Site", "User e-mail" }, new[] { "North yard", "carl@example.com" }, new[] { "Main office" });
+                StandIn.Sheet(workbook, "OtherApp", new[] { "User e-mail", "App Name" }, new[] { "carl@example.com", "Site Inspection" }, new[] { "ann@example.com", "Delivery Check" });
 
                 string missingColumn = "Missing User E-mail Column. Please add the User E-mail column with the user to assign the dispatch to in worksheet ";
                 Assert.Equal(missingColumn + "NoEmail", Assert.ThrowsAny<CanvasException>(() => Dispatch("NoEmail", "Site Inspection")).Message);
@@ -170,7 +155,7 @@ namespace SolleVex.Tests
             {
                 Excel.Workbook workbook = new Excel.Workbook(new Excel.Application());
                 StandIn.LogIn(server, workbook);
-                Excel.Worksheet jobs = Sheet(workbook, "Jobs",
+                Excel.Worksheet jobs = StandIn.Sheet(workbook, "Jobs",
                     new[] { "User e-mail", "Visit Date", "Due Date", "Start", "Length", "Lap", "Arrive" },
                     new[] { "carl@example.com" });
                 string[] formats = { "dd/mm/yyyy", "yyyy/mm/dd", "h:mm AM/PM", "[h]:mm:ss", "mm:ss", "h:mm" };
@@ -186,7 +171,7 @@ namespace SolleVex.Tests
                 Assert.Equal(new[] { "13/12/2026", "2026/12/13", "01:30 PM", "13:30:15", "01:30", "13:30" },
                     new[] { "Visit Date", "Due Date", "Start", "Length", "Lap", "Arrive" }.Select(label => (string)item.Elements("DIEntry").Single(entry => (string)entry.Attribute("Label") == label).Attribute("Value")));
 
-                Sheet(workbook, "BadDate", new[] { "User e-mail", "Scheduled At" }, new[] { "ann@example.com", "'next week" });
+                StandIn.Sheet(workbook, "BadDate", new[] { "User e-mail", "Scheduled At" }, new[] { "ann@example.com", "'next week" });
                 Assert.Equal("Invalid Scheduled At Date.", Assert.ThrowsAny<CanvasException>(() => Dispatch("BadDate", "Site Inspection")).Message);
                 Assert.Single(server.DispatchItems);
             }

@@ -25,19 +25,7 @@ namespace SolleVex.Tests
         /// <summary>Adds a sheet with one comma-separated line a row.</summary>
         private static void AddSheet(Excel.Workbook workbook, string name, params string[] lines)
         {
-            Excel.Worksheet sheet = workbook.Worksheets.Add(After: workbook.Worksheets[workbook.Worksheets.Count]);
-            sheet.Name = name;
-            for (int row = 0; row < lines.Length; row++)
-            {
-                string[] values = lines[row].Split(',');
-                for (int column = 0; column < values.Length; column++)
-                {
-                    if (values[column].Length > 0)
-                    {
-                        sheet.Cells[row + 1, column + 1].Value = values[column];
-                    }
-                }
-            }
+            StandIn.Sheet(workbook, name, lines.Select(line => line.Split(',')).ToArray());
         }
 
         /// <summary>

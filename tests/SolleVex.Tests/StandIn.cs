@@ -36,5 +36,20 @@ namespace SolleVex.Tests
             CanvasApplication.ConfigurationStore.Write(CanvasApplication.Configuration);
             return addIn;
         }
+
+        /// <summary>A sheet of the workbook named name, the rows typed in as a user enters them.</summary>
+        internal static Excel.Worksheet Sheet(Excel.Workbook workbook, string name, params string[][] rows)
+        {
+            Excel.Worksheet sheet = workbook.Worksheets.Add(After: workbook.Worksheets[workbook.Worksheets.Count]);
+            sheet.Name = name;
+            for (int r = 0; r < rows.Length; r++)
+            {
+                for (int c = 0; c < rows[r].Length; c++)
+                {
+                    sheet.Cells[r + 1, c + 1].Value2 = rows[r][c];
+                }
+            }
+            return sheet;
+        }
     }
 }

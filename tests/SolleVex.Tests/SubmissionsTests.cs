@@ -153,32 +153,19 @@ namespace SolleVex.Tests
             return request;
         }
 
-        /// <summary>A sheet named Map holding the rows given, one array of cell texts a row.</summary>
-        private static void MapSheet(Excel.Workbook workbook, params string[][] rows)
-        {
-            Excel.Worksheet sheet = workbook.Worksheets.Cast<Excel.Worksheet>().FirstOrDefault(found => found.Name == "Map") ?? workbook.Worksheets.Add();
-            sheet.Name = "Map";
-            sheet.Cells.Clear();
-            for (int row = 0; row < rows.Length; row++)
-            {
-                for (int col = 0; col < rows[row].Length; col++)
-                {
-                    sheet.Cells[row + 1, col + 1].Value = rows[row][col];
-                }
-            }
-        }
-
         [Fact]
         public void AMapSheetWritesOnlyItsColumnsInItsOrderAndItsFaultsAreNamed()
         {
             using (CanvasApi server = StandIn.Start())
             {
                 Ribbon ribbon = LoggedIn(server, out Excel.Workbook workbook);
+                int faults = 0;
                 string MapFault(params string[][] rows)
                 {
-                    MapSheet(workbook, rows);
+                    string name = "Fault" + ++faults;
+                    StandIn.Sheet(workbook, name, rows);
                     MethodInfo load = typeof(frmSubmissions).GetMethod("LoadRequestWorksheetColumnsFromMapSheet", BindingFlags.NonPublic | BindingFlags.Instance);
-                    TargetInvocationException thrown = Assert.Throws<TargetInvocationException>(() => load.Invoke(new frmSubmissions(), new object[] { new SubmissionImportRequestWorksheet { MapSheetName = "Map" } }));
+                    TargetInvocationException thrown = Assert.Throws<TargetInvocationException>(() => load.Invoke(new frmSubmissions(), new object[] { new SubmissionImportRequestWorksheet { MapSheetName = name } }));
                     return Assert.IsType<CanvasSubmissionMapException>(thrown.InnerException).Message;
                 }
 
@@ -189,7 +176,7 @@ namespace SolleVex.Tests
                 Assert.Equal("Wildcard(s) were found but no Wildcard row was found.", MapFault(new[] { "Version", "Place" }, new[] { "2", "*" }));
                 Assert.Equal("No Values Found", MapFault(new[] { "Version", "Place" }, new[] { "2" }));
 
-                MapSheet(workbook, new[] { "Version", "Who", "Place" }, new[] { "2", "Username", "Site" });
+                StandIn.Sheet(workbook, "Map", new[] { "Version", "Who", "Place" }, new[] { "2", "Username", "Site" });
                 Assert.Equal(new[] { "Submission Download" }, Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 30), dialog =>
                 {
                     Control<RadioButton>(dialog, "rdoDownloadMap").Checked = true;
