@@ -855,7 +855,8 @@ namespace SolleVex
             // least one.
             Configuration.SubmissionImportRequestWorksheet submissionImportRequestWorksheet = submissionData.Worksheets[0];
 
-            submissionImportPacket.WorksheetName = submissionImportRequestWorksheet.WorksheetName;
+            // The sheet is created under its cleaned name (ExcelUtility.CreateWorkSheet), so it is looked up by that name too.
+            submissionImportPacket.WorksheetName = ExcelUtility.CreateValidWorksheetName(submissionImportRequestWorksheet.WorksheetName);
             submissionImportPacket.MapSheetName = submissionImportRequestWorksheet.MapSheetName;
             submissionImportPacket.ApplicationRequestHistory = submissionData.ApplicationRequestHistory;
             submissionImportPacket.AdHoc = submissionData.AdHoc;

@@ -137,13 +137,19 @@ namespace SolleVex.UserForms {
                     submissionImportRequest.FormID = selectedForm.Id;
 
                     if (this.rdoDownloadAutomatically.Checked) {
-                        // The sheet takes the name the existing-sheet check above looks for.
-                        submissionWorksheet.WorksheetName = CreateValidWorksheetName(this.cboAppNames.Text);
+                        // Excel limits sheet names to 31 characters.
+                        submissionWorksheet.WorksheetName =
+                            this.cboAppNames.Text.Length > 31 ?
+                                this.cboAppNames.Text.Substring(0, 31) :
+                                this.cboAppNames.Text;
                         submissionImportRequest.Worksheets.Add(submissionWorksheet);
                     }
 
                     if (this.rdoDownloadMap.Checked) {
-                        submissionWorksheet.WorksheetName = CreateValidWorksheetName(this.cboAppNames.Text);
+                        submissionWorksheet.WorksheetName =
+                            this.cboAppNames.Text.Length > 31 ?
+                                this.cboAppNames.Text.Substring(0, 31) :
+                                this.cboAppNames.Text;
                         submissionWorksheet.MapSheetName = this.cboMapConfiguration.Text;
                         submissionImportRequest.Worksheets.Add(submissionWorksheet);
                         try {

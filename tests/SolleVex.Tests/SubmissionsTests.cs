@@ -197,5 +197,22 @@ namespace SolleVex.Tests
                 Assert.Equal(new[] { "500100000001", "500200000002", "500300000003" }, Column(workbook, "Site Inspection", ResponseIdColumn));
             }
         }
+
+        [Fact]
+        public void ASheetNameExcelRefusesIsCleanedForTheSheetAndEveryLookupOfIt()
+        {
+            using (CanvasApi server = StandIn.Start(pageSize: 2))
+            {
+                LoggedIn(server, out Excel.Workbook workbook);
+                SubmissionImportRequest request = Request(new DateTime(2026, 11, 1), new DateTime(2026, 11, 30));
+                request.Worksheets[0].WorksheetName = "Site/Inspection";
+                CanvasApplication.IProgressStatusProgressAsync = new Progress<StatusProgressAsync>();
+
+                // Two pages, downloaded twice: the second page and the second download find the sheet made by the first.
+                new CanvasSubmissionData().GetSubmissionData(request, new SubmissionRequestStats(), new CancelAction(), null);
+                new CanvasSubmissionData().GetSubmissionData(request, new SubmissionRequestStats(), new CancelAction(), null);
+                Assert.Equal(new[] { "500100000001", "500200000002", "500300000003" }, Column(workbook, "Site_Inspection", ResponseIdColumn));
+            }
+        }
     }
 }
