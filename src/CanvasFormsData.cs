@@ -30,7 +30,7 @@ namespace SolleVex
             CanvasPermissions canvasPermissions = new CanvasPermissions { IsAsync = IsAsync };
             canvasPermissions.checkThatExcelConnectorIsEnabled(url, username, password, cancellationToken, useApiKey, apiKey);
             CanvasBase.Logger.Log(new Log { LogLevel = Log.LogLevels.INFO, Message = "Connecting" }, IsAsync);
-            rawresult = canvasConnection.GetForms(url, username, password, cancellationToken, formName, useApiKey, apiKey);
+            rawresult = canvasConnection.GetForms(url, username, password, cancellationToken, null, useApiKey, apiKey, formName);
             List<CanvasForm> forms = ConvertRawtoObject(rawresult);
             CanvasBase.Logger.Log(new Log { LogLevel = Log.LogLevels.INFO, Message = "Completed Test Connect" }, IsAsync);
             if (forms.Count > 0)
@@ -50,7 +50,7 @@ namespace SolleVex
             CanvasPermissions canvasPermissions = new CanvasPermissions { IsAsync = IsAsync };
             canvasPermissions.checkThatExcelConnectorIsEnabled(url, username, password, cancellationToken, useApiKey, apiKey);
             CanvasBase.Logger.Log(new Log { LogLevel = Log.LogLevels.INFO, Message = "Connecting" }, IsAsync);
-            rawresult = canvasConnection.GetForms(url, username, password, cancellationToken, formName, useApiKey, apiKey);
+            rawresult = canvasConnection.GetForms(url, username, password, cancellationToken, null, useApiKey, apiKey, formName);
             CanvasBase.Logger.Log(new Log { LogLevel = Log.LogLevels.INFO, Message = "Completed Test Connect" }, IsAsync);
             List<CanvasForm> canvasForms = ConvertRawtoObject(rawresult);
             if (canvasForms.Count > 0)

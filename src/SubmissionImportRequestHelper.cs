@@ -583,7 +583,7 @@ namespace SolleVex
             if (!sir.isValid(verifyAppNameAgainstCanvas))
             {
                 comSir.ResultCode = sir.ResultCode;
-                comSir.ResultMesssage = sir.ResultMessage;
+                comSir.ResultMessage = sir.ResultMessage;
 
                 return false;
             }

@@ -71,7 +71,7 @@ namespace SolleVex.Tests
         }
 
         /// <summary>The values of a column of the sheet, found by its header, below the header.</summary>
-        private static List<string> Column(Excel.Workbook workbook, string sheetName, string header)
+        internal static List<string> Column(Excel.Workbook workbook, string sheetName, string header)
         {
             Excel.Worksheet sheet = workbook.Worksheets[sheetName];
             int column = Enumerable.Range(1, 30).First(col => sheet.Cells[1, col].Text == header);
