@@ -214,6 +214,7 @@ namespace SolleVex.Classes
         #region raiseOnApplySubmission___cessing
         public void raiseOnApplySubmissionPreProcessing(string message)
         {
+            OnApplySubmissionPreProcessing?.Invoke(message);
             if (onPreSubmissionReqListener != null)
             {
                 // Failures of the pre-submission listener are ignored in the same way.
@@ -229,6 +230,7 @@ namespace SolleVex.Classes
 
         public void raiseOnApplySubmissionPostProcessing(string message)
         {
+            OnApplySubmissionPostProcessing?.Invoke(message);
             if (onPostSubmissionReqListener != null)
             {
                 // Unlike the other raise methods, a failure here is reported to the user, and the

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using SolleVex.Classes;
 using SolleVex.COM;
 using Xunit;
 using CanvasApi = CanvasServer.CanvasServer;
@@ -10,7 +11,7 @@ namespace SolleVex.Tests
 {
     public class MacroApiTests
     {
-        /// <summary>A macro object for the submission listeners, keeping what it is told.</summary>
+        /// <summary>A macro object for the submission listeners, keeping what it and the add-in's events are told.</summary>
         public class Listener
         {
             public List<string> Heard { get; } = new List<string>();
@@ -67,8 +68,16 @@ namespace SolleVex.Tests
                 Listener listener = new Listener();
                 solleVex.SetOnPreSubmissionReqListener(listener);
                 solleVex.SetOnPostSubmissionReqListener(listener);
+                ((SolleVexCOM)solleVex).OnApplySubmissionPreProcessing += message => listener.Heard.Add("Pre event: " + message);
+                ((SolleVexCOM)solleVex).OnApplySubmissionPostProcessing += message => listener.Heard.Add("Post event: " + message);
 
+                // Called without the test runner's context, so that the import's continuation runs on
+                // the thread pool and takes none of the runner's threads: Mono binds WinForms' context
+                // to the first of them, on which the dialog tests have to run.
+                SynchronizationContext runner = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(null);
                 solleVex.RunSubmissionImportRequest(request);
+                SynchronizationContext.SetSynchronizationContext(runner);
 
                 SubmissionImportRequest result = Completed(completed);
                 Assert.Equal(0, result.ResultCode);
@@ -79,6 +88,7 @@ namespace SolleVex.Tests
                 SubmissionWritePostResults only = Assert.Single(written);
                 Assert.Equal("Delivery Check", only.ApplicationName);
                 Assert.Equal(1, only.TotalSubmissionsProcessed);
+                Assert.Equal(new[] { "Pre event: Submission Request Processing Started.", "Pre: Submission Request Processing Started.", "Post event: Submission Request Processing Completed.", "Post: Submission Request Processing Completed." }, listener.Heard);
                 Assert.Equal(new[] { "Dock 4" }, SubmissionsTests.Column(workbook, "Delivery Check", "Site"));
             }
         }
