@@ -21,6 +21,8 @@ namespace SolleVex
         private static List<string> fieldsList;
 
         private CanvasDepartment department;
+        // The dialog that starts the upload; its message boxes are shown on the dialog's thread.
+        internal System.Windows.Forms.Control Dialog { get; set; }
         private static int currentRowPosition;
         private static bool firstRow;
 
@@ -127,16 +129,16 @@ namespace SolleVex
 
                     if (successfullRows > 0)
                     {
-                        System.Windows.Forms.MessageBox.Show("Successful upload of " + successfullRows + " rows.", "Dispatch Upload", System.Windows.Forms.MessageBoxButtons.OK);
+                        Dialog.Invoke((System.Windows.Forms.MethodInvoker)delegate { System.Windows.Forms.MessageBox.Show("Successful upload of " + successfullRows + " rows.", "Dispatch Upload", System.Windows.Forms.MessageBoxButtons.OK); });
                     }
 
                     if (!string.IsNullOrWhiteSpace(errorList))
                     {
                         // Caps the dialog text at 2000 characters plus "..." so a long list of
                         // failures still fits on screen.
-                        System.Windows.Forms.MessageBox.Show(
+                        Dialog.Invoke((System.Windows.Forms.MethodInvoker)delegate { System.Windows.Forms.MessageBox.Show(
                             "Dispatch Errors List:" + "\n " + (errorList.Length <= 2000 ? errorList : errorList.Substring(0, 2000) + "..."),
-                                "Dispatch Errors", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                                "Dispatch Errors", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error); });
                     }
                     
                     Logger.Log(new Log { LogLevel = Log.LogLevels.INFO, Message = string.Format("Upload Dispatch Data from {0} complete", item.WorksheetName) }, IsAsync, true);

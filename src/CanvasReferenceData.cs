@@ -27,6 +27,9 @@ namespace SolleVex
         //workbook object to get acess to all worksheets in the workbook
         private Workbook thisWorkbook;
 
+        //the dialog that starts the upload; its message boxes are shown on the dialog's thread
+        internal Control Dialog { get; set; }
+
         //to be invoked in the beginning of reference data upload process
         public EventHandler ApplyReferenceDataUploadPreProcessing;
         //to be invoked in the end of reference data upload process
@@ -207,11 +210,11 @@ namespace SolleVex
 
                 if (rowCount == 0)
                 {
-                    MessageBox.Show("Unsuccessful upload for worksheet " + refData.WorksheetName + ". No rows to upload.", "Reference Data Upload", MessageBoxButtons.OK);
+                    Dialog.Invoke((MethodInvoker)delegate { MessageBox.Show("Unsuccessful upload for worksheet " + refData.WorksheetName + ". No rows to upload.", "Reference Data Upload", MessageBoxButtons.OK); });
                 }
                 else
                 {
-                    MessageBox.Show("Successful upload of " + rowCount + " rows for the reference table " + refData.WorksheetName + ".", "Reference Data Upload", MessageBoxButtons.OK);
+                    Dialog.Invoke((MethodInvoker)delegate { MessageBox.Show("Successful upload of " + rowCount + " rows for the reference table " + refData.WorksheetName + ".", "Reference Data Upload", MessageBoxButtons.OK); });
                 }
             }
 

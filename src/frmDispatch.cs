@@ -130,17 +130,18 @@ namespace SolleVex
             };
             CanvasApplication.IProgressStatusProgressAsync = CanvasApplication.ProgressStatusProgressAsync;
             canvasDispatchData.IsAsync = true;
+            canvasDispatchData.Dialog = this;
             rawData = canvasDispatchData.PostDispatchData(dispatchRequest, cancelToken);
           }       
           catch (CanvasException cex)
           {
             log.Error(cex.Message);
-            MessageBox.Show(this, cex.Message, "Dispatch Upload Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            this.Invoke((MethodInvoker)delegate { MessageBox.Show(this, cex.Message, "Dispatch Upload Error", MessageBoxButtons.OK, MessageBoxIcon.Error); });
           }
           catch (Exception ex)
           {
             log.Error(ex.Message);
-            MessageBox.Show(this, ex.Message, "Dispatch Upload Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            this.Invoke((MethodInvoker)delegate { MessageBox.Show(this, ex.Message, "Dispatch Upload Error", MessageBoxButtons.OK, MessageBoxIcon.Error); });
           }
           finally
           {

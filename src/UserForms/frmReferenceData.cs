@@ -285,6 +285,7 @@ namespace SolleVex.UserForms
                         CanvasApplication.ProgressStatusProgressAsync;
 
                     canvasReferenceData.IsAsync = true;
+                    canvasReferenceData.Dialog = this;
                     rawdata = canvasReferenceData.PostReferenceData(referenceUpdateData,
                                                                     cancelToken, selectedDepartment);
                 }
@@ -294,12 +295,12 @@ namespace SolleVex.UserForms
 
                     log.Error(ex.Message);
 
-                    MessageBox.Show(
+                    this.Invoke((MethodInvoker)delegate { MessageBox.Show(
                         this,
                         ex.Message,
                         "Reference Data Error",
                         MessageBoxButtons.OK,
-                        MessageBoxIcon.Error);
+                        MessageBoxIcon.Error); });
                 }
                 finally
                 {

@@ -641,7 +641,7 @@ namespace SolleVex.UserForms {
                     // is refused.
                     if (departmentsList != null) {
                         if (!this.CheckIfSelected() && departmentsList.Count == 0) {
-                            MessageBox.Show("At least one Department must be selected.", "Submission Download Warning");
+                            this.Invoke((MethodInvoker)(() => MessageBox.Show("At least one Department must be selected.", "Submission Download Warning")));
                             isSubmissionExecuted = false;
                         } else {
                             rawData = this.canvasSubmissionData.GetSubmissionData(submissionImportRequest, stats, cancelAction, departmentsList);
@@ -651,7 +651,7 @@ namespace SolleVex.UserForms {
                     }
                 } catch (CanvasException ce) {
                     log.Error(ce.Message);
-                    MessageBox.Show(this, ce.Message, "Submission Download Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    this.Invoke((MethodInvoker)(() => MessageBox.Show(this, ce.Message, "Submission Download Error", MessageBoxButtons.OK, MessageBoxIcon.Error)));
                 } finally {
                     // Runs on the UI thread and executes even after an error or a cancel, so the
                     // button, spinner and saved settings are always reset.

@@ -16,7 +16,7 @@ namespace SolleVex.Tests
     public class DispatchTests
     {
         /// <summary>
-        /// Uploads the sheet to the form as frmDispatch's Upload does, closing each message box that
+        /// Uploads the sheet to the form as frmDispatch's Upload does, from a dialog on this thread, closing each message box that
         /// comes; gives the boxes as "caption: text" (Mono's message box holds its text in msgbox_text).
         /// </summary>
         private static List<string> Dispatch(string sheet, string form)
@@ -25,8 +25,10 @@ namespace SolleVex.Tests
             request.Worksheets.Add(new DispatchRequestWorksheet { WorksheetName = sheet, DestinationFormName = form });
             CanvasApplication.IProgressStatusProgressAsync = new Progress<StatusProgressAsync>();
             List<string> boxes = new List<string>();
+            using (Control dialog = new Control())
             using (System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 })
             {
+                dialog.CreateControl();
                 closer.Tick += (sender, e) =>
                 {
                     foreach (Form box in Application.OpenForms.Cast<Form>().ToList())
@@ -36,7 +38,7 @@ namespace SolleVex.Tests
                     }
                 };
                 closer.Start();
-                new CanvasDispatchData { IsAsync = true }.PostDispatchData(request, new CancellationTokenSource().Token);
+                new CanvasDispatchData { IsAsync = true, Dialog = dialog }.PostDispatchData(request, new CancellationTokenSource().Token);
             }
             return boxes;
         }

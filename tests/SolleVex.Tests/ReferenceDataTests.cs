@@ -40,11 +40,13 @@ namespace SolleVex.Tests
                 request.Worksheets.Add(new ReferenceUpdateWorksheet { WorksheetName = sheet, FirstColumnIsUserGroup = firstColumnIsUserGroup, Append = append });
             }
             CanvasApplication.IProgressStatusProgressAsync = new Progress<StatusProgressAsync>();
+            using (Control dialog = new Control())
             using (System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 50 })
             {
+                dialog.CreateControl();
                 closer.Tick += (sender, e) => Application.OpenForms.Cast<Form>().ToList().ForEach(box => box.Close());
                 closer.Start();
-                new CanvasReferenceData { IsAsync = true }.PostReferenceData(request, CancellationToken.None, department);
+                new CanvasReferenceData { IsAsync = true, Dialog = dialog }.PostReferenceData(request, CancellationToken.None, department);
             }
         }
 
