@@ -1,7 +1,8 @@
 // The host's file format: a workbook is a folder with one CSV file a sheet, "<sheet name>.csv", and
 // sheets.txt listing the sheets in order, each with its visibility ("Name<TAB>xlSheetVisible").
 // Without sheets.txt every CSV file is a visible sheet, in name order. Values are typed as Excel
-// types what is entered; a leading apostrophe keeps the rest as text.
+// types what is entered; a leading apostrophe keeps the rest as text. A sheet's cell comments are kept in
+// comments/<sheet name>.csv, a record of row, column and text each.
 
 using System;
 using System.Collections.Generic;
@@ -17,6 +18,7 @@ namespace ExcelHost
     internal static class WorkbookFolder
     {
         private const string SheetList = "sheets.txt";
+        private const string CommentFolder = "comments";
 
         private static readonly CultureInfo EnteredCulture = CultureInfo.GetCultureInfo("en-US");
 
@@ -49,6 +51,7 @@ namespace ExcelHost
                 }
                 sheet.Name = sheets[i][0];
                 Read(sheet, Path.Combine(folder, sheets[i][0] + ".csv"));
+                ReadComments(sheet, Path.Combine(folder, CommentFolder, sheets[i][0] + ".csv"));
                 loaded.Add(sheets[i][0]);
             }
             for (int i = 0; i < sheets.Count; i++)
@@ -64,10 +67,15 @@ namespace ExcelHost
             foreach (Excel.Worksheet sheet in sheets)
             {
                 Write(sheet, Path.Combine(folder, sheet.Name + ".csv"));
+                WriteComments(sheet, Path.Combine(folder, CommentFolder, sheet.Name + ".csv"));
             }
             foreach (string gone in loaded.Where(name => !sheets.Any(sheet => string.Equals(sheet.Name, name, StringComparison.OrdinalIgnoreCase))))
             {
                 File.Delete(Path.Combine(folder, gone + ".csv"));
+                if (File.Exists(Path.Combine(folder, CommentFolder, gone + ".csv")))
+                {
+                    File.Delete(Path.Combine(folder, CommentFolder, gone + ".csv"));
+                }
             }
             File.WriteAllLines(Path.Combine(folder, SheetList), sheets.Select(sheet => sheet.Name + "\t" + sheet.Visible));
         }
@@ -108,6 +116,61 @@ namespace ExcelHost
                     for (int column = 1; column <= columns; column++)
                     {
                         csv.WriteField(AsEntered(sheet.Cells[row, column].Value));
+                    }
+                    csv.NextRecord();
+                }
+            }
+        }
+
+        private static void ReadComments(Excel.Worksheet sheet, string path)
+        {
+            if (!File.Exists(path))
+            {
+                return;
+            }
+            using (StreamReader reader = new StreamReader(path))
+            using (CsvParser csv = new CsvParser(reader, Csv))
+            {
+                while (csv.Read())
+                {
+                    sheet.Cells[int.Parse(csv.Record[0]), int.Parse(csv.Record[1])].AddComment(csv.Record[2]);
+                }
+            }
+        }
+
+        // No file is left for a sheet without comments.
+        private static void WriteComments(Excel.Worksheet sheet, string path)
+        {
+            Excel.Range used = sheet.UsedRange;
+            List<string[]> comments = new List<string[]>();
+            for (int row = 1; row <= used.Row + used.Rows.Count - 1; row++)
+            {
+                for (int column = 1; column <= used.Column + used.Columns.Count - 1; column++)
+                {
+                    Excel.Comment comment = sheet.Cells[row, column].Comment;
+                    if (comment != null)
+                    {
+                        comments.Add(new[] { row.ToString(CultureInfo.InvariantCulture), column.ToString(CultureInfo.InvariantCulture), comment.text });
+                    }
+                }
+            }
+            if (File.Exists(path))
+            {
+                File.Delete(path);
+            }
+            if (comments.Count == 0)
+            {
+                return;
+            }
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            using (StreamWriter writer = new StreamWriter(path))
+            using (CsvWriter csv = new CsvWriter(writer, Csv))
+            {
+                foreach (string[] comment in comments)
+                {
+                    foreach (string field in comment)
+                    {
+                        csv.WriteField(field);
                     }
                     csv.NextRecord();
                 }
