@@ -496,17 +496,20 @@ namespace SolleVex
         private String ConvertCellValueToCanvasDate(char dateOrder, Range cell)
         {
             DateTime dateTime = cell.Value;
+            // A format that shows a time too (m/d/yyyy h:mm) keeps it, written as a time cell of that format is.
+            string format = ((string)cell.NumberFormat).ToUpper();
+            string time = !Regex.IsMatch(format, "H+:M+") ? "" : dateTime.ToString(format.Contains("AM/PM") ? " hh:mm tt" : format.Contains("S") ? " HH:mm:ss" : " HH:mm");
 
             switch (dateOrder)
             {
                 case 'D':                               // DMY
-                    return dateTime.ToString("dd/MM/yyyy");
+                    return dateTime.ToString("dd/MM/yyyy") + time;
 
                 case 'Y':                               // YMD
-                    return dateTime.ToString("yyyy/MM/dd");
+                    return dateTime.ToString("yyyy/MM/dd") + time;
 
                 default:                                // MDY and everything else
-                    return dateTime.ToString("MM/dd/yyyy");
+                    return dateTime.ToString("MM/dd/yyyy") + time;
             }
         }
 

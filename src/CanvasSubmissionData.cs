@@ -1297,8 +1297,13 @@ namespace SolleVex
                     stats.FirstResponseIdProcessed = submission.ResponseId;
                     firstSubmission = false;
                 }
-                stats.LastResponseIdProcessed = submission.ResponseId;
-                stats.LastResponseUploadDateTime = DateTime.ParseExact(submission.CreationDate, "MM/dd/yyyy HH:mm:ss", null, System.Globalization.DateTimeStyles.AssumeUniversal);
+                // The latest submission is kept, since departments are fetched one after another.
+                DateTime created = DateTime.ParseExact(submission.CreationDate, "MM/dd/yyyy HH:mm:ss", null, System.Globalization.DateTimeStyles.AssumeUniversal);
+                if (!stats.LastResponseUploadDateTime.HasValue || created >= stats.LastResponseUploadDateTime.Value)
+                {
+                    stats.LastResponseIdProcessed = submission.ResponseId;
+                    stats.LastResponseUploadDateTime = created;
+                }
                 stats.TotalSubmissionsProcessed++;
 
                 CanvasBase.Logger.Log(new Log()

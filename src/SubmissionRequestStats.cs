@@ -19,8 +19,8 @@ namespace SolleVex
         private int totalSubmissionsProcessed;
         private int totalRowsProcessed;
         private int totalRowsWritten;
-        private string firstResponseIdProcessed;
-        private string lastResponseIdProcessed;
+        private string firstResponseIdProcessed = "NONE";
+        private string lastResponseIdProcessed = "NONE";
         private DateTime? lastResponseUploadDateTime;
 
         private double totalCanvasGetSubmissionsMillis;
@@ -58,7 +58,7 @@ namespace SolleVex
         public string LastResponseIdProcessed { get => lastResponseIdProcessed; set => lastResponseIdProcessed = value; }
 
         /// <summary>
-        /// Creation date of the last submission processed; null until one is processed.
+        /// Creation date of the latest submission processed, whose id LastResponseIdProcessed holds; null until one is processed.
         /// </summary>
         public DateTime? LastResponseUploadDateTime { get => lastResponseUploadDateTime; set => lastResponseUploadDateTime = value; }
 

@@ -1182,6 +1182,7 @@ namespace SolleVex.UserForms {
             this.chkContinueFromLast.TabIndex = 7;
             this.chkContinueFromLast.Text = "Continue from last download";
             this.chkContinueFromLast.UseVisualStyleBackColor = true;
+            this.chkContinueFromLast.CheckedChanged += new System.EventHandler(this.chkContinueFromLast_CheckedChanged);
             // 
             // pnlDateContainer
             // 

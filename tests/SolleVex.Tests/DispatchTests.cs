@@ -158,10 +158,10 @@ namespace SolleVex.Tests
                 Excel.Workbook workbook = new Excel.Workbook(new Excel.Application());
                 StandIn.LogIn(server, workbook);
                 Excel.Worksheet jobs = StandIn.Sheet(workbook, "Jobs",
-                    new[] { "User e-mail", "Visit Date", "Due Date", "Start", "Length", "Lap", "Arrive" },
+                    new[] { "User e-mail", "Visit Date", "Due Date", "Start", "Length", "Lap", "Arrive", "Scheduled At" },
                     new[] { "carl@example.com" });
-                string[] formats = { "dd/mm/yyyy", "yyyy/mm/dd", "h:mm AM/PM", "[h]:mm:ss", "mm:ss", "h:mm" };
-                object[] values = { new DateTime(2026, 12, 13), new DateTime(2026, 12, 13), 0.5625, 0.5625 + 15 / 86400.0, 90 / 86400.0, 0.5625 };
+                string[] formats = { "dd/mm/yyyy", "yyyy/mm/dd", "h:mm AM/PM", "[h]:mm:ss", "mm:ss", "h:mm", "m/d/yyyy h:mm" };
+                object[] values = { new DateTime(2026, 12, 13), new DateTime(2026, 12, 13), 0.5625, 0.5625 + 15 / 86400.0, 90 / 86400.0, 0.5625, new DateTime(2026, 12, 20, 9, 30, 0) };
                 for (int i = 0; i < formats.Length; i++)
                 {
                     jobs.Cells[2, i + 2].NumberFormat = formats[i];
@@ -172,6 +172,8 @@ namespace SolleVex.Tests
                 XElement item = server.DispatchItems.Single();
                 Assert.Equal(new[] { "13/12/2026", "2026/12/13", "01:30 PM", "13:30:15", "01:30", "13:30" },
                     new[] { "Visit Date", "Due Date", "Start", "Length", "Lap", "Arrive" }.Select(label => (string)item.Elements("DIEntry").Single(entry => (string)entry.Attribute("Label") == label).Attribute("Value")));
+                // A date and time cell keeps its time.
+                Assert.Equal(new DateTime(2026, 12, 20, 9, 30, 0, DateTimeKind.Local).ToUniversalTime().ToString("MM/dd/yyyy HH:mm"), (string)item.Attribute("ScheduleAt"));
 
                 StandIn.Sheet(workbook, "BadDate", new[] { "User e-mail", "Scheduled At" }, new[] { "ann@example.com", "'next week" });
                 Assert.Equal("Invalid Scheduled At Date.", Assert.ThrowsAny<CanvasException>(() => Dispatch("BadDate", "Site Inspection")).Message);

@@ -90,6 +90,17 @@ namespace SolleVex.Tests
                 Assert.Equal(1, only.TotalSubmissionsProcessed);
                 Assert.Equal(new[] { "Pre event: Submission Request Processing Started.", "Pre: Submission Request Processing Started.", "Post event: Submission Request Processing Completed.", "Post: Submission Request Processing Completed." }, listener.Heard);
                 Assert.Equal(new[] { "Dock 4" }, SubmissionsTests.Column(workbook, "Delivery Check", "Site"));
+
+                // A window without submissions reports that no response id was processed.
+                completed.Clear();
+                SubmissionImportRequest empty = Request("Delivery Check");
+                empty.StartDate = new DateTime(2026, 12, 1);
+                empty.EndDate = new DateTime(2026, 12, 2);
+                SynchronizationContext.SetSynchronizationContext(null);
+                solleVex.RunSubmissionImportRequest(empty);
+                SynchronizationContext.SetSynchronizationContext(runner);
+                result = Completed(completed);
+                Assert.Equal(new[] { "NONE", "NONE" }, new[] { result.FirstResponseIdProcessed, result.LastResponseIdProcessed });
             }
         }
 

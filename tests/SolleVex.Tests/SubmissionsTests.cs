@@ -127,14 +127,24 @@ namespace SolleVex.Tests
                 Ribbon ribbon = LoggedIn(server, out Excel.Workbook workbook);
                 CanvasApplication.Configuration.ContinueFromLast = true;
                 Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 3));
-
-                Download(ribbon, DateTime.Today, DateTime.Today, dialog =>
+                bool datesEnabled = true;
+                Action<frmSubmissions> continueAppending = dialog =>
                 {
                     Control<CheckBox>(dialog, "chkContinueFromLast").Checked = true;
                     Control<CheckBox>(dialog, "chkAppendData").Checked = true;
-                });
+                    datesEnabled = Control<Panel>(dialog, "pnlDateContainer").Enabled;
+                };
 
+                Download(ribbon, DateTime.Today, DateTime.Today, continueAppending);
+
+                Assert.False(datesEnabled);
                 Assert.Equal(new[] { "500100000001", "500200000002", "500300000003" }, Column(workbook, "Site Inspection", ResponseIdColumn));
+
+                // Field and Office ticked, not All: Field's 5001 and 5003 are written before Office's 5002, and the history keeps the latest.
+                Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 30), dialog => ((CheckBox)Control<Panel>(dialog, "pnlDepartments").Controls[0]).Checked = false, DialogResult.Yes);
+                Download(ribbon, DateTime.Today, DateTime.Today, continueAppending);
+
+                Assert.Equal(new[] { "500100000001", "500300000003", "500200000002" }, Column(workbook, "Site Inspection", ResponseIdColumn));
                 ApplicationRequestsHistory stored = new ApplicationRequestsHistory(workbook);
                 stored.Load();
                 ApplicationRequestHistory history = stored.getRequestHistory("Site Inspection", ApplicationRequestHistory.REQUEST_TYPE.SUBMISSION);
