@@ -173,8 +173,8 @@ namespace SolleVex.Configuration
                 // blank or non-numeric cell makes the cast throw.
                 history.RequestType = (ApplicationRequestHistory.REQUEST_TYPE)row.Cells[REQUEST_HISTORY_COLUMNS.REQUEST_TYPE].Value2;
                 history.LastEndSecond = (long)row.Cells[REQUEST_HISTORY_COLUMNS.LAST_END_SECOND].Value2;
-                // A blank response cell has a null Value, and ToString then throws.
-                history.LastResponseID = (String)row.Cells[REQUEST_HISTORY_COLUMNS.LAST_RESPONSE_ID].Value.ToString();
+                // A blank response cell, saved before any submission came, reads back as "".
+                history.LastResponseID = Convert.ToString((object)row.Cells[REQUEST_HISTORY_COLUMNS.LAST_RESPONSE_ID].Value);
                 // Remembering the row lets later saves overwrite this record in place.
                 history.StorageRow = i;
                 

@@ -126,6 +126,11 @@ namespace SolleVex.Tests
             {
                 Ribbon ribbon = LoggedIn(server, out Excel.Workbook workbook);
                 CanvasApplication.Configuration.ContinueFromLast = true;
+                // A first download that fetches nothing stores a history without a response id, which the add-in loads when the workbook next opens.
+                Download(ribbon, new DateTime(2026, 12, 1), new DateTime(2026, 12, 2));
+                ApplicationRequestsHistory reopened = new ApplicationRequestsHistory(workbook);
+                reopened.Load();
+                Assert.Equal("", reopened.getRequestHistory("Site Inspection", ApplicationRequestHistory.REQUEST_TYPE.SUBMISSION).LastResponseID);
                 Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 3));
                 bool datesEnabled = true;
                 Action<frmSubmissions> continueAppending = dialog =>
