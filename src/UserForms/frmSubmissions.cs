@@ -270,11 +270,11 @@ namespace SolleVex.UserForms {
         }
 
         /// <summary>
-        /// Returns null when the department box is hidden. Returns an empty list when "All" is
+        /// Returns null when departments are off (no boxes). Returns an empty list when "All" is
         /// checked, which means every department. Otherwise returns the checked department names.
         /// </summary>
         public List<CanvasDepartmentModel> GetDepartmentsChecked() {
-            if (!this.pnlDepartments.Visible) {
+            if (this.pnlDepartments.Controls.Count == 0) {
                 return null;
             }
 

@@ -145,8 +145,12 @@ namespace SolleVex.Tests
                 Assert.False(datesEnabled);
                 Assert.Equal(new[] { "500100000001", "500200000002", "500300000003" }, Column(workbook, "Site Inspection", ResponseIdColumn));
 
-                // Field and Office ticked, not All: Field's 5001 and 5003 are written before Office's 5002, and the history keeps the latest.
-                Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 30), dialog => ((CheckBox)Control<Panel>(dialog, "pnlDepartments").Controls[0]).Checked = false, DialogResult.Yes);
+                // Field and Office ticked, not All, downloaded with the log showing: Field's 5001 and 5003 are written before Office's 5002, and the history keeps the latest.
+                Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 30), dialog =>
+                {
+                    ((CheckBox)Control<Panel>(dialog, "pnlDepartments").Controls[0]).Checked = false;
+                    Control<TabControl>(dialog, "tbcSubmissionContainer").SelectedIndex = 1;
+                }, DialogResult.Yes);
                 Download(ribbon, DateTime.Today, DateTime.Today, continueAppending);
 
                 Assert.Equal(new[] { "500100000001", "500300000003", "500200000002" }, Column(workbook, "Site Inspection", ResponseIdColumn));
