@@ -16,8 +16,9 @@ namespace SolleVex.Tests
     public class DispatchTests
     {
         /// <summary>
-        /// Uploads the sheet to the form as frmDispatch's Upload does, from a dialog on this thread, closing each message box that
-        /// comes; gives the boxes as "caption: text" (Mono's message box holds its text in msgbox_text).
+        /// Uploads the sheet to the form as frmDispatch's Upload does, from a dialog on this thread,
+        /// closing each message box that comes; gives the boxes as "caption: text" (Mono's message
+        /// box holds its text in msgbox_text).
         /// </summary>
         private static List<string> Dispatch(string sheet, string form)
         {
