@@ -158,7 +158,7 @@ namespace SolleVex.UserForms
 
                     string selectedDepartment = "";
 
-                    if (cbxDepartments.Visible)
+                    if (cbxDepartments.Items.Count > 0)
                     {
                         selectedDepartment = cbxDepartments.SelectedItem.ToString();
                     }

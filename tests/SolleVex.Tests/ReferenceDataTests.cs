@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using SolleVex.Configuration;
 using SolleVex.Exceptions;
+using SolleVex.UserForms;
 using Xunit;
 using CanvasApi = CanvasServer.CanvasServer;
 using Excel = Microsoft.Office.Interop.Excel;
@@ -60,11 +62,40 @@ namespace SolleVex.Tests
         {
             using (CanvasApi server = StandIn.Start())
             {
-                Excel.Workbook workbook = LoggedInWorkbook(server);
+                Excel.Workbook workbook = new Excel.Workbook(new Excel.Application());
+                Ribbon ribbon = (Ribbon)StandIn.LogIn(server, workbook).Ribbon;
                 AddSheet(workbook, "Sites", "Site,City", "North Yard,Leeds", "South Yard,York");
                 AddSheet(workbook, "Crews", "Crew,Lead,Size", "A,Ann,4");
 
-                Upload("Field", false, false, "Sites", "Crews");
+                // From the ribbon, as a user uploads: both sheets and Field chosen, Upload clicked with the Log tab showing; the dialog closes after the two success boxes.
+                HashSet<Form> boxes = new HashSet<Form>();
+                int ticks = 0;
+                using (System.Windows.Forms.Timer driver = new System.Windows.Forms.Timer { Interval = 100 })
+                {
+                    driver.Tick += (sender, e) =>
+                    {
+                        List<Form> forms = Application.OpenForms.Cast<Form>().ToList();
+                        frmReferenceData dialog = forms.OfType<frmReferenceData>().FirstOrDefault();
+                        forms.Where(form => form != dialog).ToList().ForEach(box => { boxes.Add(box); box.Close(); });
+                        T Control<T>(string name) => (T)typeof(frmReferenceData).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                        if (dialog != null && ticks++ == 0)
+                        {
+                            ListBox sheets = Control<ListBox>("lstSheetNames");
+                            sheets.ClearSelected();
+                            sheets.SetSelected(sheets.Items.IndexOf("Sites"), true);
+                            sheets.SetSelected(sheets.Items.IndexOf("Crews"), true);
+                            Control<ComboBox>("cbxDepartments").SelectedItem = "Field";
+                            Control<TabControl>("tbcReferenceUpdateContainer").SelectedIndex = 1;
+                            dialog.BeginInvoke((Action)Control<Button>("btnUpdate").PerformClick);
+                        }
+                        else if (dialog != null && forms.Count == 1 && (boxes.Count == 2 || ticks > 300))
+                        {
+                            dialog.Close();
+                        }
+                    };
+                    driver.Start();
+                    ribbon.OnReferenceData(null);
+                }
 
                 Assert.Equal(new[] { "Field/Crews", "Field/Sites" }, server.ReferenceTables.Keys.OrderBy(key => key));
                 XElement sites = server.ReferenceTables["Field/Sites"];
