@@ -965,6 +965,7 @@ namespace SolleVex.UserForms {
             } else {
                 this.pnlDateContainer.Enabled = true;
             }
+            setLastSubmissionEndDateValue();
         }
 
         private void cboAppNames_SelectedValueChanged(object sender, EventArgs e) {

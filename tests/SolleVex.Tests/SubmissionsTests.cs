@@ -133,11 +133,13 @@ namespace SolleVex.Tests
                 Assert.Equal("", reopened.getRequestHistory("Site Inspection", ApplicationRequestHistory.REQUEST_TYPE.SUBMISSION).LastResponseID);
                 Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 3));
                 bool datesEnabled = true;
+                string shownResponseId = null;
                 Action<frmSubmissions> continueAppending = dialog =>
                 {
                     Control<CheckBox>(dialog, "chkContinueFromLast").Checked = true;
                     Control<CheckBox>(dialog, "chkAppendData").Checked = true;
                     datesEnabled = Control<Panel>(dialog, "pnlDateContainer").Enabled;
+                    shownResponseId = Control<Label>(dialog, "lblLastResponseIDValue").Text;
                 };
 
                 Download(ribbon, DateTime.Today, DateTime.Today, continueAppending);
@@ -153,6 +155,7 @@ namespace SolleVex.Tests
                 }, DialogResult.Yes);
                 Download(ribbon, DateTime.Today, DateTime.Today, continueAppending);
 
+                Assert.Equal("500300000003", shownResponseId);
                 Assert.Equal(new[] { "500100000001", "500300000003", "500200000002" }, Column(workbook, "Site Inspection", ResponseIdColumn));
                 ApplicationRequestsHistory stored = new ApplicationRequestsHistory(workbook);
                 stored.Load();
