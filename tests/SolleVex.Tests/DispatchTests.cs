@@ -46,7 +46,7 @@ namespace SolleVex.Tests
 
         private static List<string> Items(Form dialog, string comboBox)
         {
-            ComboBox box = (ComboBox)typeof(frmDispatch).GetField(comboBox, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+            ComboBox box = StandIn.Control<ComboBox>(dialog, comboBox);
             return box.Items.Cast<object>().Select(box.GetItemText).ToList();
         }
 
@@ -71,20 +71,12 @@ namespace SolleVex.Tests
                 // The dialog offers the workbook's own sheets and the published forms.
                 List<string> sheets = null;
                 List<string> forms = null;
-                using (System.Windows.Forms.Timer reader = new System.Windows.Forms.Timer { Interval = 100 })
+                StandIn.Drive<frmDispatch>(() => ribbon.OnDispatch(null), dialog =>
                 {
-                    reader.Tick += (sender, e) =>
-                    {
-                        foreach (frmDispatch dialog in Application.OpenForms.OfType<frmDispatch>().ToList())
-                        {
-                            sheets = Items(dialog, "cboWorkSheets");
-                            forms = Items(dialog, "cboCanvasForms");
-                            dialog.Close();
-                        }
-                    };
-                    reader.Start();
-                    ribbon.OnDispatch(null);
-                }
+                    sheets = Items(dialog, "cboWorkSheets");
+                    forms = Items(dialog, "cboCanvasForms");
+                    dialog.Close();
+                }, captions => true);
                 Assert.Equal(new[] { "Sheet1", "Jobs" }, sheets);
                 Assert.Equal(new[] { "Site Inspection" }, forms);
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -68,34 +67,16 @@ namespace SolleVex.Tests
                 AddSheet(workbook, "Crews", "Crew,Lead,Size", "A,Ann,4");
 
                 // From the ribbon, as a user uploads: both sheets and Field chosen, Upload clicked with the Log tab showing; the dialog closes after the two success boxes.
-                HashSet<Form> boxes = new HashSet<Form>();
-                int ticks = 0;
-                using (System.Windows.Forms.Timer driver = new System.Windows.Forms.Timer { Interval = 100 })
+                StandIn.Drive<frmReferenceData>(() => ribbon.OnReferenceData(null), dialog =>
                 {
-                    driver.Tick += (sender, e) =>
-                    {
-                        List<Form> forms = Application.OpenForms.Cast<Form>().ToList();
-                        frmReferenceData dialog = forms.OfType<frmReferenceData>().FirstOrDefault();
-                        forms.Where(form => form != dialog).ToList().ForEach(box => { boxes.Add(box); box.Close(); });
-                        T Control<T>(string name) => (T)typeof(frmReferenceData).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
-                        if (dialog != null && ticks++ == 0)
-                        {
-                            ListBox sheets = Control<ListBox>("lstSheetNames");
-                            sheets.ClearSelected();
-                            sheets.SetSelected(sheets.Items.IndexOf("Sites"), true);
-                            sheets.SetSelected(sheets.Items.IndexOf("Crews"), true);
-                            Control<ComboBox>("cbxDepartments").SelectedItem = "Field";
-                            Control<TabControl>("tbcReferenceUpdateContainer").SelectedIndex = 1;
-                            dialog.BeginInvoke((Action)Control<Button>("btnUpdate").PerformClick);
-                        }
-                        else if (dialog != null && forms.Count == 1 && (boxes.Count == 2 || ticks > 300))
-                        {
-                            dialog.Close();
-                        }
-                    };
-                    driver.Start();
-                    ribbon.OnReferenceData(null);
-                }
+                    ListBox sheets = StandIn.Control<ListBox>(dialog, "lstSheetNames");
+                    sheets.ClearSelected();
+                    sheets.SetSelected(sheets.Items.IndexOf("Sites"), true);
+                    sheets.SetSelected(sheets.Items.IndexOf("Crews"), true);
+                    StandIn.Control<ComboBox>(dialog, "cbxDepartments").SelectedItem = "Field";
+                    StandIn.Control<TabControl>(dialog, "tbcReferenceUpdateContainer").SelectedIndex = 1;
+                    dialog.BeginInvoke((Action)StandIn.Control<Button>(dialog, "btnUpdate").PerformClick);
+                }, captions => captions.Count == 2);
 
                 Assert.Equal(new[] { "Field/Crews", "Field/Sites" }, server.ReferenceTables.Keys.OrderBy(key => key));
                 XElement sites = server.ReferenceTables["Field/Sites"];

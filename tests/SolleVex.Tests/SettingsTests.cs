@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using SolleVex.Configuration;
@@ -15,46 +14,19 @@ namespace SolleVex.Tests
 {
     public class SettingsTests
     {
-        private static void Enter(Form form, string field, string text)
-        {
-            ((TextBox)typeof(frmToolkitSettings).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Text = text;
-        }
-
         /// <summary>
         /// Settings from the ribbon, as a user logs in: fills the dialog, clicks OK, and closes each
         /// message box that comes, then the dialog if it is still open. Gives the message boxes' captions.
         /// </summary>
         private static List<string> LogIn(Ribbon ribbon, string username, string password, string url)
         {
-            List<string> captions = new List<string>();
-            int ticks = 0;
-            using (System.Windows.Forms.Timer driver = new System.Windows.Forms.Timer { Interval = 100 })
+            return StandIn.Drive<frmToolkitSettings>(() => ribbon.OnSettings(null), settings =>
             {
-                driver.Tick += (sender, e) =>
-                {
-                    List<Form> forms = Application.OpenForms.Cast<Form>().ToList();
-                    Form settings = forms.OfType<frmToolkitSettings>().FirstOrDefault();
-                    foreach (Form box in forms.Where(form => form != settings))
-                    {
-                        captions.Add(box.Text);
-                        box.Close();
-                    }
-                    if (settings != null && ticks++ == 0)
-                    {
-                        Enter(settings, "txtUserName", username);
-                        Enter(settings, "txtPassword", password);
-                        Enter(settings, "txtUrl", url);
-                        ((Button)typeof(frmToolkitSettings).GetField("btnOk", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(settings)).PerformClick();
-                    }
-                    else if (settings != null && (captions.Count > 0 || ticks > 100))
-                    {
-                        settings.Close();
-                    }
-                };
-                driver.Start();
-                ribbon.OnSettings(null);
-            }
-            return captions;
+                StandIn.Control<TextBox>(settings, "txtUserName").Text = username;
+                StandIn.Control<TextBox>(settings, "txtPassword").Text = password;
+                StandIn.Control<TextBox>(settings, "txtUrl").Text = url;
+                StandIn.Control<Button>(settings, "btnOk").PerformClick();
+            }, captions => captions.Count > 0);
         }
 
         [Fact]

@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Windows.Forms;
 using CanvasApi = CanvasServer.CanvasServer;
 using Excel = Microsoft.Office.Interop.Excel;
 
@@ -50,6 +54,47 @@ namespace SolleVex.Tests
                 }
             }
             return sheet;
+        }
+
+        /// <summary>A control of the dialog, found by its field's name.</summary>
+        internal static T Control<T>(Form dialog, string name)
+        {
+            return (T)dialog.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+        }
+
+        /// <summary>
+        /// A dialog of type T as a user works it: open shows it, act fills it and clicks once it shows,
+        /// each message box is answered with answer, and the dialog is closed when no box is open and
+        /// done says so of the captions, or after 30 s. Gives the message boxes' captions.
+        /// </summary>
+        internal static List<string> Drive<T>(Action open, Action<T> act, Func<List<string>, bool> done, DialogResult answer = DialogResult.OK) where T : Form
+        {
+            List<string> captions = new List<string>();
+            int ticks = 0;
+            using (Timer driver = new Timer { Interval = 100 })
+            {
+                driver.Tick += (sender, e) =>
+                {
+                    List<Form> forms = Application.OpenForms.Cast<Form>().ToList();
+                    T dialog = forms.OfType<T>().FirstOrDefault();
+                    foreach (Form box in forms.Where(form => form != dialog))
+                    {
+                        captions.Add(box.Text);
+                        box.DialogResult = answer;
+                    }
+                    if (dialog != null && ticks++ == 0)
+                    {
+                        act(dialog);
+                    }
+                    else if (dialog != null && forms.Count == 1 && (done(captions) || ticks > 300))
+                    {
+                        dialog.Close();
+                    }
+                };
+                driver.Start();
+                open();
+            }
+            return captions;
         }
     }
 }

@@ -23,11 +23,6 @@ namespace SolleVex.Tests
             return (Ribbon)StandIn.LogIn(server, workbook).Ribbon;
         }
 
-        private static T Control<T>(frmSubmissions dialog, string name)
-        {
-            return (T)typeof(frmSubmissions).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
-        }
-
         /// <summary>
         /// Submissions from the ribbon, as a user downloads: picks Site Inspection and the date window,
         /// lets <paramref name="choose"/> set the other options, clicks Download, answers each message
@@ -36,38 +31,16 @@ namespace SolleVex.Tests
         /// </summary>
         private static List<string> Download(Ribbon ribbon, DateTime from, DateTime to, Action<frmSubmissions> choose = null, DialogResult answer = DialogResult.No)
         {
-            List<string> captions = new List<string>();
-            int ticks = 0;
-            using (Timer driver = new Timer { Interval = 100 })
+            return StandIn.Drive<frmSubmissions>(() => ribbon.OnSubmissions(null), dialog =>
             {
-                driver.Tick += (sender, e) =>
-                {
-                    List<Form> forms = Application.OpenForms.Cast<Form>().ToList();
-                    frmSubmissions dialog = forms.OfType<frmSubmissions>().FirstOrDefault();
-                    foreach (Form box in forms.Where(form => form != dialog))
-                    {
-                        captions.Add(box.Text);
-                        box.DialogResult = answer;
-                    }
-                    if (dialog != null && ticks++ == 0)
-                    {
-                        ComboBox forms_ = Control<ComboBox>(dialog, "cboAppNames");
-                        forms_.SelectedItem = forms_.Items.Cast<CanvasForm>().Single(form => form.Name == "Site Inspection");
-                        Control<DateTimePicker>(dialog, "dtpFromDate").Value = from;
-                        Control<DateTimePicker>(dialog, "dtpToDate").Value = to;
-                        choose?.Invoke(dialog);
-                        // Clicked after this tick returns, so the timer ticks on while the overwrite question is open.
-                        dialog.BeginInvoke((Action)Control<Button>(dialog, "btnSubmission").PerformClick);
-                    }
-                    else if (dialog != null && forms.Count == 1 && (captions.Any(caption => caption != "Overwrite Submission Data") || ticks > 300))
-                    {
-                        dialog.Close();
-                    }
-                };
-                driver.Start();
-                ribbon.OnSubmissions(null);
-            }
-            return captions;
+                ComboBox forms = StandIn.Control<ComboBox>(dialog, "cboAppNames");
+                forms.SelectedItem = forms.Items.Cast<CanvasForm>().Single(form => form.Name == "Site Inspection");
+                StandIn.Control<DateTimePicker>(dialog, "dtpFromDate").Value = from;
+                StandIn.Control<DateTimePicker>(dialog, "dtpToDate").Value = to;
+                choose?.Invoke(dialog);
+                // Clicked after this tick returns, so the timer ticks on while the overwrite question is open.
+                dialog.BeginInvoke((Action)StandIn.Control<Button>(dialog, "btnSubmission").PerformClick);
+            }, captions => captions.Any(caption => caption != "Overwrite Submission Data"), answer);
         }
 
         /// <summary>The values of a column of the sheet, found by its header, below the header.</summary>
@@ -87,7 +60,7 @@ namespace SolleVex.Tests
                 List<string> listed = null;
 
                 Assert.Equal(new[] { "Submission Download" }, Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 30),
-                    dialog => listed = Control<ComboBox>(dialog, "cboAppNames").Items.Cast<CanvasForm>().Select(form => form.Name).ToList()));
+                    dialog => listed = StandIn.Control<ComboBox>(dialog, "cboAppNames").Items.Cast<CanvasForm>().Select(form => form.Name).ToList()));
 
                 Assert.Equal(new[] { "Site Inspection", "Delivery Check" }, listed);
                 Assert.Equal(new[] { "500100000001", "500200000002", "500300000003" }, Column(workbook, "Site Inspection", ResponseIdColumn));
@@ -107,7 +80,7 @@ namespace SolleVex.Tests
                 Ribbon ribbon = LoggedIn(server, out Excel.Workbook workbook);
 
                 Assert.Equal(new[] { "Submission Download Error", "Submission Download" }, Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 3),
-                    dialog => Control<CheckBox>(dialog, "chkAppendData").Checked = true));
+                    dialog => StandIn.Control<CheckBox>(dialog, "chkAppendData").Checked = true));
                 Assert.DoesNotContain(workbook.Worksheets.Cast<Excel.Worksheet>(), sheet => sheet.Name == "Site Inspection");
 
                 Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 3));
@@ -136,10 +109,10 @@ namespace SolleVex.Tests
                 string shownResponseId = null;
                 Action<frmSubmissions> continueAppending = dialog =>
                 {
-                    Control<CheckBox>(dialog, "chkContinueFromLast").Checked = true;
-                    Control<CheckBox>(dialog, "chkAppendData").Checked = true;
-                    datesEnabled = Control<Panel>(dialog, "pnlDateContainer").Enabled;
-                    shownResponseId = Control<Label>(dialog, "lblLastResponseIDValue").Text;
+                    StandIn.Control<CheckBox>(dialog, "chkContinueFromLast").Checked = true;
+                    StandIn.Control<CheckBox>(dialog, "chkAppendData").Checked = true;
+                    datesEnabled = StandIn.Control<Panel>(dialog, "pnlDateContainer").Enabled;
+                    shownResponseId = StandIn.Control<Label>(dialog, "lblLastResponseIDValue").Text;
                 };
 
                 Download(ribbon, DateTime.Today, DateTime.Today, continueAppending);
@@ -150,8 +123,8 @@ namespace SolleVex.Tests
                 // Field and Office ticked, not All, downloaded with the log showing: Field's 5001 and 5003 are written before Office's 5002, and the history keeps the latest.
                 Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 30), dialog =>
                 {
-                    ((CheckBox)Control<Panel>(dialog, "pnlDepartments").Controls[0]).Checked = false;
-                    Control<TabControl>(dialog, "tbcSubmissionContainer").SelectedIndex = 1;
+                    ((CheckBox)StandIn.Control<Panel>(dialog, "pnlDepartments").Controls[0]).Checked = false;
+                    StandIn.Control<TabControl>(dialog, "tbcSubmissionContainer").SelectedIndex = 1;
                 }, DialogResult.Yes);
                 Download(ribbon, DateTime.Today, DateTime.Today, continueAppending);
 
@@ -201,8 +174,8 @@ namespace SolleVex.Tests
                 StandIn.Sheet(workbook, "Map", new[] { "Version", "Who", "Place" }, new[] { "2", "Username", "Site" });
                 Assert.Equal(new[] { "Submission Download" }, Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 30), dialog =>
                 {
-                    Control<RadioButton>(dialog, "rdoDownloadMap").Checked = true;
-                    Control<ComboBox>(dialog, "cboMapConfiguration").SelectedItem = "Map";
+                    StandIn.Control<RadioButton>(dialog, "rdoDownloadMap").Checked = true;
+                    StandIn.Control<ComboBox>(dialog, "cboMapConfiguration").SelectedItem = "Map";
                 }));
                 Excel.Worksheet sheet = workbook.Worksheets["Site Inspection"];
                 Assert.Equal(new[] { "Who", "Place", "" }, Enumerable.Range(1, 3).Select(col => (string)sheet.Cells[1, col].Text));
