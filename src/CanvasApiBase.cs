@@ -147,7 +147,7 @@ namespace SolleVex
                     }
                     else
                     {
-                        requestUri = requestUri + "?" + parameters.ToString() + "&department=" + department;
+                        requestUri = requestUri + "?" + parameters.ToString() + "&department=" + HttpUtility.UrlEncode(department);
                     }
                     
                 }
@@ -307,11 +307,11 @@ namespace SolleVex
 
                 if (!useApiKey)
                 {
-                    requestUri +=  string.Format("?username={0}&password={1}", username, password);
+                    requestUri +=  string.Format("?username={0}&password={1}", HttpUtility.UrlEncode(username), HttpUtility.UrlEncode(password));
                 }
                 else
                 {
-                    requestUri += string.Format("?username={0}", username);
+                    requestUri += string.Format("?username={0}", HttpUtility.UrlEncode(username));
                     client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", apiKey);
                 }
 
@@ -322,7 +322,7 @@ namespace SolleVex
                 }
                 else
                 {
-                    requestUri += string.Format("&Department={0}", selectedDepartment);
+                    requestUri += string.Format("&Department={0}", HttpUtility.UrlEncode(selectedDepartment));
                 }
                 
                 TimeSpan timeOut = new TimeSpan(0, 5, 0);
@@ -368,11 +368,11 @@ namespace SolleVex
 
                 if (!useApiKey)
                 {
-                    requestUri += string.Format("?username={0}&password={1}", username, password);
+                    requestUri += string.Format("?username={0}&password={1}", HttpUtility.UrlEncode(username), HttpUtility.UrlEncode(password));
                 }
                 else
                 {
-                    requestUri += string.Format("?username={0}", username);
+                    requestUri += string.Format("?username={0}", HttpUtility.UrlEncode(username));
                     client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", apiKey);
                 }
 
@@ -423,11 +423,11 @@ namespace SolleVex
 
                 if (!useApiKey)
                 {
-                    requestUri += string.Format("?username={0}&password={1}", username, password);
+                    requestUri += string.Format("?username={0}&password={1}", HttpUtility.UrlEncode(username), HttpUtility.UrlEncode(password));
                 }
                 else
                 {
-                    requestUri += string.Format("?username={0}", username);
+                    requestUri += string.Format("?username={0}", HttpUtility.UrlEncode(username));
                     client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", apiKey);
                 }
 

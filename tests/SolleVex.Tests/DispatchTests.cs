@@ -100,6 +100,20 @@ namespace SolleVex.Tests
         }
 
         [Fact]
+        public void AUserWhoseNameAndPasswordHoldPlusAmpersandAndHashDispatchesToTheRowsDepartment()
+        {
+            using (CanvasApi server = StandIn.Start(dee: true))
+            {
+                Excel.Workbook workbook = new Excel.Workbook(new Excel.Application());
+                StandIn.LogIn(server, workbook, "dee+ops@example.com", "p&ss+w#rd");
+                StandIn.Sheet(workbook, "Jobs", new[] { "User e-mail", "Department" }, new[] { "carl@example.com", "Field" });
+
+                Assert.Equal(new[] { "Dispatch Upload: Successful upload of 1 rows." }, Dispatch("Jobs", "Site Inspection"));
+                Assert.Equal(new[] { "Field" }, server.DispatchItems.Select(item => (string)item.Attribute("Department")));
+            }
+        }
+
+        [Fact]
         public void ARefusedRowKeepsItsStatusAndItsErrorIsListedAndADeliveredRowIsNotSentAgain()
         {
             using (CanvasApi server = StandIn.Start())

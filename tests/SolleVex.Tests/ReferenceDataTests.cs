@@ -126,6 +126,20 @@ namespace SolleVex.Tests
         }
 
         [Fact]
+        public void AUserWhoseNameAndPasswordHoldPlusAmpersandAndHashUploadsToADepartmentNamedWithAnAmpersand()
+        {
+            using (CanvasApi server = StandIn.Start(dee: true))
+            {
+                Excel.Workbook workbook = new Excel.Workbook(new Excel.Application());
+                StandIn.LogIn(server, workbook, "dee+ops@example.com", "p&ss+w#rd");
+                AddSheet(workbook, "Sites", "Site,City", "North Yard,Leeds");
+
+                Upload("R&D", false, false, "Sites");
+                Assert.Equal(new[] { "R&D/Sites" }, server.ReferenceTables.Keys);
+            }
+        }
+
+        [Fact]
         public void FirstColumnIsUserGroupSendsThatColumnAndABlankUserGroupCellStopsTheUploadNamingRowAndColumn()
         {
             using (CanvasApi server = StandIn.Start())

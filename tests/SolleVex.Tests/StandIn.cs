@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using CanvasApi = CanvasServer.CanvasServer;
 using Excel = Microsoft.Office.Interop.Excel;
 
@@ -13,28 +14,45 @@ namespace SolleVex.Tests
 {
     internal static class StandIn
     {
-        /// <summary>Starts the Canvas API stand-in with its sample data on a free loopback port.</summary>
-        internal static CanvasApi Start(int pageSize = 20)
+        /// <summary>
+        /// Starts the Canvas API stand-in with its sample data on a free loopback port; with dee, on a copy of
+        /// it that adds dee+ops@example.com, whose password p&amp;ss+w#rd holds the characters a query reserves.
+        /// </summary>
+        internal static CanvasApi Start(int pageSize = 20, bool dee = false)
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            CanvasApi server = new CanvasApi(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SampleData"), port, pageSize);
+            string data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SampleData");
+            if (dee)
+            {
+                string copy = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+                Array.ForEach(Directory.GetFiles(data), file => File.Copy(file, Path.Combine(copy, Path.GetFileName(file))));
+                XElement users = XElement.Load(Path.Combine(copy, "users.xml"));
+                users.Add(new XElement("User", new XAttribute("Name", "dee+ops@example.com"), new XAttribute("Password", "p&ss+w#rd"), new XAttribute("Excel", "true")));
+                users.Save(Path.Combine(copy, "users.xml"));
+                data = copy;
+            }
+            CanvasApi server = new CanvasApi(data, port, pageSize);
+            if (dee)
+            {
+                Directory.Delete(data, true);
+            }
             server.Start();
             return server;
         }
 
-        /// <summary>A started add-in on the workbook, logged in as ann at the stand-in as the Settings dialog leaves it.</summary>
-        internal static ThisAddIn LogIn(CanvasApi server, Excel.Workbook workbook)
+        /// <summary>A started add-in on the workbook, logged in as ann (or the user given) at the stand-in as the Settings dialog leaves it.</summary>
+        internal static ThisAddIn LogIn(CanvasApi server, Excel.Workbook workbook, string username = "ann@example.com", string password = "secret1")
         {
             ThisAddIn addIn = new ThisAddIn { Application = workbook.Application };
             addIn.Start();
             CanvasApplication.ConfigurationStore.Activate();
             CanvasApplication.ApplicationSettingsStore.Activate();
             CanvasApplication.ApplicationRequestsHistory.Activate();
-            CanvasApplication.Configuration.DefaultCredentialSet.Username = "ann@example.com";
-            CanvasApplication.Configuration.DefaultCredentialSet.Password = "secret1";
+            CanvasApplication.Configuration.DefaultCredentialSet.Username = username;
+            CanvasApplication.Configuration.DefaultCredentialSet.Password = password;
             CanvasApplication.Configuration.BaseCanvasAPIURL = server.Address;
             CanvasApplication.Configuration.IsActivated = true;
             CanvasApplication.ConfigurationStore.Write(CanvasApplication.Configuration);
