@@ -21,32 +21,26 @@ namespace SolleVex
         /// <returns></returns>
         public static int GetLastRow(Microsoft.Office.Interop.Excel.Worksheet worksheet)
         {
-            // UsedRange.Rows.Count is a count of rows in the used range, not an absolute row
-            // number, so it equals the last row only when the used range starts in row 1. Example:
-            // data in rows 3 to 7 gives 5.
             var range = worksheet.UsedRange;
             var lastCell = (Microsoft.Office.Interop.Excel.Range)range
                                                      .SpecialCells(XlCellType.xlCellTypeLastCell, Type.Missing);
-            // The lastCell result is not used; the count comes from the used range.
-            return range.Rows.Count;
+            return lastCell.Row;
         }
 
         /// <summary>
-        /// Gets the number of columns in the used range. Like GetLastRow, this is the last column
-        /// only when the used range starts in column A.
+        /// Gets the last column in the worksheet
         /// </summary>
         public static int GetLastColumn(Microsoft.Office.Interop.Excel.Worksheet worksheet)
         {
             var range = worksheet.UsedRange;
             var lastCell = (Microsoft.Office.Interop.Excel.Range)range
                                                      .SpecialCells(XlCellType.xlCellTypeLastCell, Type.Missing);
-            return range.Columns.Count;
+            return lastCell.Column;
         }
 
         /// <summary>
         /// Returns the 1-based index of the first column whose header in row 1 matches columnName,
-        /// ignoring case, or -1 if none matches. The scan covers only as many columns as the used
-        /// range has.
+        /// ignoring case, or -1 if none matches. The scan runs to the last used column.
         /// </summary>
         public static int GetExcelColumnbyHeader(Microsoft.Office.Interop.Excel.Worksheet worksheet, string columnName)
         {
@@ -114,8 +108,6 @@ namespace SolleVex
         /// <param name="excludeLastColumn"></param>
         public static void CheckForEmptyData(ReferenceUpdateDataPacket referenceUpdateDataPacket, Microsoft.Office.Interop.Excel.Worksheet workSheet, bool excludeLastColumn = false)
         {
-            // Counts come from the used range, so the scan only lines up with sheet cells when
-            // that range starts at A1.
             int columnCount = GetLastColumn(workSheet);
             int rowCount = GetLastRow(workSheet);
 
@@ -235,8 +227,6 @@ namespace SolleVex
 
             var workBook = Globals.ThisAddIn.Application.ActiveWorkbook;
             var workSheet = workBook.Worksheets[workSheetName];
-            // The end cell is built from used-range counts while the start cell comes from the
-            // used range's real origin, so the two agree only when the used range starts at A1.
             var lastCell = GetLastCellRC(workSheetName);
             var firstCell = GetFirstCellRC(workSheetName);
             // Clear out the worksheet of existing data

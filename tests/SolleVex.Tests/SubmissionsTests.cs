@@ -89,6 +89,15 @@ namespace SolleVex.Tests
 
                 Download(ribbon, new DateTime(2026, 11, 4), new DateTime(2026, 11, 30), answer: DialogResult.Yes);
                 Assert.Equal(new[] { "500300000003" }, Column(workbook, "Site Inspection", ResponseIdColumn));
+
+                // Overwriting clears the whole of a sheet whose cells begin below row 1 and after column A.
+                Excel.Worksheet sheet = workbook.Worksheets["Site Inspection"];
+                sheet.Cells.Clear();
+                sheet.Cells[30, 3].Value2 = "old note";
+                sheet.Cells[31, 4].Value2 = "old note";
+                Download(ribbon, new DateTime(2026, 11, 4), new DateTime(2026, 11, 30), answer: DialogResult.Yes);
+                Assert.Equal(new[] { "500300000003" }, Column(workbook, "Site Inspection", ResponseIdColumn));
+                Assert.Equal("", sheet.Cells[31, 4].Text);
             }
         }
 
