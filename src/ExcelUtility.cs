@@ -49,10 +49,8 @@ namespace SolleVex
             Microsoft.Office.Interop.Excel.Range headerRow = (Microsoft.Office.Interop.Excel.Range)((Microsoft.Office.Interop.Excel.Range)worksheet.Rows[1]);
             for (int i = 1; i <= columnCount; i++)
             {
-                Console.Write(((Microsoft.Office.Interop.Excel.Range)headerRow.Columns[i]).Value.ToString());
-                // An empty header cell has a null Value, so ToString throws here before any later
-                // column is checked.
-                if(((Microsoft.Office.Interop.Excel.Range)headerRow.Columns[i]).Value.ToString().ToUpper() == columnName.ToUpper())
+                Console.Write((object)((Microsoft.Office.Interop.Excel.Range)headerRow.Columns[i]).Value);
+                if(Convert.ToString((object)((Microsoft.Office.Interop.Excel.Range)headerRow.Columns[i]).Value).ToUpper() == columnName.ToUpper())
                 {
                     columnIndex = i;
                     break;

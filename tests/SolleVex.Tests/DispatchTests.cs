@@ -65,7 +65,7 @@ namespace SolleVex.Tests
                 Excel.Worksheet jobs = StandIn.Sheet(workbook, "Jobs",
                     new[] { "User e-mail", "App Name", "Scheduled At", "Dispatch Name", "Description", "Duration", "Reminder", "Send Invite", "Department", "Site" },
                     new[] { "carl@example.com", "Site Inspection", "'12/14/2026 10:30", "North yard check", "Check the north yard", "60", "15", "TRUE", "Field", "North yard" },
-                    new[] { "ann@example.com", "Site Inspection", "", "Main office check", "", "", "", "", "Office", "Main office" },
+                    new[] { "ann@example.com", "Site Inspection", "", "Main office check", "", "", "", "", "Office", "Main office", "note without a header" },
                     new[] { "carl@example.com", "Site Inspection", "", "South gate check", "", "", "", "", "Field", "South gate" });
 
                 // The dialog offers the workbook's own sheets and the published forms.
@@ -94,7 +94,8 @@ namespace SolleVex.Tests
                 Assert.Equal(new[] { "Field", "Office", "Field" }, server.DispatchItems.Select(item => (string)item.Attribute("Department")));
                 Assert.Equal(new[] { "North yard", "Main office", "South gate" }, server.DispatchItems.Select(item => (string)item.Elements("DIEntry").Single(entry => (string)entry.Attribute("Label") == "Site").Attribute("Value")));
 
-                Assert.Equal("Dispatch Status Column", jobs.Cells[1, 11].Text);
+                // The status column goes after the note, whose header cell is blank.
+                Assert.Equal("Dispatch Status Column", jobs.Cells[1, 12].Text);
                 Assert.All(new[] { 2, 3, 4 }, row => Assert.StartsWith("DELIVERED - ", Status(jobs, row)));
             }
         }
