@@ -185,7 +185,7 @@ namespace SolleVex
 
                         // In continuation mode the end second becomes the next run's start,
                         // because the finally block in GetSubmissionData saves it as
-                        // LastEndSecond.
+                        // LastEndSecond once the retrieval has finished.
                         submissionImportRequest.SecondsRange.EndSeconds = UnixTimeUtility.ConvertToUnixTimestamp(nearestMinutePrevious);
                 }
 
@@ -514,6 +514,7 @@ namespace SolleVex
         async Task<string> GetSubmissionData(SolleVex.Configuration.SubmissionImportRequest submissionImportRequest, SubmissionRequestStats stats, CancelAction cancelAction)
         {
             string rawdata = String.Empty;
+            bool retrieved = false;
 
             // Run the retrieval on a background task.
             await Task.Run(() =>
@@ -526,6 +527,7 @@ namespace SolleVex
                     canvasSubmissionData.IsAsync = false;
 
                     rawdata = canvasSubmissionData.GetSubmissionData(submissionImportRequest, stats, cancelAction, new List<CanvasDepartmentModel>());
+                    retrieved = true;
                 }
                 catch (SolleVex.Exceptions.CanvasException ce)
                 {
@@ -538,9 +540,9 @@ namespace SolleVex
                     CanvasApplication.ApplicationSettings.LastSubmissionAppSelected = sir.AppName;
 
                     // History is only advanced for continuation or scheduled (non-ad-hoc)
-                    // requests, so an ad-hoc date-range import never shifts where the next
-                    // continuation starts.
-                    if (submissionImportRequest.ContinueFromLast || !(submissionImportRequest.AdHoc))
+                    // requests whose retrieval finished, so an ad-hoc date-range import or a failed
+                    // one never shifts where the next continuation starts.
+                    if (retrieved && (submissionImportRequest.ContinueFromLast || !(submissionImportRequest.AdHoc)))
                     {
                         submissionImportRequest.ApplicationRequestHistory.LastEndSecond = Convert.ToInt64(submissionImportRequest.SecondsRange.EndSeconds);
 

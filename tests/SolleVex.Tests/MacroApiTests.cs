@@ -101,6 +101,22 @@ namespace SolleVex.Tests
                 SynchronizationContext.SetSynchronizationContext(runner);
                 result = Completed(completed);
                 Assert.Equal(new[] { "NONE", "NONE" }, new[] { result.FirstResponseIdProcessed, result.LastResponseIdProcessed });
+
+                // A continuation that fails (appending to a sheet not there yet) leaves the next continuation where it was.
+                foreach (bool append in new[] { true, false })
+                {
+                    completed.Clear();
+                    SubmissionImportRequest continued = Request("Site Inspection");
+                    continued.ContinueFromLast = true;
+                    continued.AdHoc = false;
+                    continued.Append = append;
+                    SynchronizationContext.SetSynchronizationContext(null);
+                    solleVex.RunSubmissionImportRequest(continued);
+                    SynchronizationContext.SetSynchronizationContext(runner);
+                    result = Completed(completed);
+                    Assert.Equal(append ? 3 : 0, result.ResultCode);
+                }
+                Assert.Equal(3, result.TotalSubmissionsProcessed);
             }
         }
 
