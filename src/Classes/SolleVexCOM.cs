@@ -97,13 +97,13 @@ namespace SolleVex.Classes
 
         /// <summary>
         /// async void, so the COM caller gets control back at the first await and learns the
-        /// outcome only through the completion callback macro; an exception after that await is not
-        /// returned to the caller.
+        /// outcome only through the completion callback macro; an exception from the import reaches
+        /// that macro as a retrieval error, not the caller.
         /// </summary>
         public async void RunSubmissionImportRequest(dynamic comSir, bool verifyAppNameAgainstCanvas = false)
         {
-            // NotifyAsync is held false while the import runs and set back to true afterwards; if
-            // the awaited call throws, the lines after it never run and it stays false.
+            // NotifyAsync is held false while the import runs and set back to true afterwards,
+            // also when the import throws.
             CanvasApplication.NotifyAsync = false;
 
             // The write-post callback name is published on the shared
@@ -113,8 +113,17 @@ namespace SolleVex.Classes
                 comSir.SubmissionWritePostCallbackFunctionName;
 
             SubmissionImportRequestHelper sirHelper = new SubmissionImportRequestHelper();
-            SolleVex.COM.SubmissionImportRequest sirResult  =
-                await sirHelper.RunSubmissionImportRequest(comSir, verifyAppNameAgainstCanvas);
+            SolleVex.COM.SubmissionImportRequest sirResult;
+            try
+            {
+                sirResult = await sirHelper.RunSubmissionImportRequest(comSir, verifyAppNameAgainstCanvas);
+            }
+            catch (Exception ex)
+            {
+                sirResult = new COM.SubmissionImportRequest();
+                sirResult.ResultCode = (int)COM.SubmissionImportRequest.RESULT.RETRIEVAL_ERROR;
+                sirResult.ResultMessage = String.Format("Error retrieving submission data:  {0}", ex.Message);
+            }
 
             CanvasApplication.NotifyAsync = true;
             CanvasApplication.SolleVexCOM.SubmissionWritePostCallbackFunctionName = null;
