@@ -402,8 +402,8 @@ namespace SolleVex
                         }
 
                         // In the Submission Info column, only "*" or the tag text itself produces
-                        // the info columns. Any other non-empty value adds nothing and does not
-                        // move columnPosition.
+                        // the info columns. Any other non-empty value adds nothing but still
+                        // reserves their positions, as an empty cell does.
                         if (hasSubmissionInfoColumn && j == submissionInfoTagCol)
                         {
                             if (colVal.Trim() == "*" || colVal.ToUpper().Equals("Submission Info".ToUpper()))
@@ -420,6 +420,10 @@ namespace SolleVex
 
                                     columnPosition++;
                                 }                                   
+                            }
+                            else
+                            {
+                                columnPosition += submissionInfoColumnsCount;
                             }
                         }
                         else

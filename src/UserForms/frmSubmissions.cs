@@ -446,7 +446,8 @@ namespace SolleVex.UserForms {
 
                             if (foundSubInfo && i == submissionInfoTagCol) {
                                 // Only "*" or the tag text itself expands into the full set of
-                                // info columns, using this row's version number.
+                                // info columns, using this row's version number; other text skips
+                                // them as an empty cell does.
                                 if (label.Trim() == "*" || label.ToUpper().Equals("Submission Info".ToUpper())) {
                                     foreach (Utility.SubmissionInfoColumn submissionInfoColumn in Utility.submissionInfoColumns) {
                                         SubmissionImportRequestWorksheetColumn submissionWorksheetColumn = new SubmissionImportRequestWorksheetColumn();
@@ -458,6 +459,8 @@ namespace SolleVex.UserForms {
                                         hasAtLeastOneCol = true;
                                         lastCol++;
                                     }
+                                } else {
+                                    lastCol = lastCol + (Utility.submissionInfoColumns.Length);
                                 }
                             } else {
                                 responseColumn = readExcelCellString(worksheet, 1, i);

@@ -117,6 +117,17 @@ namespace SolleVex.Tests
                     Assert.Equal(append ? 3 : 0, result.ResultCode);
                 }
                 Assert.Equal(3, result.TotalSubmissionsProcessed);
+
+                // Text other than the tag under Submission Info keeps the later columns where the header puts them.
+                completed.Clear();
+                StandIn.Sheet(workbook, "Map", new[] { "Version", "Submission Info", "Place" }, new[] { "1", "Submission Info", "Site" }, new[] { "2", "none", "Site" });
+                SubmissionImportRequest mapped = Request("Site Inspection");
+                mapped.MapSheetName = "Map";
+                SynchronizationContext.SetSynchronizationContext(null);
+                solleVex.RunSubmissionImportRequest(mapped);
+                SynchronizationContext.SetSynchronizationContext(runner);
+                Assert.Equal(0, Completed(completed).ResultCode);
+                Assert.Equal(new[] { "North yard", "Main office", "South gate" }, SubmissionsTests.Column(workbook, "Site Inspection", "Place"));
             }
         }
 

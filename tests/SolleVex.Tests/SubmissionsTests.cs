@@ -191,6 +191,15 @@ namespace SolleVex.Tests
                 Assert.Equal(new[] { "carl@example.com", "ann@example.com", "carl@example.com" }, Column(workbook, "Site Inspection", "Who"));
                 Assert.Equal(new[] { "North yard", "Main office", "South gate" }, Column(workbook, "Site Inspection", "Place"));
 
+                // Text other than the tag under Submission Info keeps the later columns where the header puts them.
+                StandIn.Sheet(workbook, "Tagged", new[] { "Version", "Submission Info", "Place" }, new[] { "1", "Submission Info", "Site" }, new[] { "2", "none", "Site" });
+                Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 30), dialog =>
+                {
+                    StandIn.Control<RadioButton>(dialog, "rdoDownloadMap").Checked = true;
+                    StandIn.Control<ComboBox>(dialog, "cboMapConfiguration").SelectedItem = "Tagged";
+                }, DialogResult.Yes);
+                Assert.Equal(new[] { "North yard", "Main office", "South gate" }, Column(workbook, "Site Inspection", "Place"));
+
                 // The dialog keeps one CanvasSubmissionData: a download without the map after a mapped one writes every column.
                 CanvasSubmissionData data = new CanvasSubmissionData();
                 SubmissionImportRequest mapped = Request(new DateTime(2026, 11, 1), new DateTime(2026, 11, 30));
