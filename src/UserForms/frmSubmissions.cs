@@ -1359,7 +1359,7 @@ namespace SolleVex.UserForms {
             this.cboAppNames.Margin = new System.Windows.Forms.Padding(4);
             this.cboAppNames.Name = "cboAppNames";
             this.cboAppNames.Size = new System.Drawing.Size(745, 28);
-            this.cboAppNames.Sorted = true;
+            this.cboAppNames.Sorted = false;
             this.cboAppNames.TabIndex = 2;
             this.cboAppNames.SelectedValueChanged += new System.EventHandler(this.cboAppNames_SelectedValueChanged);
             // 
