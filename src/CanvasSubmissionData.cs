@@ -448,8 +448,8 @@ namespace SolleVex
                 }
                 // Every filled header cell must carry a comment. The comment's text is the column
                 // ID that WriteToExcel stored with AddComment.
-                String commentOnCol = columnsRow.Cells[count].Comment.text;
-                if (commentOnCol.IndexOf("CXLID") == -1)
+                String commentOnCol = columnsRow.Cells[count].Comment?.text;
+                if (commentOnCol == null || commentOnCol.IndexOf("CXLID") == -1)
                 {
                     throw new Exceptions.CanvasSubmissionException("Missing Header Row CXLID Comment");
                 }
