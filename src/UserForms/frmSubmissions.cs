@@ -97,8 +97,9 @@ namespace SolleVex.UserForms {
                 }
             }
 
-            // Declining the overwrite switches to append rather than cancelling the download.
-            if (worksheetExists == true && (!chkAppendData.Checked)) {
+            // Declining the overwrite switches to append rather than cancelling the download. A
+            // click that cancels the running download asks nothing.
+            if (btnSubmission.Tag.ToString() == BUTTONMAINTAG && worksheetExists == true && (!chkAppendData.Checked)) {
                 DialogResult overwriteConfirmation = MessageBox.Show(this, "Data currently exists. Would you like to overwrite?", "Overwrite Submission Data", MessageBoxButtons.YesNo);
                 if (overwriteConfirmation != DialogResult.Yes) {
                     chkAppendData.Checked = true;
@@ -536,7 +537,7 @@ namespace SolleVex.UserForms {
                     return submissionInfoTagCol; //Formats the position to be in the correct position when there are sub info columns
                 } else {
                     if ((colAndPos.columnPos + 1) < submissionInfoTagCol) {
-                        return colAndPos.columnPos; //Formats the position to be in the correct position when there are rows after sub info. 
+                        return colAndPos.columnPos + 1; //Headers before the sub info tag keep position + 1.
                     } else {
                         return colAndPos.columnPos + 2 - submissionInfoColumnsCount; //Formats the position to be in the correct position when there are rows after sub info. 
                     }
