@@ -750,7 +750,7 @@ namespace SolleVex
                                             FormId = System.Convert.ToInt32(sub.Element("Form").Attribute("Id").Value),
                                             FormName = sub.Element("Form").Element("Name").Value.ToString(),
                                             Version = System.Convert.ToInt32(sub.Element("Form").Element("Version").Value),
-                                            Status = sub.Element("Form").Element("Status").ToString(),
+                                            Status = sub.Element("Form").Element("Status").Value,
                                             CreationDate = String.Format("{0:MM/dd/yyyy HH:mm:ss}", Convert.ToDateTime(sub.Element("Date").Value)),
                                             DeviceDate = String.Format("{0:MM/dd/yyyy HH:mm:ss}", Convert.ToDateTime(sub.Element("DeviceDate").Value)),
                                             UserName = sub.Element("UserName").Value.ToString(),
@@ -779,6 +779,8 @@ namespace SolleVex
 
             for (int x = 0; x <= submissionImportResult.Submissions.Count - 1; x++)
             {
+                // Each submission's process time is measured on its own.
+                sw.Restart();
                 List<Cell> rowCells = new List<Cell>();
                 Submission submission = submissionImportResult.Submissions[x];
 
