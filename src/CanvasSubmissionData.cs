@@ -1250,14 +1250,14 @@ namespace SolleVex
                 }
                 else
                 {
-                    // Fresh mapped write: headers are written for positions 1, 2, 3 and so on,
-                    // stopping at the first gap. A mapsheet that defines positions 1, 2 and 4 gets
-                    // headers only in 1 and 2.
-                    for (int cellPos = 1; true; cellPos++)
+                    // Fresh mapped write: headers are written for every position the mapsheet
+                    // defines, up to the last one. A mapsheet that defines positions 1, 2 and 4 gets
+                    // headers in 1, 2 and 4, and position 3 stays empty.
+                    for (int cellPos = 1; cellPos <= this.definedColumnsByColumnPos.Keys.Max(); cellPos++)
                     {
                         if (!definedColumnsByColumnPos.ContainsKey(cellPos))
                         {
-                            break;
+                            continue;
                         }
                         columnsRow.Cells[cellPos].Value = this.definedColumnsByColumnPos[cellPos];
                         firstRowLength++;

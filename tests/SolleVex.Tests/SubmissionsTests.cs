@@ -199,6 +199,14 @@ namespace SolleVex.Tests
                     StandIn.Control<ComboBox>(dialog, "cboMapConfiguration").SelectedItem = "Tagged";
                 }, DialogResult.Yes);
                 Assert.Equal(new[] { "North yard", "Main office", "South gate" }, Column(workbook, "Site Inspection", "Place"));
+                // A map whose only row leaves Submission Info empty still heads the later columns.
+                StandIn.Sheet(workbook, "Untagged", new[] { "Version", "Submission Info", "Place" }, new[] { "2", "", "Site" });
+                Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 30), dialog =>
+                {
+                    StandIn.Control<RadioButton>(dialog, "rdoDownloadMap").Checked = true;
+                    StandIn.Control<ComboBox>(dialog, "cboMapConfiguration").SelectedItem = "Untagged";
+                }, DialogResult.Yes);
+                Assert.Equal(new[] { "North yard", "Main office", "South gate" }, Column(workbook, "Site Inspection", "Place"));
 
                 // The dialog keeps one CanvasSubmissionData: a download without the map after a mapped one writes every column.
                 CanvasSubmissionData data = new CanvasSubmissionData();
