@@ -95,12 +95,12 @@ namespace SolleVex.Configuration
             // settings, not the values captured at type load.
             ResetProxyValues();
 
-            // With the proxy off, Proxy is null, UseProxy is false and the current Windows
-            // credentials go to the target server; with it on, the proxy credentials are used for
-            // both.
+            // With the proxy off, Proxy is null and UseProxy is false; with it on, the proxy
+            // credentials go to the proxy alone. The target server gets the current Windows
+            // credentials either way.
             HttpClientHandler hndlr = new HttpClientHandler()
             {
-                Credentials = proxyEnabled ? GetNetworkCredentialForProxy() : CredentialCache.DefaultCredentials,
+                Credentials = CredentialCache.DefaultCredentials,
                 Proxy = proxyEnabled ? GetProxy() : null,
                 UseProxy = proxyEnabled,
             };
