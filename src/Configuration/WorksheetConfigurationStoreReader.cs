@@ -53,13 +53,14 @@ namespace SolleVex.Configuration
         }
 
         /// <summary>
-        /// Replaces the targets and reads them. The row and level cursors are not reset, so a
-        /// second call on the same instance carries on from where the previous read stopped.
+        /// Replaces the targets and reads them from the top-left cell.
         /// </summary>
         public void read(Configuration configuration, Excel.Worksheet worksheet)
         {
             this.configuration = configuration;
             this.configurationWorksheet = worksheet;
+            this.currentRow = 1;
+            this.currentLevel = 1;
 
             this.read();
         }
@@ -760,9 +761,9 @@ namespace SolleVex.Configuration
                                 throw new Exceptions.CanvasConfigurationReadException("Invalid description.", this.currentRow, this.currentLevel + 1);
                             }
 
-                            // Rejects a Default row when a default has already been registered
-                            // from an earlier set.
-                            if (configuration.DefaultCredentialSetSet)
+                            // Rejects a Default row of TRUE when a default has already been
+                            // registered from an earlier set.
+                            if (tempBoolean.Value && configuration.DefaultCredentialSetSet)
                             {
                                 throw new Exceptions.CanvasConfigurationReadException("More than one default credential set specified.", this.currentRow, this.currentLevel + 1);
                             }

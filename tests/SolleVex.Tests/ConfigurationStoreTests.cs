@@ -35,6 +35,8 @@ namespace SolleVex.Tests
             written.DefaultCredentialSet.ApiKey = "key-1";
             written.DefaultCredentialSet.UseApiKey = true;
             written.BaseCanvasAPIURL = "http://127.0.0.1:8080/apps/services/";
+            // A second set, written after the default one and marked as not the default.
+            written.CredentialSets.Add("Other", new CredentialSet { Name = "Other", Username = "bob@example.com", Password = "secret2", DefaultCredential = false });
             Assert.True(store.Write(written));
 
             Config read = (Config)store.Read();
