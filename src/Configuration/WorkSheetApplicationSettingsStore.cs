@@ -57,7 +57,7 @@ namespace SolleVex.Configuration
 
         /// <summary>
         /// Both counters are 1-based to match Excel's Cells indexing; currentRow only moves
-        /// forward, so reading again needs a new instance.
+        /// forward, and reading a new sheet starts it again at row 1.
         /// </summary>
         private int currentRow = 1;
         private int currentLevel = 1;
@@ -79,6 +79,7 @@ namespace SolleVex.Configuration
         {
             this.applicationSettings = applicationSettings;
             this.applicationSettingsWorkSheet = worksheet;
+            this.currentRow = 1;
             read();
         }
 
@@ -125,9 +126,9 @@ namespace SolleVex.Configuration
 
                             InteropLastSubmissionReceived = Convert.ToInt64(temp);
 
-                            // A long never equals a string, so this condition is always true and
-                            // the stored value is always 0.
-                            if (!InteropLastSubmissionReceived.Equals(WorkSheetApplicationSettingsConstants.APP_SETTING_LAST_SUBMISSION_RETRIEVED))
+                            // A long never equals the key text, so the value read is kept; a cell
+                            // holding the key text, or none, has already read as null and so as 0.
+                            if (InteropLastSubmissionReceived.Equals(WorkSheetApplicationSettingsConstants.APP_SETTING_LAST_SUBMISSION_RETRIEVED))
                                 
                                 InteropLastSubmissionReceived = 0;
                             
@@ -141,7 +142,7 @@ namespace SolleVex.Configuration
                          
                             // A blank cell, or a cell holding the setting's own key text, is
                             // treated as no selection and stored as an empty string.
-                            if(this.lastAppSelected == null || this.lastAppSelected.Equals(WorkSheetApplicationSettingsConstants.APP_SETTING_LAST_APP_SELECTED))
+                            if(this.lastAppSelected == null || this.lastAppSelected.Equals(WorkSheetApplicationSettingsConstants.APP_SETTING_LAST_SUBMISSION_APP_SELECTED))
 
                                 lastAppSelected = string.Empty;
                             
@@ -272,10 +273,14 @@ namespace SolleVex.Configuration
 
             try
             {
-                // Excel stores numbers as double, so a numeric cell makes the cast to int? throw
-                // and gives null; only an empty cell or an exception reaches the caller, both as
-                // null.
-                value = ((Microsoft.Office.Interop.Excel.Range)this.applicationSettingsWorkSheet.Cells[this.currentRow, this.currentLevel + 1]).Value2;
+                // Value2 gives a double for numeric cells and a string for text, such as the
+                // writer's; Convert.ToInt32 handles both. An empty cell, or text that is not a
+                // number, gives null.
+                object cellValue = ((Microsoft.Office.Interop.Excel.Range)this.applicationSettingsWorkSheet.Cells[this.currentRow, this.currentLevel + 1]).Value2;
+                if (cellValue != null)
+                {
+                    value = Convert.ToInt32(cellValue);
+                }
             }
             catch (Exception)
             {

@@ -69,6 +69,11 @@ namespace SolleVex.Tests
                 Assert.Equal(new[] { "Field", "Office", "Field" }, Column(workbook, "Site Inspection", "Department"));
                 Excel.Worksheet sheet = workbook.Worksheets["Site Inspection"];
                 Assert.Equal("CXLID^Response ID", sheet.Cells[1, 9].Comment.text);
+                // The end of the download, saved in the settings sheet, reads back when the workbook opens again.
+                long lastReceived = CanvasApplication.ApplicationSettings.LastSubmissionReceived;
+                Assert.NotEqual(0, lastReceived);
+                new WorksheetApplicationSettingStore(workbook).Load();
+                Assert.Equal(lastReceived, CanvasApplication.ApplicationSettings.LastSubmissionReceived);
             }
         }
 
