@@ -24,6 +24,7 @@ namespace SolleVex.Configuration
         public void write()
         {
             clearCurrentSheet();
+            currentRow = 1;
             currentLevel = 1;
             writeConfigurationProperty("Version", "1.0");
             writeConfigurationProperty("Password", configuration.Password);

@@ -33,12 +33,12 @@ namespace SolleVex.Configuration
             // new rows.
             clearCurrentSheet();
 
+            currentRow = 1;
             currentLevel = 1;
 
             // Last Submissions
             writeConfigurationProperty("LastSubmissionRetrieved", appSettings.LastSubmissionReceived.ToString(), true);
-            // Each call takes the next row, so on a first write rows 1, 2 and 3 follow the order
-            // of these calls.
+            // Each call takes the next row, so rows 1, 2 and 3 follow the order of these calls.
             writeConfigurationProperty("LastSubmissionAppSelected", appSettings.LastSubmissionAppSelected, true);
             writeConfigurationProperty("LastSubmissionMapSelected", appSettings.LastSubmissionMapSelected, true);
         }
