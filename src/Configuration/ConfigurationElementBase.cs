@@ -35,11 +35,7 @@ namespace SolleVex.Configuration
     {
         private String worksheetName = "";
         private String destinationFormName = "";
-        /// <summary>
-        /// Department and DispatchName both default to the same header text, so both read the same
-        /// column.
-        /// </summary>
-        private String department = "Dispatch Name";
+        private String department = "Department";
         private String dispatchName = "Dispatch Name";
         private String duration = "Duration";
         private String reminder = "Reminder";
