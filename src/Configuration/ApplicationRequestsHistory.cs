@@ -127,8 +127,8 @@ namespace SolleVex.Configuration
         {            
             try
             {
-                // Turning alerts off stops Excel from asking for confirmation on Delete. An
-                // exception inside the try skips the line that turns alerts back on.
+                // Turning alerts off stops Excel from asking for confirmation on Delete; they
+                // are turned back on whatever happens.
                 this.currentWorkbook.Application.DisplayAlerts = false;
                 // Counting down keeps the lower indexes valid if a sheet is removed mid-loop, and
                 // the break stops after the first case-insensitive match.
@@ -145,10 +145,13 @@ namespace SolleVex.Configuration
                     };
                 }
                 applicationRequestsHistoryWorksheet = null;
-                this.currentWorkbook.Application.DisplayAlerts = true;
             }
             catch (Exception)
             {}            
+            finally
+            {
+                this.currentWorkbook.Application.DisplayAlerts = true;
+            }
         }
 
         private void loadRequestHistories()

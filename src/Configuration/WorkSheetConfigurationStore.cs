@@ -394,12 +394,15 @@ namespace SolleVex.Configuration
                         break;
                     }
                 }
-                currentWorkbook.Application.DisplayAlerts = true;
             }
             catch (Exception)
             {
                 //There is a bug in excel "A command or method called by the user, ActiveX control, or add-in cannot be performed while another command is being executed."
                 //this will cause an exception to be thrown when the current blank worksheet is removed and someone also tries to delete the configuration worksheet. 
+            }
+            finally
+            {
+                currentWorkbook.Application.DisplayAlerts = true;
             }
         }
 

@@ -112,12 +112,15 @@ namespace SolleVex.Configuration
                     }
                 }
                 applicationSettingsWorksheet = null;
-                currentWorkbook.Application.DisplayAlerts = true;
             }
             catch (Exception)
             {
                 // Same Excel limitation as the configuration store: deleting a sheet can fail while
                 // another command is running; the sheet is then left in place.
+            }
+            finally
+            {
+                currentWorkbook.Application.DisplayAlerts = true;
             }
         }
 
