@@ -88,7 +88,7 @@ namespace SolleVex
       this.cboCanvasForms.Location = new System.Drawing.Point(10, 105);
       this.cboCanvasForms.Name = "cboCanvasForms";
       this.cboCanvasForms.Size = new System.Drawing.Size(442, 24);
-      this.cboCanvasForms.Sorted = true;
+      this.cboCanvasForms.Sorted = false;
       this.cboCanvasForms.TabIndex = 1;
       // 
       // cboWorkSheets
