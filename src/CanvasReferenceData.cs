@@ -666,16 +666,18 @@ namespace SolleVex
 
                 //Create the columns
                 var usedRange = workSheet.Rows[startRow];
+                var headerColumns = new List<int>();
 
                 foreach (Range Cell in usedRange.Cells)
                 {
                         var val = Cell.Value;
-                        // Blank header cells are skipped, not treated as the end of the header. A
-                        // gap in the header therefore shifts the later names left against the
-                        // data, which is read by position.
+                        // Blank header cells are skipped, not treated as the end of the header. The
+                        // sheet column of each name is kept, so the data is read from the same
+                        // columns and a column under a blank header is not sent.
                         if(val != null)
                         {                          
                             referenceData.Columns.Add(new Column(){Name = val.ToString().Trim()});
+                            headerColumns.Add(Cell.Column);
                         }
                 }
 
@@ -697,11 +699,15 @@ namespace SolleVex
                     foreach (Range val in range.Cells)
                     {
                         var myVal = val.Value;
-                          // Only the first numCols cells of a row are kept, so every row has as
-                          // many cells as there are header columns. An empty cell inside that span
+                          // Only the cells under the numCols header names are kept, so every row has
+                          // as many cells as there are header columns. An empty cell among them
                           // becomes "" so the positions stay lined up with the headers.
                           if (c < numCols)
                         {
+                            if (val.Column != headerColumns[c])
+                            {
+                                continue;
+                            }
                             c += 1;
 
                             if (val.Value != null)

@@ -88,7 +88,7 @@ namespace SolleVex.Tests
         }
 
         [Fact]
-        public void AnEmptySheetOrOneOfMoreThanFifteenColumnsStopsTheUploadBeforeAnythingIsPosted()
+        public void AnEmptySheetOrOneOfMoreThanFifteenColumnsStopsTheUploadBeforeAnythingIsPostedAndABlankHeaderCellSendsNoColumn()
         {
             using (CanvasApi server = StandIn.Start())
             {
@@ -104,6 +104,12 @@ namespace SolleVex.Tests
 
                 Upload("(default)", false, false, "Fifteen");
                 Assert.Equal(15, server.ReferenceTables["/Fifteen"].Element("Columns").Elements("c").Count());
+
+                // A blank header cell sends no column, and the values under the later names stay with them.
+                AddSheet(workbook, "Gap", "Site,,City", "North Yard,note,Leeds", "South Yard,,York");
+                Upload("(default)", false, false, "Gap");
+                Assert.Equal(new[] { "Site", "City" }, server.ReferenceTables["/Gap"].Element("Columns").Elements("c").Select(column => column.Value));
+                Assert.Equal(new[] { "North Yard,Leeds", "South Yard,York" }, Rows(server.ReferenceTables["/Gap"]));
             }
         }
 
