@@ -442,20 +442,19 @@ namespace SolleVex
                 var headerRow = workSheet.Rows[1];
 
                 var headerCols = 0;
-                // Counting stops at the first empty header cell, so a header with a gap is
-                // measured only up to that gap. For example, headers in A to C, a blank D and more
-                // in E to T count as 3.
+                // Empty header cells are not counted, as no column is sent for them. For example,
+                // headers in A to C, a blank D and more in E to T count as 19.
                 foreach(Range headerCell in headerRow.Cells)
                 {
                     if(headerCell.Value == null)
                     {
-                        break;                  
+                        continue;                  
                     }
                     headerCols++;
                 }
 
-                // A sheet whose A1 is empty counts as empty here and stops the whole upload before
-                // any XML is built or posted.
+                // A sheet whose first row is empty counts as empty here and stops the whole upload
+                // before any XML is built or posted.
                 if(headerCols == 0)
                 {
                     CanvasBase.Logger.Log(new Log()
