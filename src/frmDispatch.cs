@@ -51,8 +51,9 @@ namespace SolleVex
           dispatchRequestWorksheet.DestinationFormName = cboCanvasForms.Text;
           dispatchRequest.Worksheets.Add(dispatchRequestWorksheet);
           string result = await CommitDispatchData(dispatchRequest, Cancellation.Token);
-          // The form closes only when the close-after-upload box is checked.
-          if (boolReferenceCheckbox)
+          // The form closes only when the close-after-upload box is checked, and not while an
+          // upload started after this one was cancelled runs.
+          if (boolReferenceCheckbox && !isLoggingIn)
           {
             if (Cancellation != null)
               Cancellation.Cancel();
@@ -76,8 +77,8 @@ namespace SolleVex
       }
       else
       {
-        // This resets the UI at once without waiting for the worker. Its finally block resets it
-        // again later.
+        // This resets the UI at once without waiting for the worker, whose finally block leaves the
+        // UI alone once its upload is cancelled.
         Cancellation.Cancel();
         HideSpinner();
         btnDispatch.Text = BUTTONMAINLABEL;
@@ -104,7 +105,9 @@ namespace SolleVex
             CanvasApplication.ProgressStatusProgressAsync.ProgressChanged += (s, e) =>
             {
               // BeginInvoke marshals onto the UI thread because LogList, lstMessages and the
-              // checkbox are touched here.
+              // checkbox are touched here; a closed dialog logs nothing.
+              if (IsDisposed)
+                return;
               this.BeginInvoke((MethodInvoker)delegate
               {
                 bool addingLog = false;
@@ -136,24 +139,28 @@ namespace SolleVex
           catch (CanvasException cex)
           {
             log.Error(cex.Message);
-            this.Invoke((MethodInvoker)delegate { MessageBox.Show(this, cex.Message, "Dispatch Upload Error", MessageBoxButtons.OK, MessageBoxIcon.Error); });
+            if (!IsDisposed)
+              this.Invoke((MethodInvoker)delegate { MessageBox.Show(this, cex.Message, "Dispatch Upload Error", MessageBoxButtons.OK, MessageBoxIcon.Error); });
           }
           catch (Exception ex)
           {
             log.Error(ex.Message);
-            this.Invoke((MethodInvoker)delegate { MessageBox.Show(this, ex.Message, "Dispatch Upload Error", MessageBoxButtons.OK, MessageBoxIcon.Error); });
+            if (!IsDisposed)
+              this.Invoke((MethodInvoker)delegate { MessageBox.Show(this, ex.Message, "Dispatch Upload Error", MessageBoxButtons.OK, MessageBoxIcon.Error); });
           }
           finally
           {
             // This runs on the worker thread, so the button and spinner are reset through the UI
-            // thread whether the post succeeds or throws.
-            this.BeginInvoke((MethodInvoker)delegate
-            {
-              HideSpinner();
-              btnDispatch.Text = BUTTONMAINLABEL;
-              btnDispatch.Tag = BUTTONMAINTAG;
-              isLoggingIn = false;
-            });
+            // thread whether the post succeeds or throws. A cancelled upload leaves them alone: the
+            // cancel has reset them, and a new upload may run or the dialog be closed.
+            if (!cancelToken.IsCancellationRequested)
+              this.BeginInvoke((MethodInvoker)delegate
+              {
+                HideSpinner();
+                btnDispatch.Text = BUTTONMAINLABEL;
+                btnDispatch.Tag = BUTTONMAINTAG;
+                isLoggingIn = false;
+              });
           }
         },
         cancelToken

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using SolleVex.Configuration;
@@ -111,6 +113,45 @@ namespace SolleVex.Tests
 
                 Assert.Equal(new[] { "Dispatch Upload: Successful upload of 1 rows." }, Dispatch("Jobs", "Site Inspection"));
                 Assert.Equal(new[] { "Field" }, server.DispatchItems.Select(item => (string)item.Attribute("Department")));
+            }
+        }
+
+        [Fact]
+        public void AnUploadCancelledAndStartedAgainKeepsCancelOnTheButtonAndClosingTheDialogWhileItRunsEndsIt()
+        {
+            using (CanvasApi server = StandIn.Start())
+            {
+                Excel.Workbook workbook = new Excel.Workbook(new Excel.Application());
+                Ribbon ribbon = (Ribbon)StandIn.LogIn(server, workbook).Ribbon;
+                StandIn.Sheet(workbook, "Jobs", new[] { "User e-mail", "Site" }, new[] { "carl@example.com", "North yard" });
+                TcpListener silent = StandIn.Silent(out string address);
+
+                // Upload to a service that does not answer, cancel, upload again, and close the dialog
+                // while that upload waits; the first upload's end must leave the second alone, though
+                // the dialog is to close after an upload.
+                string button = null;
+                Progress<StatusProgressAsync> progress = null;
+                StandIn.Drive<frmDispatch>(() => ribbon.OnDispatch(null), async dialog =>
+                {
+                    Button upload = StandIn.Control<Button>(dialog, "btnDispatch");
+                    StandIn.Control<ComboBox>(dialog, "cboWorkSheets").SelectedItem = "Jobs";
+                    StandIn.Control<CheckBox>(dialog, "checkBoxReferenceClose").Checked = true;
+                    CanvasApplication.Configuration.BaseCanvasAPIURL = address;
+                    upload.PerformClick();
+                    while (!silent.Pending()) await Task.Delay(50);
+                    silent.AcceptTcpClient();
+                    upload.PerformClick();
+                    upload.PerformClick();
+                    while (!silent.Pending()) await Task.Delay(50);
+                    await Task.Delay(2000);
+                    button = dialog.Visible ? upload.Text : "closed";
+                    progress = CanvasApplication.ProgressStatusProgressAsync;
+                    StandIn.Control<Button>(dialog, "btnCancel").PerformClick();
+                }, captions => false);
+                StandIn.AfterClose(progress);
+                silent.Stop();
+
+                Assert.Equal("Cancel", button);
             }
         }
 

@@ -43,6 +43,18 @@ namespace SolleVex.Tests
             return server;
         }
 
+        /// <summary>
+        /// A service at address that takes each request and never answers, so that a job calling it
+        /// runs until it is cancelled; Pending tells that a request has come.
+        /// </summary>
+        internal static TcpListener Silent(out string address)
+        {
+            TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            address = string.Format("http://127.0.0.1:{0}/", ((IPEndPoint)silent.LocalEndpoint).Port);
+            return silent;
+        }
+
         /// <summary>A started add-in on the workbook, logged in as ann (or the user given) at the stand-in as the Settings dialog leaves it.</summary>
         internal static ThisAddIn LogIn(CanvasApi server, Excel.Workbook workbook, string username = "ann@example.com", string password = "secret1")
         {
@@ -72,6 +84,23 @@ namespace SolleVex.Tests
                 }
             }
             return sheet;
+        }
+
+        /// <summary>
+        /// The job of a dialog closed while it ran goes on: a line it logs reaches the dialog's
+        /// progress handler, as when a request not bound to the dialog's cancel answers (called here,
+        /// not on a pool thread, so that what it throws fails the test), and Excel's window handles
+        /// for two seconds what the job queues.
+        /// </summary>
+        internal static void AfterClose(Progress<StatusProgressAsync> progress)
+        {
+            EventHandler<StatusProgressAsync> handler = (EventHandler<StatusProgressAsync>)typeof(Progress<StatusProgressAsync>).GetField("ProgressChanged", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(progress);
+            handler(progress, new StatusProgressAsync { LogMessage = new Log { LogLevel = Log.LogLevels.INFO, Message = "Departments Response received" } });
+            for (int i = 0; i < 20; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(100);
+            }
         }
 
         /// <summary>A control of the dialog, found by its field's name.</summary>
