@@ -198,8 +198,8 @@ namespace SolleVex.UserForms
             }
             else //  Cancel operation
             {
-                // The UI is reset at once, without waiting for the background work. Its finally
-                // block later resets the same state again.
+                // The UI is reset at once, without waiting for the background work, whose finally
+                // block leaves the UI alone once its upload is cancelled.
                 Cancellation.Cancel();
 
                 this.HideSpinner();
@@ -252,7 +252,12 @@ namespace SolleVex.UserForms
                     CanvasApplication.ProgressStatusProgressAsync = new Progress<StatusProgressAsync>();
                     CanvasApplication.ProgressStatusProgressAsync.ProgressChanged += (s, e) =>
                     {
-                        // LogList and lstMessages are touched only on the UI thread.
+                        // LogList and lstMessages are touched only on the UI thread; a closed
+                        // dialog logs nothing.
+                        if (IsDisposed)
+                        {
+                            return;
+                        }
                         this.BeginInvoke((MethodInvoker)delegate
                         {
                             bool addedLogEntry = false;
@@ -295,24 +300,31 @@ namespace SolleVex.UserForms
 
                     log.Error(ex.Message);
 
-                    this.Invoke((MethodInvoker)delegate { MessageBox.Show(
-                        this,
-                        ex.Message,
-                        "Reference Data Error",
-                        MessageBoxButtons.OK,
-                        MessageBoxIcon.Error); });
+                    if (!IsDisposed)
+                    {
+                        this.Invoke((MethodInvoker)delegate { MessageBox.Show(
+                            this,
+                            ex.Message,
+                            "Reference Data Error",
+                            MessageBoxButtons.OK,
+                            MessageBoxIcon.Error); });
+                    }
                 }
                 finally
                 {
-                    // Runs after success, failure or cancellation. It is queued to the UI thread
-                    // because this code runs on a pool thread.
-                    this.BeginInvoke((MethodInvoker)delegate
+                    // Runs after success or failure. It is queued to the UI thread because this code
+                    // runs on a pool thread. A cancelled upload leaves the UI alone: the cancel has
+                    // reset it, and a new upload may run or the dialog be closed.
+                    if (!cancelToken.IsCancellationRequested)
                     {
-                        this.HideSpinner();
-                        this.btnUpdate.Text = BUTTONMAINLABEL;
-                        this.btnUpdate.Tag = BUTTONMAINTAG;
-                        isLoggingIn = false;
-                    });
+                        this.BeginInvoke((MethodInvoker)delegate
+                        {
+                            this.HideSpinner();
+                            this.btnUpdate.Text = BUTTONMAINLABEL;
+                            this.btnUpdate.Tag = BUTTONMAINTAG;
+                            isLoggingIn = false;
+                        });
+                    }
                 }
             });
             // Assigned inside the lambda; the await guarantees the assignment has finished.
