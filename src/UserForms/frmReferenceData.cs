@@ -58,7 +58,7 @@ namespace SolleVex.UserForms
         /// <summary>
         /// Read by the tab Enter handlers to decide whether pnlSpinner is shown.
         /// </summary>
-        private bool isLoggingIn = true;
+        private bool isLoggingIn = false;
         private static readonly ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
         public frmReferenceData()
