@@ -350,7 +350,9 @@ namespace SolleVex.UserForms
                 catch (CanvasPermissionsException ex)
                 {
                     log.Error(ex.Message);
-                    MessageBox.Show(this, ex.Message, "Permissions Failure", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    // A form closed while the test ran has no window to own the box.
+                    if (!IsDisposed)
+                        MessageBox.Show(this, ex.Message, "Permissions Failure", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     txtUserName.Focus();
                 }
                 catch (AggregateException ex)
@@ -361,7 +363,9 @@ namespace SolleVex.UserForms
                 catch (Exception ex)
                 {
                     log.Error(ex.Message);
-                    MessageBox.Show(this, ex.Message, "Login Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    // A form closed while the test ran has no window to own the box.
+                    if (!IsDisposed)
+                        MessageBox.Show(this, ex.Message, "Login Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     txtUserName.Focus();
                 }
             }
@@ -396,10 +400,13 @@ namespace SolleVex.UserForms
                 {
                     // Progress<T> captures the synchronization context where it is created. On a
                     // thread-pool thread there is none, so ProgressChanged fires off the UI
-                    // thread, and every handler must marshal through BeginInvoke.
+                    // thread, and every handler must marshal through BeginInvoke. A closed form
+                    // logs nothing.
                     CanvasApplication.ProgressStatusProgressAsync = new Progress<StatusProgressAsync>();
                     CanvasApplication.ProgressStatusProgressAsync.ProgressChanged += (s, e) =>
                     {
+                        if (IsDisposed)
+                            return;
                         BeginInvoke((MethodInvoker)delegate
                        {
                            bool retrieveOnDetail = false;
@@ -461,16 +468,18 @@ namespace SolleVex.UserForms
                 finally
                 {
                     // This runs on both success and failure. It restores the spinner and the
-                    // button on the UI thread, whether the check returned or threw.
-                    BeginInvoke((MethodInvoker)delegate
-                    {
-                        HideSpinner();
+                    // button on the UI thread, whether the check returned or threw, unless the form
+                    // has been closed.
+                    if (!IsDisposed)
+                        BeginInvoke((MethodInvoker)delegate
+                        {
+                            HideSpinner();
 
-                        btnOk.Text = BUTTONMAINLABEL;
-                        btnOk.Tag = BUTTONMAINTAG;
-                        isLoggingIn = false;
-                        ClearAsyncNotification();
-                    });
+                            btnOk.Text = BUTTONMAINLABEL;
+                            btnOk.Tag = BUTTONMAINTAG;
+                            isLoggingIn = false;
+                            ClearAsyncNotification();
+                        });
                 }
             });
 
