@@ -236,7 +236,7 @@ namespace SolleVex.UserForms
 
         /// <summary>
         /// Runs the post on the thread pool so the dialog stays responsive. Returns an empty string
-        /// when the post throws CanvasException.
+        /// when the post throws.
         /// </summary>
         private async Task<string> CommitReferenceData(ReferenceUpdateRequest referenceUpdateData,
                                                        CancellationToken cancelToken, string selectedDepartment)
@@ -294,7 +294,7 @@ namespace SolleVex.UserForms
                     rawdata = canvasReferenceData.PostReferenceData(referenceUpdateData,
                                                                     cancelToken, selectedDepartment);
                 }
-                catch (CanvasException ex)
+                catch (Exception ex)
                 {
                     boolDisplaySuccess = false;
 
