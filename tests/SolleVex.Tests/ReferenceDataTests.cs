@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Sockets;
 using System.Threading;
-using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using SolleVex.Configuration;
@@ -88,21 +86,14 @@ namespace SolleVex.Tests
                 Assert.Equal(new[] { "A,Ann,4" }, Rows(server.ReferenceTables["Field/Crews"]));
 
                 // Closed while the service has not answered the upload; its end finds no dialog.
-                TcpListener silent = StandIn.Silent(out string address);
-                Progress<StatusProgressAsync> progress = null;
-                StandIn.Drive<frmReferenceData>(() => ribbon.OnReferenceData(null), async dialog =>
+                StandIn.CloseWhileWaiting<frmReferenceData>(() => ribbon.OnReferenceData(null), (dialog, address) =>
                 {
                     ListBox sheets = StandIn.Control<ListBox>(dialog, "lstSheetNames");
                     sheets.ClearSelected();
                     sheets.SetSelected(sheets.Items.IndexOf("Sites"), true);
                     CanvasApplication.Configuration.BaseCanvasAPIURL = address;
                     StandIn.Control<Button>(dialog, "btnUpdate").PerformClick();
-                    while (!silent.Pending()) await Task.Delay(50);
-                    progress = CanvasApplication.ProgressStatusProgressAsync;
-                    StandIn.Control<Button>(dialog, "btnCancel").PerformClick();
-                }, captions => false);
-                StandIn.AfterClose(progress);
-                silent.Stop();
+                });
                 Assert.Equal(2, server.ReferenceTables.Count);
             }
         }

@@ -1,9 +1,6 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Sockets;
 using System.Threading;
-using System.Threading.Tasks;
 using System.Windows.Forms;
 using SolleVex.Configuration;
 using SolleVex.Exceptions;
@@ -48,20 +45,13 @@ namespace SolleVex.Tests
                 Assert.DoesNotContain(workbook.Worksheets.Cast<Excel.Worksheet>(), sheet => sheet.Name == WorksheetConfigurationStoreConstants.CONFIGURATION_SHEET_NAME);
 
                 // Cancel closes the form while the service has not answered the test; its end finds no form.
-                TcpListener silent = StandIn.Silent(out string address);
-                Progress<StatusProgressAsync> progress = null;
-                StandIn.Drive<frmToolkitSettings>(() => ribbon.OnSettings(null), async settings =>
+                StandIn.CloseWhileWaiting<frmToolkitSettings>(() => ribbon.OnSettings(null), (settings, address) =>
                 {
                     StandIn.Control<TextBox>(settings, "txtUserName").Text = "ann@example.com";
                     StandIn.Control<TextBox>(settings, "txtPassword").Text = "secret1";
                     StandIn.Control<TextBox>(settings, "txtUrl").Text = address;
                     StandIn.Control<Button>(settings, "btnOk").PerformClick();
-                    while (!silent.Pending()) await Task.Delay(50);
-                    progress = CanvasApplication.ProgressStatusProgressAsync;
-                    StandIn.Control<Button>(settings, "btnCancel").PerformClick();
-                }, captions => false);
-                StandIn.AfterClose(progress);
-                silent.Stop();
+                });
                 Assert.False(CanvasApplication.Configuration.IsActivated);
 
                 Assert.Empty(LogIn(ribbon, "ann@example.com", "secret1", server.Address));

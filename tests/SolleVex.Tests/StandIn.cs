@@ -103,6 +103,25 @@ namespace SolleVex.Tests
             }
         }
 
+        /// <summary>
+        /// A dialog of type T closed with its Cancel button while the service, at the address that start
+        /// is handed, has not answered the job that start begins; the job's end then finds it closed.
+        /// </summary>
+        internal static void CloseWhileWaiting<T>(Action open, Action<T, string> start) where T : Form
+        {
+            TcpListener silent = Silent(out string address);
+            Progress<StatusProgressAsync> progress = null;
+            Drive<T>(open, async dialog =>
+            {
+                start(dialog, address);
+                while (!silent.Pending()) await System.Threading.Tasks.Task.Delay(50);
+                progress = CanvasApplication.ProgressStatusProgressAsync;
+                Control<Button>(dialog, "btnCancel").PerformClick();
+            }, captions => false);
+            AfterClose(progress);
+            silent.Stop();
+        }
+
         /// <summary>A control of the dialog, found by its field's name.</summary>
         internal static T Control<T>(Form dialog, string name)
         {

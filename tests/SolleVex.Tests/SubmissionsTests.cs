@@ -178,6 +178,12 @@ namespace SolleVex.Tests
                     return Assert.IsType<CanvasSubmissionMapException>(thrown.InnerException).Message;
                 }
 
+                Action<frmSubmissions> Mapped(string map) => dialog =>
+                {
+                    StandIn.Control<RadioButton>(dialog, "rdoDownloadMap").Checked = true;
+                    StandIn.Control<ComboBox>(dialog, "cboMapConfiguration").SelectedItem = map;
+                };
+
                 Assert.Equal("Missing Version Header Label", MapFault(new[] { "Versions", "Place" }));
                 Assert.Equal("No Columns Found", MapFault(new[] { "Version" }));
                 Assert.StartsWith("Duplicate column names", MapFault(new[] { "Version", "Place", "PLACE" }, new[] { "2", "Site", "Site" }));
@@ -186,11 +192,7 @@ namespace SolleVex.Tests
                 Assert.Equal("No Values Found", MapFault(new[] { "Version", "Place" }, new[] { "2" }));
 
                 StandIn.Sheet(workbook, "Map", new[] { "Version", "Who", "Place" }, new[] { "2", "Username", "Site" });
-                Assert.Equal(new[] { "Submission Download" }, Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 30), dialog =>
-                {
-                    StandIn.Control<RadioButton>(dialog, "rdoDownloadMap").Checked = true;
-                    StandIn.Control<ComboBox>(dialog, "cboMapConfiguration").SelectedItem = "Map";
-                }));
+                Assert.Equal(new[] { "Submission Download" }, Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 30), Mapped("Map")));
                 Excel.Worksheet sheet = workbook.Worksheets["Site Inspection"];
                 Assert.Equal(new[] { "Who", "Place", "" }, Enumerable.Range(1, 3).Select(col => (string)sheet.Cells[1, col].Text));
                 Assert.Equal(new[] { "carl@example.com", "ann@example.com", "carl@example.com" }, Column(workbook, "Site Inspection", "Who"));
@@ -198,19 +200,11 @@ namespace SolleVex.Tests
 
                 // Text other than the tag under Submission Info keeps the later columns where the header puts them.
                 StandIn.Sheet(workbook, "Tagged", new[] { "Version", "Submission Info", "Place" }, new[] { "1", "Submission Info", "Site" }, new[] { "2", "none", "Site" });
-                Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 30), dialog =>
-                {
-                    StandIn.Control<RadioButton>(dialog, "rdoDownloadMap").Checked = true;
-                    StandIn.Control<ComboBox>(dialog, "cboMapConfiguration").SelectedItem = "Tagged";
-                }, DialogResult.Yes);
+                Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 30), Mapped("Tagged"), DialogResult.Yes);
                 Assert.Equal(new[] { "North yard", "Main office", "South gate" }, Column(workbook, "Site Inspection", "Place"));
                 // A map whose only row leaves Submission Info empty still heads the later columns.
                 StandIn.Sheet(workbook, "Untagged", new[] { "Version", "Submission Info", "Place" }, new[] { "2", "", "Site" });
-                Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 30), dialog =>
-                {
-                    StandIn.Control<RadioButton>(dialog, "rdoDownloadMap").Checked = true;
-                    StandIn.Control<ComboBox>(dialog, "cboMapConfiguration").SelectedItem = "Untagged";
-                }, DialogResult.Yes);
+                Download(ribbon, new DateTime(2026, 11, 1), new DateTime(2026, 11, 30), Mapped("Untagged"), DialogResult.Yes);
                 Assert.Equal(new[] { "North yard", "Main office", "South gate" }, Column(workbook, "Site Inspection", "Place"));
 
                 // The dialog keeps one CanvasSubmissionData: a download without the map after a mapped one writes every column.
