@@ -57,7 +57,7 @@ namespace SolleVex
             get { return workbookContext.ConfigurationStore; }
             set { workbookContext.ConfigurationStore = value; }
         }
-        public static ApplicationSettingscs ApplicationSettings
+        public static ApplicationSettings ApplicationSettings
         {
             get { return workbookContext.ApplicationSettings; }
             set { workbookContext.ApplicationSettings = value; }

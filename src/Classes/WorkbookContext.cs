@@ -23,7 +23,7 @@ namespace SolleVex.Classes
         /// in this class creates them.
         /// </summary>
         private WorksheetConfigurationStore configurationStore;
-        private ApplicationSettingscs appSettings = new ApplicationSettingscs();
+        private ApplicationSettings appSettings = new ApplicationSettings();
         private WorksheetApplicationSettingStore applicationSettingsStore;
         private ApplicationRequestsHistory applicationRequestsHistory;
         /// <summary>
@@ -50,7 +50,7 @@ namespace SolleVex.Classes
         public SolleVexCOM SolleVexCOM { get => solleVexCOM; set => solleVexCOM = value; }
         public Configuration.Configuration Configuration { get => configuration; set => configuration = value; }
         public WorksheetConfigurationStore ConfigurationStore { get => configurationStore; set => configurationStore = value; }
-        public ApplicationSettingscs ApplicationSettings { get => appSettings; set => appSettings = value; }
+        public ApplicationSettings ApplicationSettings { get => appSettings; set => appSettings = value; }
         public WorksheetApplicationSettingStore ApplicationSettingsStore { get => applicationSettingsStore; set => applicationSettingsStore = value; }
         public ApplicationRequestsHistory ApplicationRequestsHistory { get => applicationRequestsHistory; set => applicationRequestsHistory = value; }
         public IProgress<StatusProgressAsync> IProgressStatusProgressAsync { get => iProgressStatusProgressAsync; set => iProgressStatusProgressAsync = value; }

@@ -52,7 +52,7 @@ namespace SolleVex.Configuration
     /// </summary>
     internal class WorkSheetApplicationSettingsStoreReader_1
     {
-        private ApplicationSettingscs applicationSettings;
+        private ApplicationSettings applicationSettings;
         private Microsoft.Office.Interop.Excel.Worksheet applicationSettingsWorkSheet;
 
         /// <summary>
@@ -69,13 +69,13 @@ namespace SolleVex.Configuration
         private string lastAppSelected;
         private string lastMapSelected;
 
-        public WorkSheetApplicationSettingsStoreReader_1(ApplicationSettingscs applicationSettings, Microsoft.Office.Interop.Excel.Worksheet worksheet)
+        public WorkSheetApplicationSettingsStoreReader_1(ApplicationSettings applicationSettings, Microsoft.Office.Interop.Excel.Worksheet worksheet)
         {
             this.applicationSettings = applicationSettings;
             this.applicationSettingsWorkSheet = worksheet;
         }
 
-        public void read(ApplicationSettingscs applicationSettings, Microsoft.Office.Interop.Excel.Worksheet worksheet)
+        public void read(ApplicationSettings applicationSettings, Microsoft.Office.Interop.Excel.Worksheet worksheet)
         {
             this.applicationSettings = applicationSettings;
             this.applicationSettingsWorkSheet = worksheet;

@@ -9,7 +9,7 @@ namespace SolleVex.Configuration
     /// </summary>
     public class WorksheetApplicationSettingStore
     {
-        private ApplicationSettingscs applicationSettings = null;
+        private ApplicationSettings applicationSettings = null;
         private Workbook currentWorkbook = null;
         private Worksheet applicationSettingsWorksheet;
 
@@ -27,7 +27,7 @@ namespace SolleVex.Configuration
             if (DoesApplicationSettingsExist())
             {
                 applicationSettingsWorksheet = currentWorkbook.Worksheets[WorkSheetApplicationSettingsConstants.APPSETTINGS_SHEET_NAME];
-                applicationSettings = new ApplicationSettingscs();
+                applicationSettings = new ApplicationSettings();
                 applicationSettings.IsActivated = true;
                 CanvasApplication.ApplicationSettings = applicationSettings;
                 WorkSheetApplicationSettingsStoreReader_1 reader = new WorkSheetApplicationSettingsStoreReader_1(applicationSettings, applicationSettingsWorksheet);
@@ -35,7 +35,7 @@ namespace SolleVex.Configuration
             }
             else
             {
-                applicationSettings = new ApplicationSettingscs();
+                applicationSettings = new ApplicationSettings();
                 CanvasApplication.ApplicationSettings = applicationSettings;
             }
             return applicationSettings;
@@ -50,7 +50,7 @@ namespace SolleVex.Configuration
         public IApplicationSetting InActivate()
         {
             RemoveApplicationSettingsWorkSheet(WorkSheetApplicationSettingsConstants.APPSETTINGS_SHEET_NAME);
-            applicationSettings = new ApplicationSettingscs();
+            applicationSettings = new ApplicationSettings();
             CanvasApplication.ApplicationSettings = applicationSettings;
             return applicationSettings;
         }
@@ -59,7 +59,7 @@ namespace SolleVex.Configuration
         /// Replaces the sheet's contents with the given settings. Throws if Load found no sheet and
         /// Activate was not called, since there is no sheet to write to.
         /// </summary>
-        public bool Write(ApplicationSettingscs applicationSettings)
+        public bool Write(ApplicationSettings applicationSettings)
         {
             WorksheetApplicationSettingsStoreWriter_1 writer = new WorksheetApplicationSettingsStoreWriter_1(applicationSettings, applicationSettingsWorksheet);
             writer.write();
@@ -77,7 +77,7 @@ namespace SolleVex.Configuration
                 applicationSettingsWorksheet.Cells[1, i].EntireColumn.ColumnWidth = WorkSheetApplicationSettingsConstants.APPSETTINGS_SHEET_DEFAULT_WIDTH;
             }
             //Write empty settings
-            applicationSettings = new ApplicationSettingscs();
+            applicationSettings = new ApplicationSettings();
             WorksheetApplicationSettingsStoreWriter_1 writer = new WorksheetApplicationSettingsStoreWriter_1(applicationSettings, applicationSettingsWorksheet);
             writer.write();
             CanvasApplication.ApplicationSettings = applicationSettings;

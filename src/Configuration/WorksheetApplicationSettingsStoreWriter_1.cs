@@ -9,18 +9,18 @@ namespace SolleVex.Configuration
     /// </summary>
     internal class WorksheetApplicationSettingsStoreWriter_1
     {
-        private ApplicationSettingscs appSettings;
+        private ApplicationSettings appSettings;
         private Worksheet applicationSettingsWorkSheet;
         private int currentRow = 1;
         private int currentLevel = 1;
 
-        public WorksheetApplicationSettingsStoreWriter_1(ApplicationSettingscs applicationSettings, Worksheet worksheet)
+        public WorksheetApplicationSettingsStoreWriter_1(ApplicationSettings applicationSettings, Worksheet worksheet)
         {
             appSettings = applicationSettings;
             applicationSettingsWorkSheet = worksheet;
         }
 
-        public void write(ApplicationSettingscs applicationSettings, Worksheet worksheet)
+        public void write(ApplicationSettings applicationSettings, Worksheet worksheet)
         {
             appSettings = applicationSettings;
             applicationSettingsWorkSheet = worksheet;

@@ -7,7 +7,7 @@ namespace SolleVex.Configuration
     /// Holds the user's last submission choices in memory only, with nothing here that reads or
     /// writes the workbook.
     /// </summary>
-    public class ApplicationSettingscs : IApplicationSetting
+    public class ApplicationSettings : IApplicationSetting
     {
         private long lastSubmissionRetrieved;
         private string lastSubmissionAppSelected;
