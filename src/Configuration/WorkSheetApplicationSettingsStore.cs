@@ -50,7 +50,7 @@ namespace SolleVex.Configuration
     /// Reads settings from the hidden worksheet as rows of name in the column given by currentLevel
     /// and value one column to the right.
     /// </summary>
-    internal class WorkSheetApplicationSettingsStoreReader_1
+    internal class WorksheetApplicationSettingsStoreReader
     {
         private ApplicationSettings applicationSettings;
         private Microsoft.Office.Interop.Excel.Worksheet applicationSettingsWorkSheet;
@@ -69,7 +69,7 @@ namespace SolleVex.Configuration
         private string lastAppSelected;
         private string lastMapSelected;
 
-        public WorkSheetApplicationSettingsStoreReader_1(ApplicationSettings applicationSettings, Microsoft.Office.Interop.Excel.Worksheet worksheet)
+        public WorksheetApplicationSettingsStoreReader(ApplicationSettings applicationSettings, Microsoft.Office.Interop.Excel.Worksheet worksheet)
         {
             this.applicationSettings = applicationSettings;
             this.applicationSettingsWorkSheet = worksheet;

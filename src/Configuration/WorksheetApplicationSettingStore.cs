@@ -30,7 +30,7 @@ namespace SolleVex.Configuration
                 applicationSettings = new ApplicationSettings();
                 applicationSettings.IsActivated = true;
                 CanvasApplication.ApplicationSettings = applicationSettings;
-                WorkSheetApplicationSettingsStoreReader_1 reader = new WorkSheetApplicationSettingsStoreReader_1(applicationSettings, applicationSettingsWorksheet);
+                WorksheetApplicationSettingsStoreReader reader = new WorksheetApplicationSettingsStoreReader(applicationSettings, applicationSettingsWorksheet);
                 reader.read();
             }
             else
@@ -61,7 +61,7 @@ namespace SolleVex.Configuration
         /// </summary>
         public bool Write(ApplicationSettings applicationSettings)
         {
-            WorksheetApplicationSettingsStoreWriter_1 writer = new WorksheetApplicationSettingsStoreWriter_1(applicationSettings, applicationSettingsWorksheet);
+            WorksheetApplicationSettingsStoreWriter writer = new WorksheetApplicationSettingsStoreWriter(applicationSettings, applicationSettingsWorksheet);
             writer.write();
             return true;
         }
@@ -78,7 +78,7 @@ namespace SolleVex.Configuration
             }
             //Write empty settings
             applicationSettings = new ApplicationSettings();
-            WorksheetApplicationSettingsStoreWriter_1 writer = new WorksheetApplicationSettingsStoreWriter_1(applicationSettings, applicationSettingsWorksheet);
+            WorksheetApplicationSettingsStoreWriter writer = new WorksheetApplicationSettingsStoreWriter(applicationSettings, applicationSettingsWorksheet);
             writer.write();
             CanvasApplication.ApplicationSettings = applicationSettings;
         }

@@ -7,14 +7,14 @@ namespace SolleVex.Configuration
     /// Writes settings as rows of name and value, going down the sheet from row 1. The name goes in
     /// column currentLevel and the value in the column after it.
     /// </summary>
-    internal class WorksheetApplicationSettingsStoreWriter_1
+    internal class WorksheetApplicationSettingsStoreWriter
     {
         private ApplicationSettings appSettings;
         private Worksheet applicationSettingsWorkSheet;
         private int currentRow = 1;
         private int currentLevel = 1;
 
-        public WorksheetApplicationSettingsStoreWriter_1(ApplicationSettings applicationSettings, Worksheet worksheet)
+        public WorksheetApplicationSettingsStoreWriter(ApplicationSettings applicationSettings, Worksheet worksheet)
         {
             appSettings = applicationSettings;
             applicationSettingsWorkSheet = worksheet;
