@@ -171,7 +171,7 @@ namespace SolleVex.Configuration
                     break;
                 }
                 ApplicationRequestHistory history = new ApplicationRequestHistory();
-                history.ApplicationName = applicationName.ToString();
+                history.ApplicationName = applicationName;
                 // The cell holds the enum's numeric value as written by saveRequestHistory. A
                 // blank or non-numeric cell makes the cast throw.
                 history.RequestType = (ApplicationRequestHistory.REQUEST_TYPE)row.Cells[REQUEST_HISTORY_COLUMNS.REQUEST_TYPE].Value2;

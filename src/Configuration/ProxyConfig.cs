@@ -98,14 +98,12 @@ namespace SolleVex.Configuration
             // With the proxy off, Proxy is null and UseProxy is false; with it on, the proxy
             // credentials go to the proxy alone. The target server gets the current Windows
             // credentials either way.
-            HttpClientHandler hndlr = new HttpClientHandler()
+            return new HttpClientHandler()
             {
                 Credentials = CredentialCache.DefaultCredentials,
                 Proxy = proxyEnabled ? GetProxy() : null,
                 UseProxy = proxyEnabled,
             };
-
-            return hndlr;
         }
     }
 }

@@ -86,9 +86,7 @@ namespace SolleVex.Configuration
                     case WorkSheetApplicationSettingsConstants.APP_SETTING_LAST_SUBMISSION_RETRIEVED:
                             tempInt = this.readInt();
 
-                            double? temp = Convert.ToDouble(tempInt);
-
-                            InteropLastSubmissionReceived = Convert.ToInt64(temp);
+                            InteropLastSubmissionReceived = Convert.ToInt64(Convert.ToDouble(tempInt));
 
                             // A long never equals the key text, so the value read is kept; a cell
                             // holding the key text, or none, has already read as null and so as 0.

@@ -177,7 +177,7 @@ namespace SolleVex.Configuration
             cs.Worksheets.Add(crq);
 
             configuration.ReferenceUpdateRequests.Add(cs);
-            configuration.Requests.Add(cs.Name, (IRequest)cs);
+            configuration.Requests.Add(cs.Name, cs);
             configuration.FailOnHookError = new System.Nullable<bool>(false);
             WorksheetConfigurationStoreWriter WriteConfiguration = new WorksheetConfigurationStoreWriter(configuration, configurationWorksheet);
             WriteConfiguration.write();

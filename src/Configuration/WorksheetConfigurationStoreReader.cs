@@ -1403,8 +1403,7 @@ namespace SolleVex.Configuration
             {
                 // Range.Text is the formatted display text, not the raw value. A date or a number
                 // therefore arrives as the sheet shows it.
-                string retrievedValue = ((Excel.Range)configurationWorksheet.Cells[this.currentRow, this.currentLevel]).Text;
-                retVal = retrievedValue;
+                retVal = ((Excel.Range)configurationWorksheet.Cells[this.currentRow, this.currentLevel]).Text;
             }
             catch (Exception each)
             {
@@ -1430,8 +1429,7 @@ namespace SolleVex.Configuration
             String retVal = null;
             try
             {
-                string retrievedValue = ((Excel.Range)configurationWorksheet.Cells[this.currentRow, column]).Text;
-                retVal = retrievedValue;
+                retVal = ((Excel.Range)configurationWorksheet.Cells[this.currentRow, column]).Text;
             }
             catch (Exception each)
             {
@@ -1456,9 +1454,7 @@ namespace SolleVex.Configuration
 
             try
             {
-                string retrievedValue = ((Excel.Range)configurationWorksheet.Cells[this.currentRow, currentLevel + 1]).Text;
-
-                retVal = retrievedValue;
+                retVal = ((Excel.Range)configurationWorksheet.Cells[this.currentRow, currentLevel + 1]).Text;
 
             }
             catch (Exception each)
