@@ -19,7 +19,7 @@ namespace SolleVex.Configuration
         /// Defaults apply until a setter runs: at most 100 entries, rolling on, written to a sheet
         /// named "Canvas Log".
         /// </summary>
-        private int maxEntries = 100;
+        private int maxEntries = WorksheetConfigurationStoreConstants.CONFIG_DEFAULT_LOGGING_MAX_ENTRIES;
         private bool rolling = true;
         private string sheetName = "Canvas Log";
 

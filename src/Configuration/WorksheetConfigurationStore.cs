@@ -136,7 +136,7 @@ namespace SolleVex.Configuration
             hideWorkSheet(configurationWorksheet);
             for (int i = 1; i <= 20; i++)
             {
-                configurationWorksheet.Cells[1, i].EntireColumn.ColumnWidth = 20;
+                configurationWorksheet.Cells[1, i].EntireColumn.ColumnWidth = WorksheetConfigurationStoreConstants.CONFIGURATION_SHEET_DEFAULT_WIDTH;
             }
             //Write default sample configuration
             configuration = new Configuration(true);
@@ -152,7 +152,7 @@ namespace SolleVex.Configuration
             configurationWorksheet.Name = "CanvasConfigurationWorksheet";
             for (int i = 1; i <= 20; i++)
             {
-                configurationWorksheet.Cells[1, i].EntireColumn.ColumnWidth = 20;
+                configurationWorksheet.Cells[1, i].EntireColumn.ColumnWidth = WorksheetConfigurationStoreConstants.CONFIGURATION_SHEET_DEFAULT_WIDTH;
             }
             //Write a test worksheet configuration
             configuration = new Configuration(true);
