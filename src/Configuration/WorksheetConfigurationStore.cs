@@ -121,8 +121,8 @@ namespace SolleVex.Configuration
 
         protected bool Write_1_0(Configuration configuration)
         {
-            WorksheetConfigurationStoreWriter WriteConfiguration = new WorksheetConfigurationStoreWriter(configuration, configurationWorksheet);
-            WriteConfiguration.write();
+            WorksheetConfigurationStoreWriter writer = new WorksheetConfigurationStoreWriter(configuration, configurationWorksheet);
+            writer.write();
             return true;
         }
 
@@ -140,8 +140,8 @@ namespace SolleVex.Configuration
             }
             //Write default sample configuration
             configuration = new Configuration(true);
-            WorksheetConfigurationStoreWriter WriteConfiguration = new WorksheetConfigurationStoreWriter(configuration, configurationWorksheet);
-            WriteConfiguration.write();
+            WorksheetConfigurationStoreWriter writer = new WorksheetConfigurationStoreWriter(configuration, configurationWorksheet);
+            writer.write();
             CanvasApplication.Configuration = configuration;
         }
 
@@ -157,30 +157,30 @@ namespace SolleVex.Configuration
             //Write a test worksheet configuration
             configuration = new Configuration(true);
 
-            ReferenceUpdateRequest cs = new ReferenceUpdateRequest();
-            cs.Name = "My First Reference Update Request 1";
-            cs.CredentialSetName = "Default User";
-            cs.BaseCanvasAPIURL = "http://mymsn.com";
-            ReferenceUpdateWorksheet crq = new ReferenceUpdateWorksheet();
-            crq.WorksheetName = "Sheet 1";
-            crq.Append = true;
-            crq.UserGroup = "Main User Group";
-            crq.Columns.Add("Column one");
-            crq.Columns.Add("Column two");
-            crq.Columns.Add("Column three");
-            cs.Worksheets.Add(crq);
-            crq = new ReferenceUpdateWorksheet();
-            crq.WorksheetName = "Sheet 2";
-            crq.Columns.Add("Column Four");
-            crq.Columns.Add("Column Five");
-            crq.Columns.Add("Column Six");
-            cs.Worksheets.Add(crq);
+            ReferenceUpdateRequest request = new ReferenceUpdateRequest();
+            request.Name = "My First Reference Update Request 1";
+            request.CredentialSetName = "Default User";
+            request.BaseCanvasAPIURL = "http://mymsn.com";
+            ReferenceUpdateWorksheet worksheet = new ReferenceUpdateWorksheet();
+            worksheet.WorksheetName = "Sheet 1";
+            worksheet.Append = true;
+            worksheet.UserGroup = "Main User Group";
+            worksheet.Columns.Add("Column one");
+            worksheet.Columns.Add("Column two");
+            worksheet.Columns.Add("Column three");
+            request.Worksheets.Add(worksheet);
+            worksheet = new ReferenceUpdateWorksheet();
+            worksheet.WorksheetName = "Sheet 2";
+            worksheet.Columns.Add("Column Four");
+            worksheet.Columns.Add("Column Five");
+            worksheet.Columns.Add("Column Six");
+            request.Worksheets.Add(worksheet);
 
-            configuration.ReferenceUpdateRequests.Add(cs);
-            configuration.Requests.Add(cs.Name, cs);
+            configuration.ReferenceUpdateRequests.Add(request);
+            configuration.Requests.Add(request.Name, request);
             configuration.FailOnHookError = new System.Nullable<bool>(false);
-            WorksheetConfigurationStoreWriter WriteConfiguration = new WorksheetConfigurationStoreWriter(configuration, configurationWorksheet);
-            WriteConfiguration.write();
+            WorksheetConfigurationStoreWriter writer = new WorksheetConfigurationStoreWriter(configuration, configurationWorksheet);
+            writer.write();
         }
 
         public bool DoesConfigurationExist()

@@ -29,9 +29,9 @@ namespace SolleVex.Configuration
             writeConfigurationProperty("Password", configuration.Password);
             writeConfigurationProperty("Credential Sets");
             currentLevel++;
-            foreach (CredentialSet credentialSets in configuration.CredentialSets.Values)
+            foreach (CredentialSet credentialSet in configuration.CredentialSets.Values)
              {
-                writeCredentialSet(credentialSets);
+                writeCredentialSet(credentialSet);
             }
             currentLevel--;
            
@@ -44,31 +44,31 @@ namespace SolleVex.Configuration
             {
                 writeConfigurationProperty("Reference Update Requests");
                 currentLevel++;
-                foreach (ReferenceUpdateRequest crs in configuration.ReferenceUpdateRequests)
+                foreach (ReferenceUpdateRequest request in configuration.ReferenceUpdateRequests)
                 {
                     writeConfigurationProperty("Reference Update Request");
                     currentLevel++;
-                    writeConfigurationProperty("Name", crs.Name);
-                    writeConfigurationProperty("Base Canvas API URL", crs.BaseCanvasAPIURL, crs.BaseCanvasAPIURLSet);
-                    writeConfigurationProperty("Credential Set Name", crs.CredentialSetName, crs.CredentialSetNameSet);
-                    if (crs.Worksheets.Count > 0)
+                    writeConfigurationProperty("Name", request.Name);
+                    writeConfigurationProperty("Base Canvas API URL", request.BaseCanvasAPIURL, request.BaseCanvasAPIURLSet);
+                    writeConfigurationProperty("Credential Set Name", request.CredentialSetName, request.CredentialSetNameSet);
+                    if (request.Worksheets.Count > 0)
                     {
                         writeConfigurationProperty("Worksheets");
                         currentLevel++;
-                        foreach (ReferenceUpdateWorksheet crq in crs.Worksheets)
+                        foreach (ReferenceUpdateWorksheet worksheet in request.Worksheets)
                         {
                             writeConfigurationProperty("Worksheet");
                             currentLevel++;
-                            writeConfigurationProperty("Worksheet Name", crq.WorksheetName);
-                            writeConfigurationProperty("Data Set", crq.DataSet, crq.DataSetSet);
-                            writeConfigurationProperty("User Group", crq.UserGroup, crq.UserGroupSet);
-                            writeConfigurationProperty("User Group Column", crq.UserGroupColumn, crq.UserGroupColumnSet);
-                            writeConfigurationProperty("Append", crq.Append, crq.AppendSet);
-                            if (crq.Columns.Count > 0)
+                            writeConfigurationProperty("Worksheet Name", worksheet.WorksheetName);
+                            writeConfigurationProperty("Data Set", worksheet.DataSet, worksheet.DataSetSet);
+                            writeConfigurationProperty("User Group", worksheet.UserGroup, worksheet.UserGroupSet);
+                            writeConfigurationProperty("User Group Column", worksheet.UserGroupColumn, worksheet.UserGroupColumnSet);
+                            writeConfigurationProperty("Append", worksheet.Append, worksheet.AppendSet);
+                            if (worksheet.Columns.Count > 0)
                             {
                                 writeConfigurationProperty("Column Names");
                                 currentLevel++;
-                                foreach (string s in crq.Columns)
+                                foreach (string s in worksheet.Columns)
                                 {
                                     writeConfigurationProperty("Column Name", s);
                                 }
