@@ -1405,7 +1405,7 @@ namespace SolleVex.Configuration
                 // therefore arrives as the sheet shows it.
                 retVal = ((Excel.Range)configurationWorksheet.Cells[this.currentRow, this.currentLevel]).Text;
             }
-            catch (Exception each)
+            catch (Exception)
             {
                 //do not rethrow this case...just a no read string
                 retVal = null;
@@ -1431,7 +1431,7 @@ namespace SolleVex.Configuration
             {
                 retVal = ((Excel.Range)configurationWorksheet.Cells[this.currentRow, column]).Text;
             }
-            catch (Exception each)
+            catch (Exception)
             {
                 //do not rethrow this case...just a no read string
                 retVal = null;
@@ -1457,7 +1457,7 @@ namespace SolleVex.Configuration
                 retVal = ((Excel.Range)configurationWorksheet.Cells[this.currentRow, currentLevel + 1]).Text;
 
             }
-            catch (Exception each)
+            catch (Exception)
             {
                 //do not rethrow this case...just a no read string
                 retVal = null;
@@ -1485,7 +1485,7 @@ namespace SolleVex.Configuration
             {
                 retVal = ((Excel.Range)configurationWorksheet.Cells[this.currentRow, currentLevel + 1]).Value2;
             }
-            catch (Exception each)
+            catch (Exception)
             {
                 //do not rethrow this case...just a no read boolean
                 retVal = null;
@@ -1528,7 +1528,7 @@ namespace SolleVex.Configuration
                     retVal = Convert.ToInt32(cellValue);
                 }
             }
-            catch (Exception each)
+            catch (Exception)
             {
                 //do not rethrow this case...just a no read int
                 retVal = null;
