@@ -255,11 +255,11 @@ namespace SolleVex.UserForms
                 }
                 if (txtProxyPort.Text.Length > 0)
                 {
-                    int tmp = 0;
-                    // TryParse leaves tmp at 0 on failure, so non-numeric text and "0" are both
+                    int port = 0;
+                    // TryParse leaves port at 0 on failure, so non-numeric text and "0" are both
                     // rejected. For example, "abc" gives 0.
-                    Int32.TryParse(txtProxyPort.Text.Trim(), out tmp);
-                    if (tmp == 0)
+                    Int32.TryParse(txtProxyPort.Text.Trim(), out port);
+                    if (port == 0)
                     {
                         txtProxyPort.Focus();
                         log.Error("Invalid Proxy Server Port.");
@@ -389,7 +389,7 @@ namespace SolleVex.UserForms
             }
         }
 
-        private async Task<bool> TestConnection(string url, string userName, string password, CancellationToken cancelToken, bool useApiKry, string apiKey)
+        private async Task<bool> TestConnection(string url, string userName, string password, CancellationToken cancelToken, bool useApiKey, string apiKey)
         {
             bool retVal = false;
             await Task.Run(() =>
@@ -409,7 +409,7 @@ namespace SolleVex.UserForms
                             return;
                         BeginInvoke((MethodInvoker)delegate
                        {
-                           bool retrieveOnDetail = false;
+                           bool addedLogEntry = false;
                            // DEBUG entries are kept only if the checkbox is ticked when they
                            // arrive. Ticking it later does not bring back entries that were
                            // already dropped.
@@ -418,16 +418,16 @@ namespace SolleVex.UserForms
                                if (this.checkBoxShowDEBUGLogEntries.Checked == true)
                                {
                                    this.LogList.Add(e.LogMessage);
-                                   retrieveOnDetail = true;
+                                   addedLogEntry = true;
                                }
 
                            }
                            else
                            {
                                this.LogList.Add(e.LogMessage);
-                               retrieveOnDetail = true;
+                               addedLogEntry = true;
                            }
-                           if (retrieveOnDetail == true)
+                           if (addedLogEntry == true)
                            {
                                LoadLogs(lstMessages);
                            }
@@ -436,7 +436,7 @@ namespace SolleVex.UserForms
                     
                     CanvasApplication.IProgressStatusProgressAsync = CanvasApplication.ProgressStatusProgressAsync;
 
-                    perms.checkThatExcelConnectorIsEnabled(url, userName, password, cancelToken, useApiKry, apiKey);
+                    perms.checkThatExcelConnectorIsEnabled(url, userName, password, cancelToken, useApiKey, apiKey);
                     // This is reached only if the check returns without throwing. Because both
                     // catch blocks rethrow, the method either returns true or throws.
                     retVal = true;
@@ -531,9 +531,9 @@ namespace SolleVex.UserForms
             imgSpinner.Size = s;
             // imgSpinner sits inside pnlSpinner, so this centres it within the panel. For example,
             // a tab 400 px wide gives (400 - 108) / 2 = 146.
-            var i = (tpgPermissions.Bounds.Width - imgSpinner.Width) / 2;
-            var j = (tpgPermissions.Bounds.Height - imgSpinner.Height) / 2;
-            Point ip = new Point(i, j);
+            var xCenter = (tpgPermissions.Bounds.Width - imgSpinner.Width) / 2;
+            var yCenter = (tpgPermissions.Bounds.Height - imgSpinner.Height) / 2;
+            Point ip = new Point(xCenter, yCenter);
             imgSpinner.Location = ip;
 
             pnlSpinner.Visible = true;
