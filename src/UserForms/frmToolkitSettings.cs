@@ -451,11 +451,10 @@ namespace SolleVex.UserForms
                     // This is reset from the worker thread here. The finally block resets it again
                     // on the UI thread.
                     isLoggingIn = false;
-                    var permission= "Permission";
                     log.Error(ex.Message);
                     // The match is case-sensitive. Any CanvasException whose message contains
                     // "Permission" is reported to the user as unrecognised credentials.
-                    if (ex.Message.Contains(permission))
+                    if (ex.Message.Contains("Permission"))
                     {
                         log.Error("We do not recognize the provided user credentials.");
                         throw new CanvasSettingLoginException("We do not recognize the provided user credentials.");
@@ -518,34 +517,25 @@ namespace SolleVex.UserForms
             // hides the input fields during the test.
             Int32 x = tpgPermissions.Left + 12;
             Int32 y = tpgPermissions.Top + 8;
-            Point p = new Point(x, y);
+            pnlSpinner.Location = new Point(x, y);
 
-            pnlSpinner.Location = p;
-
-            var pd = new Size(tpgPermissions.Width, tpgPermissions.Height);
-
-            pnlSpinner.Size = pd;
+            pnlSpinner.Size = new Size(tpgPermissions.Width, tpgPermissions.Height);
             
-            Size s = new Size(108, 108); //image size a bit larger thant the control box
-
-            imgSpinner.Size = s;
+            imgSpinner.Size = new Size(108, 108); //image size a bit larger thant the control box
             // imgSpinner sits inside pnlSpinner, so this centres it within the panel. For example,
             // a tab 400 px wide gives (400 - 108) / 2 = 146.
             var xCenter = (tpgPermissions.Bounds.Width - imgSpinner.Width) / 2;
             var yCenter = (tpgPermissions.Bounds.Height - imgSpinner.Height) / 2;
-            Point ip = new Point(xCenter, yCenter);
-            imgSpinner.Location = ip;
+            imgSpinner.Location = new Point(xCenter, yCenter);
 
             pnlSpinner.Visible = true;
         }
 
         private void HideSpinner()
         {
-            Point p = new Point(this.panelXHidden, this.panelYHidden);
-            pnlSpinner.Location = p;
+            pnlSpinner.Location = new Point(this.panelXHidden, this.panelYHidden);
 
-            var pd = new Size(this.panelWidthSizeHidden, this.panelHeightSizeHidden);
-            pnlSpinner.Size = pd;
+            pnlSpinner.Size = new Size(this.panelWidthSizeHidden, this.panelHeightSizeHidden);
 
             pnlSpinner.Visible = false;
         }
