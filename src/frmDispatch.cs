@@ -21,7 +21,7 @@ namespace SolleVex
     private CanvasDispatchData canvasDispatchData = new CanvasDispatchData();
     private Classes.CanvasDepartment canvasDepartment = new Classes.CanvasDepartment();
     private bool boolReferenceCheckbox;
-    private bool isLoggingIn;
+    private bool isUploading;
     int panelXHidden = 203;
     int panelYHidden = 231;
     int panelWidthSizeHidden = 76;
@@ -40,7 +40,7 @@ namespace SolleVex
       {
         try
         {
-          isLoggingIn = true;
+          isUploading = true;
           ShowSpinner();
           btnDispatch.Text = BUTTONCANCELTAG;
           btnDispatch.Tag = BUTTONCANCELTAG;
@@ -53,7 +53,7 @@ namespace SolleVex
           string result = await CommitDispatchData(dispatchRequest, Cancellation.Token);
           // The form closes only when the close-after-upload box is checked, and not while an
           // upload started after this one was cancelled runs.
-          if (boolReferenceCheckbox && !isLoggingIn)
+          if (boolReferenceCheckbox && !isUploading)
           {
             if (Cancellation != null)
               Cancellation.Cancel();
@@ -62,14 +62,14 @@ namespace SolleVex
         }
         catch (CanvasPermissionsException cpex)
         {
-          isLoggingIn = false;
+          isUploading = false;
           log.Error(cpex.Message);
           MessageBox.Show(this, cpex.Message, "Permissions Failure", MessageBoxButtons.OK,MessageBoxIcon.Error);
           return;
         }
         catch (CanvasException cex)
         {
-          isLoggingIn = false;
+          isUploading = false;
           log.Error(cex.Message);
           MessageBox.Show(this, cex.Message, "Dispatch Upload Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
           return;
@@ -83,7 +83,7 @@ namespace SolleVex
         HideSpinner();
         btnDispatch.Text = BUTTONMAINLABEL;
         btnDispatch.Tag = BUTTONMAINTAG;
-        isLoggingIn = false;
+        isUploading = false;
         return;
       }
     }
@@ -159,7 +159,7 @@ namespace SolleVex
                 HideSpinner();
                 btnDispatch.Text = BUTTONMAINLABEL;
                 btnDispatch.Tag = BUTTONMAINTAG;
-                isLoggingIn = false;
+                isUploading = false;
               });
           }
         },
@@ -180,7 +180,7 @@ namespace SolleVex
     {
       pnlSpinner.Visible = false;
       ArrayList alWorkSheets = GetSheetNames();
-      const string PUBLHLISHED = "published";
+      const string PUBLISHED = "published";
       cboWorkSheets.DataSource = alWorkSheets;
       CanvasFormsData canvasFormsData = new CanvasFormsData();
       try
@@ -195,12 +195,12 @@ namespace SolleVex
                                                                               CanvasApplication.Configuration.DefaultCredentialSet.UseApiKey,
                                                                               CanvasApplication.Configuration.DefaultCredentialSet.ApiKey
                                                                               );
-        List<CanvasForm> farmforms = new List<CanvasForm>();
+        List<CanvasForm> publishedForms = new List<CanvasForm>();
         // Only forms whose status is "published", in any letter case, are kept. DistinctBy keeps
         // the first form for each name, so duplicate names appear once.
-        farmforms = canvasFormsFromAPI.FindAll(x => x.Status.ToLower() == PUBLHLISHED);
-        farmforms = farmforms.DistinctBy(x => x.Name).ToList();
-        cboCanvasForms.DataSource = farmforms;
+        publishedForms = canvasFormsFromAPI.FindAll(x => x.Status.ToLower() == PUBLISHED);
+        publishedForms = publishedForms.DistinctBy(x => x.Name).ToList();
+        cboCanvasForms.DataSource = publishedForms;
         cboCanvasForms.DisplayMember = "Name";
       }
       catch (CanvasPermissionsException cpex)
@@ -248,13 +248,13 @@ namespace SolleVex
     {
       // While an upload runs, the spinner covers only the Configuration tab. The Log tab hides it
       // so messages stay readable.
-      if (!pnlSpinner.Visible && isLoggingIn)
+      if (!pnlSpinner.Visible && isUploading)
         pnlSpinner.Visible = true;
     }
 
     private void tbpDispatchLog_Enter(object sender, EventArgs e)
     {
-      if (pnlSpinner.Visible && isLoggingIn)
+      if (pnlSpinner.Visible && isUploading)
         pnlSpinner.Visible = false;
     }
 
