@@ -58,7 +58,7 @@ namespace SolleVex.UserForms
         /// <summary>
         /// Read by the tab Enter handlers to decide whether pnlSpinner is shown.
         /// </summary>
-        private bool isLoggingIn = false;
+        private bool isUploading = false;
         private static readonly ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
         public frmReferenceData()
@@ -131,7 +131,7 @@ namespace SolleVex.UserForms
                     // the dialog idle.
                     ValidateControls();
 
-                    isLoggingIn = true;
+                    isUploading = true;
 
                     ShowSpinner();
                     this.btnUpdate.Text = BUTTONCANCELTAG;
@@ -168,7 +168,7 @@ namespace SolleVex.UserForms
                 }
                 catch (CanvasPermissionsException ex)
                 {
-                    isLoggingIn = false;
+                    isUploading = false;
                     boolDisplaySuccess = false;
 
                     log.Error(ex.Message);
@@ -183,7 +183,7 @@ namespace SolleVex.UserForms
                 catch (CanvasException ex)
                 {
                     // Also reached when ValidateControls rejects an empty selection.
-                    isLoggingIn = false;
+                    isUploading = false;
                     boolDisplaySuccess = false;
 
                     log.Error(ex.Message);
@@ -205,7 +205,7 @@ namespace SolleVex.UserForms
                 this.HideSpinner();
                 this.btnUpdate.Text = BUTTONMAINLABEL;
                 this.btnUpdate.Tag = BUTTONMAINTAG;
-                isLoggingIn = false;
+                isUploading = false;
             }
 
             // Runs after both branches. With auto-close on, the dialog closes after an upload
@@ -322,7 +322,7 @@ namespace SolleVex.UserForms
                             this.HideSpinner();
                             this.btnUpdate.Text = BUTTONMAINLABEL;
                             this.btnUpdate.Tag = BUTTONMAINTAG;
-                            isLoggingIn = false;
+                            isUploading = false;
                         });
                     }
                 }
@@ -358,9 +358,9 @@ namespace SolleVex.UserForms
 
             // Example: a 400x300 tab gives (400-108)/2 = 146 and (300-108)/2 = 96.
             int pictureBoxLocationX = (this.tbpReferenceUpdate.Bounds.Width - this.imgSpinner.Width) / 2;
-            int pictureBoxLoationY = (this.tbpReferenceUpdate.Bounds.Height - this.imgSpinner.Height) / 2;
+            int pictureBoxLocationY = (this.tbpReferenceUpdate.Bounds.Height - this.imgSpinner.Height) / 2;
 
-            Point centerNewLocation = new Point(pictureBoxLocationX, pictureBoxLoationY);
+            Point centerNewLocation = new Point(pictureBoxLocationX, pictureBoxLocationY);
             this.imgSpinner.Location = centerNewLocation;
 
             this.imgSpinner.Visible = true;
@@ -384,8 +384,8 @@ namespace SolleVex.UserForms
 
         private void tbpReferenceUpdate_Enter(object sender, EventArgs e)
         {
-            // pnlSpinner shows on the upload tab only while isLoggingIn is true.
-            if (!pnlSpinner.Visible && isLoggingIn)
+            // pnlSpinner shows on the upload tab only while isUploading is true.
+            if (!pnlSpinner.Visible && isUploading)
             {
                 this.pnlSpinner.Visible = true;
             }
@@ -393,7 +393,7 @@ namespace SolleVex.UserForms
 
         private void tbpReferenceUpldateLog_Enter(object sender, EventArgs e)
         {
-            if (pnlSpinner.Visible && isLoggingIn)
+            if (pnlSpinner.Visible && isUploading)
             {
                 this.pnlSpinner.Visible = false;
             }
