@@ -140,16 +140,16 @@ namespace SolleVex.UserForms {
                     if (this.rdoDownloadAutomatically.Checked) {
                         // Excel limits sheet names to 31 characters.
                         submissionWorksheet.WorksheetName =
-                            this.cboAppNames.Text.Length > 31 ?
-                                this.cboAppNames.Text.Substring(0, 31) :
+                            this.cboAppNames.Text.Length > WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX ?
+                                this.cboAppNames.Text.Substring(0, WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX) :
                                 this.cboAppNames.Text;
                         submissionImportRequest.Worksheets.Add(submissionWorksheet);
                     }
 
                     if (this.rdoDownloadMap.Checked) {
                         submissionWorksheet.WorksheetName =
-                            this.cboAppNames.Text.Length > 31 ?
-                                this.cboAppNames.Text.Substring(0, 31) :
+                            this.cboAppNames.Text.Length > WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX ?
+                                this.cboAppNames.Text.Substring(0, WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX) :
                                 this.cboAppNames.Text;
                         submissionWorksheet.MapSheetName = this.cboMapConfiguration.Text;
                         submissionImportRequest.Worksheets.Add(submissionWorksheet);
@@ -846,8 +846,8 @@ namespace SolleVex.UserForms {
             cb.Text = "All";
             cb.Name = "All";
             cb.AutoSize = true;
-            cb.Top = 15;
-            cb.Left = 20;
+            cb.Top = top;
+            cb.Left = left;
             cb.MouseClick += new MouseEventHandler(this.CheckBoxAll_MouseClick);
             cb.Checked = true;
             this.pnlDepartments.Controls.Add(cb);
@@ -945,10 +945,10 @@ namespace SolleVex.UserForms {
         /// </summary>
         public static string CreateValidWorksheetName(string name) {
             StringBuilder builder;
-            if (name.Length <= 31) {
+            if (name.Length <= WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX) {
                 builder = new StringBuilder(name);
             } else {
-                builder = new StringBuilder(name, 0, 31, 31);
+                builder = new StringBuilder(name, 0, WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX, WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX);
             }
 
             for (int index = 0; index < builder.Length; index++) {
