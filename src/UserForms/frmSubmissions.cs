@@ -877,18 +877,18 @@ namespace SolleVex.UserForms {
         /// re-check it.
         /// </summary>
         private void CheckBox_CheckedChanged(object sender, EventArgs e) {
-            var obj = (CheckBox)sender;
-            if (!obj.Checked) {
+            var checkBox = (CheckBox)sender;
+            if (!checkBox.Checked) {
                 ((CheckBox)this.pnlDepartments.Controls[0]).Checked = false;
             }
         }
 
         private void CheckBoxAll_MouseClick(object sender, EventArgs e) {
-            var obj = (CheckBox)sender;
+            var allCheckBox = (CheckBox)sender;
             var controls = this.pnlDepartments.Controls;
             // Sets every box in the panel, including "All" itself, to the state of "All".
             foreach (var control in controls) {
-                if (obj.Checked) {
+                if (allCheckBox.Checked) {
                     ((CheckBox)control).Checked = true;
                 } else {
                     ((CheckBox)control).Checked = false;
