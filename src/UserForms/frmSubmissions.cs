@@ -140,16 +140,16 @@ namespace SolleVex.UserForms {
                     if (this.rdoDownloadAutomatically.Checked) {
                         // Excel limits sheet names to 31 characters.
                         submissionWorksheet.WorksheetName =
-                            this.cboAppNames.Text.Length > 31 ?
-                                this.cboAppNames.Text.Substring(0, 31) :
+                            this.cboAppNames.Text.Length > WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX ?
+                                this.cboAppNames.Text.Substring(0, WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX) :
                                 this.cboAppNames.Text;
                         submissionImportRequest.Worksheets.Add(submissionWorksheet);
                     }
 
                     if (this.rdoDownloadMap.Checked) {
                         submissionWorksheet.WorksheetName =
-                            this.cboAppNames.Text.Length > 31 ?
-                                this.cboAppNames.Text.Substring(0, 31) :
+                            this.cboAppNames.Text.Length > WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX ?
+                                this.cboAppNames.Text.Substring(0, WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX) :
                                 this.cboAppNames.Text;
                         submissionWorksheet.MapSheetName = this.cboMapConfiguration.Text;
                         submissionImportRequest.Worksheets.Add(submissionWorksheet);
@@ -846,8 +846,8 @@ namespace SolleVex.UserForms {
             cb.Text = "All";
             cb.Name = "All";
             cb.AutoSize = true;
-            cb.Top = 15;
-            cb.Left = 20;
+            cb.Top = top;
+            cb.Left = left;
             cb.MouseClick += new MouseEventHandler(this.CheckBoxAll_MouseClick);
             cb.Checked = true;
             this.pnlDepartments.Controls.Add(cb);
@@ -877,18 +877,18 @@ namespace SolleVex.UserForms {
         /// re-check it.
         /// </summary>
         private void CheckBox_CheckedChanged(object sender, EventArgs e) {
-            var obj = (CheckBox)sender;
-            if (!obj.Checked) {
+            var checkBox = (CheckBox)sender;
+            if (!checkBox.Checked) {
                 ((CheckBox)this.pnlDepartments.Controls[0]).Checked = false;
             }
         }
 
         private void CheckBoxAll_MouseClick(object sender, EventArgs e) {
-            var obj = (CheckBox)sender;
+            var allCheckBox = (CheckBox)sender;
             var controls = this.pnlDepartments.Controls;
             // Sets every box in the panel, including "All" itself, to the state of "All".
             foreach (var control in controls) {
-                if (obj.Checked) {
+                if (allCheckBox.Checked) {
                     ((CheckBox)control).Checked = true;
                 } else {
                     ((CheckBox)control).Checked = false;
@@ -945,10 +945,10 @@ namespace SolleVex.UserForms {
         /// </summary>
         public static string CreateValidWorksheetName(string name) {
             StringBuilder builder;
-            if (name.Length <= 31) {
+            if (name.Length <= WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX) {
                 builder = new StringBuilder(name);
             } else {
-                builder = new StringBuilder(name, 0, 31, 31);
+                builder = new StringBuilder(name, 0, WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX, WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX);
             }
 
             for (int index = 0; index < builder.Length; index++) {

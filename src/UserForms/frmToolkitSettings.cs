@@ -255,11 +255,11 @@ namespace SolleVex.UserForms
                 }
                 if (txtProxyPort.Text.Length > 0)
                 {
-                    int tmp = 0;
-                    // TryParse leaves tmp at 0 on failure, so non-numeric text and "0" are both
+                    int port = 0;
+                    // TryParse leaves port at 0 on failure, so non-numeric text and "0" are both
                     // rejected. For example, "abc" gives 0.
-                    Int32.TryParse(txtProxyPort.Text.Trim(), out tmp);
-                    if (tmp == 0)
+                    Int32.TryParse(txtProxyPort.Text.Trim(), out port);
+                    if (port == 0)
                     {
                         txtProxyPort.Focus();
                         log.Error("Invalid Proxy Server Port.");
@@ -389,7 +389,7 @@ namespace SolleVex.UserForms
             }
         }
 
-        private async Task<bool> TestConnection(string url, string userName, string password, CancellationToken cancelToken, bool useApiKry, string apiKey)
+        private async Task<bool> TestConnection(string url, string userName, string password, CancellationToken cancelToken, bool useApiKey, string apiKey)
         {
             bool retVal = false;
             await Task.Run(() =>
@@ -409,7 +409,7 @@ namespace SolleVex.UserForms
                             return;
                         BeginInvoke((MethodInvoker)delegate
                        {
-                           bool retrieveOnDetail = false;
+                           bool addedLogEntry = false;
                            // DEBUG entries are kept only if the checkbox is ticked when they
                            // arrive. Ticking it later does not bring back entries that were
                            // already dropped.
@@ -418,16 +418,16 @@ namespace SolleVex.UserForms
                                if (this.checkBoxShowDEBUGLogEntries.Checked == true)
                                {
                                    this.LogList.Add(e.LogMessage);
-                                   retrieveOnDetail = true;
+                                   addedLogEntry = true;
                                }
 
                            }
                            else
                            {
                                this.LogList.Add(e.LogMessage);
-                               retrieveOnDetail = true;
+                               addedLogEntry = true;
                            }
-                           if (retrieveOnDetail == true)
+                           if (addedLogEntry == true)
                            {
                                LoadLogs(lstMessages);
                            }
@@ -436,7 +436,7 @@ namespace SolleVex.UserForms
                     
                     CanvasApplication.IProgressStatusProgressAsync = CanvasApplication.ProgressStatusProgressAsync;
 
-                    perms.checkThatExcelConnectorIsEnabled(url, userName, password, cancelToken, useApiKry, apiKey);
+                    perms.checkThatExcelConnectorIsEnabled(url, userName, password, cancelToken, useApiKey, apiKey);
                     // This is reached only if the check returns without throwing. Because both
                     // catch blocks rethrow, the method either returns true or throws.
                     retVal = true;
@@ -451,11 +451,10 @@ namespace SolleVex.UserForms
                     // This is reset from the worker thread here. The finally block resets it again
                     // on the UI thread.
                     isLoggingIn = false;
-                    var permission= "Permission";
                     log.Error(ex.Message);
                     // The match is case-sensitive. Any CanvasException whose message contains
                     // "Permission" is reported to the user as unrecognised credentials.
-                    if (ex.Message.Contains(permission))
+                    if (ex.Message.Contains("Permission"))
                     {
                         log.Error("We do not recognize the provided user credentials.");
                         throw new CanvasSettingLoginException("We do not recognize the provided user credentials.");
@@ -518,34 +517,25 @@ namespace SolleVex.UserForms
             // hides the input fields during the test.
             Int32 x = tpgPermissions.Left + 12;
             Int32 y = tpgPermissions.Top + 8;
-            Point p = new Point(x, y);
+            pnlSpinner.Location = new Point(x, y);
 
-            pnlSpinner.Location = p;
-
-            var pd = new Size(tpgPermissions.Width, tpgPermissions.Height);
-
-            pnlSpinner.Size = pd;
+            pnlSpinner.Size = new Size(tpgPermissions.Width, tpgPermissions.Height);
             
-            Size s = new Size(108, 108); //image size a bit larger thant the control box
-
-            imgSpinner.Size = s;
+            imgSpinner.Size = new Size(108, 108); //image size a bit larger thant the control box
             // imgSpinner sits inside pnlSpinner, so this centres it within the panel. For example,
             // a tab 400 px wide gives (400 - 108) / 2 = 146.
-            var i = (tpgPermissions.Bounds.Width - imgSpinner.Width) / 2;
-            var j = (tpgPermissions.Bounds.Height - imgSpinner.Height) / 2;
-            Point ip = new Point(i, j);
-            imgSpinner.Location = ip;
+            var xCenter = (tpgPermissions.Bounds.Width - imgSpinner.Width) / 2;
+            var yCenter = (tpgPermissions.Bounds.Height - imgSpinner.Height) / 2;
+            imgSpinner.Location = new Point(xCenter, yCenter);
 
             pnlSpinner.Visible = true;
         }
 
         private void HideSpinner()
         {
-            Point p = new Point(this.panelXHidden, this.panelYHidden);
-            pnlSpinner.Location = p;
+            pnlSpinner.Location = new Point(this.panelXHidden, this.panelYHidden);
 
-            var pd = new Size(this.panelWidthSizeHidden, this.panelHeightSizeHidden);
-            pnlSpinner.Size = pd;
+            pnlSpinner.Size = new Size(this.panelWidthSizeHidden, this.panelHeightSizeHidden);
 
             pnlSpinner.Visible = false;
         }
