@@ -1941,7 +1941,7 @@ namespace SolleVex
             /* by default we aren't going to find  a column */
             bool columnExists = false;
 
-            /* Step 1. check to see if hte column exists without any extentions */
+            /* check to see if hte column exists without any extentions */
             if (columnsByColumnID.ContainsKey(columnID))
             {
                 columnExists = true;
