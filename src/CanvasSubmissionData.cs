@@ -441,8 +441,8 @@ namespace SolleVex
             int count = 1;
             while (true)
             {
-                String colAsCommaSep = columnsRow.Cells[count].Value;
-                if (colAsCommaSep == null || colAsCommaSep == "")
+                String headerText = columnsRow.Cells[count].Value;
+                if (headerText == null || headerText == "")
                 {
                     break;
                 }
@@ -457,16 +457,16 @@ namespace SolleVex
                 // and addColumn appends that name again. For example, "CXLID^Start Date" gives the
                 // prefix ["CXLID"] and rebuilds the same ID. "CXLID^S^3^Age" gives the prefix
                 // ["CXLID", "S", "3"], and addColumn(prefix, name) rebuilds the identical key.
-                String[] colariary = commentOnCol.Split('^');
+                String[] columnIDParts = commentOnCol.Split('^');
                 // This assumes the comment has at least one "^". A comment holding "CXLID" with no
                 // delimiter gives a one-element split and an empty prefix.
-                var colarirayCopyWOEmptyLastElem = new String[colariary.Length - 1];
-                Array.Copy(colariary, colarirayCopyWOEmptyLastElem, colariary.Length - 1);
-                List<String> colidPrefixList = new List<string>(colarirayCopyWOEmptyLastElem);
+                var columnIDPrefixParts = new String[columnIDParts.Length - 1];
+                Array.Copy(columnIDParts, columnIDPrefixParts, columnIDParts.Length - 1);
+                List<String> colidPrefixList = new List<string>(columnIDPrefixParts);
                 // No screenPos is passed, so the key is rebuilt exactly as stored. Because loading
                 // starts with empty collections, each column gets the next position in order, and
                 // these positions match the header cells read left to right.
-                Column column = addColumn(colidPrefixList, colAsCommaSep, count);
+                Column column = addColumn(colidPrefixList, headerText, count);
                 column.HeaderWritten = true;
 
                 count++;
@@ -485,7 +485,7 @@ namespace SolleVex
             // wherever a branch must not add to its siblings' rows.
             List<String> columnIDPrefixList = columnIDPrefixArrayList;
             List<Cell> cellList = rowCells;
-            bool vecwriteRowtorFirstResponseGroup = writeRow;
+            bool childWriteRow = writeRow;
 
             if (element.Name == "Screen")
             {
@@ -506,7 +506,7 @@ namespace SolleVex
                 // separate row.
                 if (responses != null && responses.Attribute("Entry") != null)
                 {
-                    WriteSimpleListSingleFieldResponses(columnIDPrefixList, element.Element("Responses"), cellList, submission, vecwriteRowtorFirstResponseGroup, true);
+                    WriteSimpleListSingleFieldResponses(columnIDPrefixList, element.Element("Responses"), cellList, submission, childWriteRow, true);
                 }
                 else
                 {
@@ -522,7 +522,7 @@ namespace SolleVex
                 foreach (var childElement in element.Elements())
                 {
 
-                    Process(columnIDPrefixList, childElement, cellList, submission, vecwriteRowtorFirstResponseGroup, firstResponseGroupColumn);
+                    Process(columnIDPrefixList, childElement, cellList, submission, childWriteRow, firstResponseGroupColumn);
                 }
             }
             /*  it is a Screen */
@@ -535,16 +535,16 @@ namespace SolleVex
                 // nested groups copy it.
                 findResponseGroupChildren(element, elementsWithResponseGroup, elementsWithNoResponseGroup);
 
-                vecwriteRowtorFirstResponseGroup = false;
+                childWriteRow = false;
 
                 foreach (var childElement in elementsWithNoResponseGroup)
                 {
-                    Process(columnIDPrefixList, childElement, cellList, submission, vecwriteRowtorFirstResponseGroup, firstResponseGroupColumn);
+                    Process(columnIDPrefixList, childElement, cellList, submission, childWriteRow, firstResponseGroupColumn);
                 }
 
                 foreach (var childElement in elementsWithResponseGroup)
                 {
-                    Process(columnIDPrefixList, childElement, cellList, submission, vecwriteRowtorFirstResponseGroup, firstResponseGroupColumn);
+                    Process(columnIDPrefixList, childElement, cellList, submission, childWriteRow, firstResponseGroupColumn);
                 }
             }
             else if (element.Name == "ResponseGroups")
@@ -571,17 +571,17 @@ namespace SolleVex
                     // nested branch produces its own rows.
                     if (isResponseGroupTheLastChild)
                     {
-                        vecwriteRowtorFirstResponseGroup = false;
+                        childWriteRow = false;
 
                         foreach (var childElement in elementsWithNoResponseGroup)
                         {
-                            Process(columnIDPrefixList, childElement, cellList, submission, vecwriteRowtorFirstResponseGroup, firstResponseGroupColumn);
+                            Process(columnIDPrefixList, childElement, cellList, submission, childWriteRow, firstResponseGroupColumn);
                         }
 
                         foreach (var childElement in elementsWithResponseGroup)
                         {
                             List<Cell> rowCellsCopy = new List<Cell>(rowCells);
-                            Process(columnIDPrefixList, childElement, rowCellsCopy, submission, vecwriteRowtorFirstResponseGroup, firstResponseGroupColumn);
+                            Process(columnIDPrefixList, childElement, rowCellsCopy, submission, childWriteRow, firstResponseGroupColumn);
                         }
                     }
                     else
@@ -607,7 +607,7 @@ namespace SolleVex
             {
                 foreach (var childElement in element.Elements())
                 {
-                    Process(columnIDPrefixList, childElement, cellList, submission, vecwriteRowtorFirstResponseGroup, firstResponseGroupColumn);
+                    Process(columnIDPrefixList, childElement, cellList, submission, childWriteRow, firstResponseGroupColumn);
                 }
             }
         }
@@ -1405,8 +1405,8 @@ namespace SolleVex
                                                         positions = new List<int>();
                                                         foreach (int pos in this.definedColumnsByVersionColumnID[key])
                                                         {
-                                                            Tuple<int, string, int> key4 = new Tuple<int, string, int>(version, "*", pos);
-                                                            if (this.definedColumnsByVersionNamePos.ContainsKey(key4))
+                                                            Tuple<int, string, int> wildcardKey = new Tuple<int, string, int>(version, "*", pos);
+                                                            if (this.definedColumnsByVersionNamePos.ContainsKey(wildcardKey))
                                                             {
                                                                 positions.Add(pos);
                                                                 requiredColumnExistsOnDefinedVersion = true;
@@ -1422,8 +1422,8 @@ namespace SolleVex
                                                             positions = new List<int>();
                                                             foreach (int pos in this.definedColumnsByVersionName[key2])
                                                             {
-                                                                Tuple<int, string, int> key4 = new Tuple<int, string, int>(version, "*", pos);
-                                                                if (this.definedColumnsByVersionNamePos.ContainsKey(key4))
+                                                                Tuple<int, string, int> wildcardKey = new Tuple<int, string, int>(version, "*", pos);
+                                                                if (this.definedColumnsByVersionNamePos.ContainsKey(wildcardKey))
                                                                 {
                                                                     positions.Add(pos);
                                                                     requiredColumnExistsOnDefinedVersion = true;
@@ -1522,8 +1522,8 @@ namespace SolleVex
                                                         positions = new List<int>();
                                                         foreach (int pos in this.definedColumnsByVersionColumnID[key])
                                                         {
-                                                            Tuple<int, string, int> key4 = new Tuple<int, string, int>(version, "*", pos);
-                                                            if (this.definedColumnsByVersionNamePos.ContainsKey(key4))
+                                                            Tuple<int, string, int> wildcardKey = new Tuple<int, string, int>(version, "*", pos);
+                                                            if (this.definedColumnsByVersionNamePos.ContainsKey(wildcardKey))
                                                             {
                                                                 positions.Add(pos);
                                                                 requiredColumnExistsOnDefinedVersion = true;
@@ -1539,8 +1539,8 @@ namespace SolleVex
                                                             positions = new List<int>();
                                                             foreach (int pos in this.definedColumnsByVersionName[key2])
                                                             {
-                                                                Tuple<int, string, int> key4 = new Tuple<int, string, int>(version, "*", pos);
-                                                                if (this.definedColumnsByVersionNamePos.ContainsKey(key4))
+                                                                Tuple<int, string, int> wildcardKey = new Tuple<int, string, int>(version, "*", pos);
+                                                                if (this.definedColumnsByVersionNamePos.ContainsKey(wildcardKey))
                                                                 {
                                                                     positions.Add(pos);
                                                                     requiredColumnExistsOnDefinedVersion = true;
