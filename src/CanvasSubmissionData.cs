@@ -1716,8 +1716,8 @@ namespace SolleVex
         /// </summary>
         private void AddSubmissionHeader(Configuration.SubmissionImportRequestDateRange displayDateRange, Submission submission, List<Cell> rowCells, List<String> columnIDPrefixList, bool requestUsingDefinedColumns = false, bool addColumns = true, bool isDepartmentEnabled = false)
         {
-            String columnID = "Department";
-            String columnName = "Start Date";
+            String columnIDDepartment = "Department";
+            String columnIDStartDate = "Start Date";
             String columnEnd = "End Date";
             String columnIDNo = "Submission Number";
             String columnIDName = "Export App Name";
@@ -1731,7 +1731,7 @@ namespace SolleVex
             String columnIDFormVersion = "Submission Form Version";
 
             Column columnDep = null;
-            Column column = null;
+            Column columnStartDate = null;
             Column columnEndCol = null;
             Column columnNo = null;
             Column columnAppName = null;
@@ -1748,10 +1748,10 @@ namespace SolleVex
             {
                 if (isDepartmentEnabled)
                 {
-                    columnDep = addColumn(columnIDPrefixList, columnID);
+                    columnDep = addColumn(columnIDPrefixList, columnIDDepartment);
 
                 }
-                column = addColumn(columnIDPrefixList, columnName);
+                columnStartDate = addColumn(columnIDPrefixList, columnIDStartDate);
                 columnEndCol = addColumn(columnIDPrefixList, columnEnd);
                 columnNo = addColumn(columnIDPrefixList, columnIDNo);
                 columnAppName = addColumn(columnIDPrefixList, columnIDName);
@@ -1771,9 +1771,9 @@ namespace SolleVex
                 // only when departments are enabled.
                 if (isDepartmentEnabled)
                 {
-                    columnDep = this.columnsByColumnID["CXLID^" + columnID];
+                    columnDep = this.columnsByColumnID["CXLID^" + columnIDDepartment];
                 }
-                column = this.columnsByColumnID["CXLID^" + columnName];
+                columnStartDate = this.columnsByColumnID["CXLID^" + columnIDStartDate];
                 columnEndCol = this.columnsByColumnID["CXLID^" + columnEnd];
                 columnNo = this.columnsByColumnID["CXLID^" + columnIDNo];
                 columnAppName = this.columnsByColumnID["CXLID^" + columnIDName];
@@ -1806,7 +1806,7 @@ namespace SolleVex
             rowCells.Add(new Cell
             {
                 Data = displayStartLocal.ToString(),
-                Column = column
+                Column = columnStartDate
             });
             rowCells.Add(new Cell
             {
