@@ -1012,8 +1012,7 @@ namespace SolleVex
                 bool colAlreadyExist = false;
                 for (int i = 1, lastcol = ExcelUtility.GetLastColumn(workSheet); i <= lastcol; i++)
                 {
-                    bool cond1 = columnsRow.Columns[i].Value.ToUpper() == submissionImportResult.Submissions[0].Columns[reqColPos].Name.ToUpper();
-                    if (cond1)
+                    if (columnsRow.Columns[i].Value.ToUpper() == submissionImportResult.Submissions[0].Columns[reqColPos].Name.ToUpper())
                     {
                         colAlreadyExist = true;
                         break;
