@@ -748,16 +748,16 @@ namespace SolleVex
                                             Department = isDepartmentEnabled?sub.Attribute("Department").Value:"",
                          
                                             FormId = System.Convert.ToInt32(sub.Element("Form").Attribute("Id").Value),
-                                            FormName = sub.Element("Form").Element("Name").Value.ToString(),
+                                            FormName = sub.Element("Form").Element("Name").Value,
                                             Version = System.Convert.ToInt32(sub.Element("Form").Element("Version").Value),
                                             Status = sub.Element("Form").Element("Status").Value,
                                             CreationDate = String.Format("{0:MM/dd/yyyy HH:mm:ss}", Convert.ToDateTime(sub.Element("Date").Value)),
                                             DeviceDate = String.Format("{0:MM/dd/yyyy HH:mm:ss}", Convert.ToDateTime(sub.Element("DeviceDate").Value)),
-                                            UserName = sub.Element("UserName").Value.ToString(),
-                                            FirstName = sub.Element("FirstName").Value.ToString(),
-                                            LastName = sub.Element("LastName").Value.ToString(),
-                                            ResponseId = sub.Element("ResponseID").Value.ToString(),
-                                            SubmissionNo = sub.Element("SubmissionNumber") == null ? null : sub.Element("SubmissionNumber").Value.ToString(),
+                                            UserName = sub.Element("UserName").Value,
+                                            FirstName = sub.Element("FirstName").Value,
+                                            LastName = sub.Element("LastName").Value,
+                                            ResponseId = sub.Element("ResponseID").Value,
+                                            SubmissionNo = sub.Element("SubmissionNumber") == null ? null : sub.Element("SubmissionNumber").Value,
                                             Sections = sub.Elements("Sections").Elements("Section").ToList(),
                                             Depth = sub.Elements("Sections").Elements("Section").Descendants("ResponseGroups").Count()
                                         }).ToList()
@@ -1466,7 +1466,7 @@ namespace SolleVex
                                         String col = ExcelUtility.GetExcelColumnLetter(columnInSubmission.Pos);
                                         String cellRC = col + rowsInSheet.Cells.Row.ToString();
                                         Range cell = (Range)workSheet.Range[cellRC, Type.Missing];
-                                        workSheet.Hyperlinks.Add(cell, canvasImageURLToUse + submission.Rows[rowCnt].Cells[cellCnt].Data.ToString(), Type.Missing, Type.Missing, submission.Rows[rowCnt].Cells[cellCnt].Data.ToString());
+                                        workSheet.Hyperlinks.Add(cell, canvasImageURLToUse + submission.Rows[rowCnt].Cells[cellCnt].Data, Type.Missing, Type.Missing, submission.Rows[rowCnt].Cells[cellCnt].Data);
                                     }
                                     else
                                     {
@@ -1476,7 +1476,7 @@ namespace SolleVex
                                             String cellRC = col + rowsInSheet.Cells.Row.ToString();
                                             Range cell = (Range)workSheet.Range[cellRC, Type.Missing];
 
-                                            workSheet.Hyperlinks.Add(cell, canvasImageURLToUse + submission.Rows[rowCnt].Cells[cellCnt].Data.ToString(), Type.Missing, Type.Missing, submission.Rows[rowCnt].Cells[cellCnt].Data.ToString());
+                                            workSheet.Hyperlinks.Add(cell, canvasImageURLToUse + submission.Rows[rowCnt].Cells[cellCnt].Data, Type.Missing, Type.Missing, submission.Rows[rowCnt].Cells[cellCnt].Data);
                                         }
                                     }
                                     writtenAtLeastOnce = true;
@@ -1590,7 +1590,7 @@ namespace SolleVex
                                         // The number format is set before the value so that Excel
                                         // keeps the value as text under "@" and does not convert
                                         // it.
-                                        rowsInSheet.Cells[columnInSubmission.Pos, Type.Missing].NumberFormat = GetCellFormatMask(submission.Rows[rowCnt].Cells[cellCnt].Type, submission.Rows[rowCnt].Cells[cellCnt].Data.ToString());
+                                        rowsInSheet.Cells[columnInSubmission.Pos, Type.Missing].NumberFormat = GetCellFormatMask(submission.Rows[rowCnt].Cells[cellCnt].Type, submission.Rows[rowCnt].Cells[cellCnt].Data);
                                         rowsInSheet.Cells[columnInSubmission.Pos, Type.Missing].Value = submission.Rows[rowCnt].Cells[cellCnt].Data;
                                     }
                                     else
@@ -1674,7 +1674,7 @@ namespace SolleVex
                 string upperDataType = dataType.ToUpper();
                 if (upperDataType == "DECIMAL" || upperDataType == "INTEGER" || upperDataType == "CALCULATION")
                 {
-                    if (value.ToString().IndexOf(".") > 0)
+                    if (value.IndexOf(".") > 0)
                     {
                         formatMask = "0.##";
                     }
@@ -1799,7 +1799,7 @@ namespace SolleVex
             // the writer skips it.
             rowCells.Add(new Cell
             {
-                Data = submission.Department.ToString(),
+                Data = submission.Department,
                 Column = columnDep
             });
             rowCells.Add(new Cell
@@ -1819,42 +1819,42 @@ namespace SolleVex
             });
             rowCells.Add(new Cell
             {
-                Data = submission.FormName.ToString(),
+                Data = submission.FormName,
                 Column = columnAppName
             });
             rowCells.Add(new Cell
             {
-                Data = submission.UserName.ToString(),
+                Data = submission.UserName,
                 Column = columnUserName
             });
             rowCells.Add(new Cell
             {
-                Data = submission.LastName.ToString(),
+                Data = submission.LastName,
                 Column = columnLastName
             });
             rowCells.Add(new Cell
             {
-                Data = submission.FirstName.ToString(),
+                Data = submission.FirstName,
                 Column = columnFirstName
             });
             rowCells.Add(new Cell
             {
-                Data = submission.ResponseId.ToString(),
+                Data = submission.ResponseId,
                 Column = columnResponseId
             });
             rowCells.Add(new Cell
             {
-                Data = submission.CreationDate.ToString(),
+                Data = submission.CreationDate,
                 Column = columnDate
             });
             rowCells.Add(new Cell
             {
-                Data = submission.DeviceDate.ToString(),
+                Data = submission.DeviceDate,
                 Column = columnDeviceDate
             });
             rowCells.Add(new Cell
             {
-                Data = submission.FormName.ToString(),
+                Data = submission.FormName,
                 Column = columnFormName
             });
             rowCells.Add(new Cell
