@@ -104,7 +104,7 @@ namespace SolleVex
 
                     // We want to keep the worksheet name to 31 or our API call will
                     // never be retrievable and will endlessly loop.
-                    submissionWorksheet.WorksheetName = sir.AppName.Length > 31 ? sir.AppName.Substring(0, 31) : sir.AppName;
+                    submissionWorksheet.WorksheetName = sir.AppName.Length > WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX ? sir.AppName.Substring(0, WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX) : sir.AppName;
 
                     submissionImportRequest.Worksheets.Add(submissionWorksheet);
                 }
@@ -112,7 +112,7 @@ namespace SolleVex
                 {
                     // We want to keep the worksheet name to 31 or our API call will
                     // never be retrievable and will endlessly loop.
-                    submissionWorksheet.WorksheetName = sir.AppName.Length > 31 ? sir.AppName.Substring(0, 31) : sir.AppName;
+                    submissionWorksheet.WorksheetName = sir.AppName.Length > WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX ? sir.AppName.Substring(0, WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX) : sir.AppName;
                     submissionWorksheet.MapSheetName = sir.MapSheetName;
 
 
