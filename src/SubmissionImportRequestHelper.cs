@@ -279,9 +279,9 @@ namespace SolleVex
                     submissionWorksheet.MapSheetName, 1, 1);
             }
 
-            int i = 1, j = 1, col_max = 0;
+            int j = 1, col_max = 0;
             int row = 0;
-            string colName, worksheetColumnName, columnID, label;
+            string worksheetColumnName, columnID;
 
             bool hasSubmissionInfoColumn = false;
 
