@@ -281,7 +281,7 @@ namespace SolleVex
 
             int j = 1, col_max = 0;
             int row = 0;
-            string worksheetColumnName, columnID;
+            string worksheetColumnName, label;
 
             bool hasSubmissionInfoColumn = false;
 
@@ -441,9 +441,9 @@ namespace SolleVex
                             if (colVal.IndexOf("^") != -1)
                             {
                                 // Convert our Custom ID (rp^etc) to a column name.
-                                columnID = Utility.getColumnNameFromColumnID(colVal);
+                                label = Utility.getColumnNameFromColumnID(colVal);
 
-                                column.Label = columnID;
+                                column.Label = label;
                                 column.ColumnID = colVal;
                             }
 
