@@ -42,7 +42,7 @@ namespace SolleVex.Classes
                 RequestUri = REQUEST_URL
             };
 
-            var _canvasCancelActionToken = new CancelAction();
+            var cancelAction = new CancelAction();
             bool checkedPermissions = false;
 
             var deptList = new List<CanvasDepartmentModel>();
@@ -62,7 +62,7 @@ namespace SolleVex.Classes
                         baseCanvasAPIURLToUse,
                         credentialSetToUse.Username,
                         credentialSetToUse.Password,
-                        _canvasCancelActionToken.CancelTokenSource.Token,
+                        cancelAction.CancelTokenSource.Token,
                         credentialSetToUse.UseApiKey,
                         credentialSetToUse.ApiKey
                         );
@@ -74,7 +74,7 @@ namespace SolleVex.Classes
                     baseCanvasAPIURLToUse,
                     credentialSetToUse.Username,
                     credentialSetToUse.Password,
-                    _canvasCancelActionToken,
+                    cancelAction,
                     credentialSetToUse.UseApiKey,
                     credentialSetToUse.ApiKey
                     );
@@ -135,7 +135,7 @@ namespace SolleVex.Classes
                 RequestUri = REQUEST_URL
             };
 
-            var _canvasCancelActionToken = new CancelAction();
+            var cancelAction = new CancelAction();
             bool checkedPermissions = false;
 
             var deptList = new List<CanvasDepartmentModel>();
@@ -153,7 +153,7 @@ namespace SolleVex.Classes
                         baseCanvasAPIURLToUse,
                         credentialSetToUse.Username,
                         credentialSetToUse.Password,
-                        _canvasCancelActionToken.CancelTokenSource.Token,
+                        cancelAction.CancelTokenSource.Token,
                         credentialSetToUse.UseApiKey,
                         credentialSetToUse.ApiKey
                         );
@@ -165,7 +165,7 @@ namespace SolleVex.Classes
                     baseCanvasAPIURLToUse,
                     credentialSetToUse.Username,
                     credentialSetToUse.Password,
-                    _canvasCancelActionToken,
+                    cancelAction,
                     credentialSetToUse.UseApiKey,
                     credentialSetToUse.ApiKey
                     );
