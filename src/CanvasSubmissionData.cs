@@ -1266,7 +1266,7 @@ namespace SolleVex
             }
 
             // Row 1 holds the headers, so a fresh write starts at row 2.
-            int rowsWritten = 2;
+            int targetRow = 2;
             bool continueWithAppend = false;
             for (int subCnt = 0; subCnt <= submissionImportResult.Submissions.Count - 1; subCnt++)
             {
@@ -1327,9 +1327,9 @@ namespace SolleVex
                     if (append)
                     {
                         // When appending, the target row is recomputed for each row from the
-                        // sheet's last used row. The rowsWritten increments below therefore have
+                        // sheet's last used row. The targetRow increments below therefore have
                         // no effect on where the next row lands in this mode.
-                        rowsWritten = ExcelUtility.GetLastRow(workSheet) + 1;
+                        targetRow = ExcelUtility.GetLastRow(workSheet) + 1;
                     }
 
                     for (int cellCnt = 0; cellCnt <= submission.Rows[rowCnt].Cells.Count - 1; cellCnt++)
@@ -1339,7 +1339,7 @@ namespace SolleVex
                         if (submission.Rows[rowCnt].Cells[cellCnt].Data != "")
                         {
 
-                            Range rowsInSheet = (Range)workSheet.Rows[rowsWritten, Type.Missing];
+                            Range rowsInSheet = (Range)workSheet.Rows[targetRow, Type.Missing];
                             List<int> positions = null;
 
                             bool requiredColumnExistsOnDefinedVersion = false;
@@ -1616,7 +1616,7 @@ namespace SolleVex
                         if (writtenAtLeastOnce == true)
                         {
                             write++;
-                            rowsWritten++;
+                            targetRow++;
                             stats.TotalRowsWritten++;
 
                             // Writes a progress line every 25 rows written across the whole
@@ -1640,7 +1640,7 @@ namespace SolleVex
                 if (writtenAtLeastOnce == true)
                 {
                     write++;
-                    rowsWritten++;
+                    targetRow++;
                     stats.TotalRowsWritten++;
                     if (stats.TotalRowsWritten % 25 == 0)
                     {
