@@ -441,8 +441,8 @@ namespace SolleVex
             int count = 1;
             while (true)
             {
-                String colAsCommaSep = columnsRow.Cells[count].Value;
-                if (colAsCommaSep == null || colAsCommaSep == "")
+                String headerText = columnsRow.Cells[count].Value;
+                if (headerText == null || headerText == "")
                 {
                     break;
                 }
@@ -457,16 +457,16 @@ namespace SolleVex
                 // and addColumn appends that name again. For example, "CXLID^Start Date" gives the
                 // prefix ["CXLID"] and rebuilds the same ID. "CXLID^S^3^Age" gives the prefix
                 // ["CXLID", "S", "3"], and addColumn(prefix, name) rebuilds the identical key.
-                String[] colariary = commentOnCol.Split('^');
+                String[] columnIDParts = commentOnCol.Split('^');
                 // This assumes the comment has at least one "^". A comment holding "CXLID" with no
                 // delimiter gives a one-element split and an empty prefix.
-                var colarirayCopyWOEmptyLastElem = new String[colariary.Length - 1];
-                Array.Copy(colariary, colarirayCopyWOEmptyLastElem, colariary.Length - 1);
-                List<String> colidPrefixList = new List<string>(colarirayCopyWOEmptyLastElem);
+                var columnIDPrefixParts = new String[columnIDParts.Length - 1];
+                Array.Copy(columnIDParts, columnIDPrefixParts, columnIDParts.Length - 1);
+                List<String> colidPrefixList = new List<string>(columnIDPrefixParts);
                 // No screenPos is passed, so the key is rebuilt exactly as stored. Because loading
                 // starts with empty collections, each column gets the next position in order, and
                 // these positions match the header cells read left to right.
-                Column column = addColumn(colidPrefixList, colAsCommaSep, count);
+                Column column = addColumn(colidPrefixList, headerText, count);
                 column.HeaderWritten = true;
 
                 count++;
@@ -485,7 +485,7 @@ namespace SolleVex
             // wherever a branch must not add to its siblings' rows.
             List<String> columnIDPrefixList = columnIDPrefixArrayList;
             List<Cell> cellList = rowCells;
-            bool vecwriteRowtorFirstResponseGroup = writeRow;
+            bool childWriteRow = writeRow;
 
             if (element.Name == "Screen")
             {
@@ -506,7 +506,7 @@ namespace SolleVex
                 // separate row.
                 if (responses != null && responses.Attribute("Entry") != null)
                 {
-                    WriteSimpleListSingleFieldResponses(columnIDPrefixList, element.Element("Responses"), cellList, submission, vecwriteRowtorFirstResponseGroup, true);
+                    WriteSimpleListSingleFieldResponses(columnIDPrefixList, element.Element("Responses"), cellList, submission, childWriteRow, true);
                 }
                 else
                 {
@@ -522,7 +522,7 @@ namespace SolleVex
                 foreach (var childElement in element.Elements())
                 {
 
-                    Process(columnIDPrefixList, childElement, cellList, submission, vecwriteRowtorFirstResponseGroup, firstResponseGroupColumn);
+                    Process(columnIDPrefixList, childElement, cellList, submission, childWriteRow, firstResponseGroupColumn);
                 }
             }
             /*  it is a Screen */
@@ -535,16 +535,16 @@ namespace SolleVex
                 // nested groups copy it.
                 findResponseGroupChildren(element, elementsWithResponseGroup, elementsWithNoResponseGroup);
 
-                vecwriteRowtorFirstResponseGroup = false;
+                childWriteRow = false;
 
                 foreach (var childElement in elementsWithNoResponseGroup)
                 {
-                    Process(columnIDPrefixList, childElement, cellList, submission, vecwriteRowtorFirstResponseGroup, firstResponseGroupColumn);
+                    Process(columnIDPrefixList, childElement, cellList, submission, childWriteRow, firstResponseGroupColumn);
                 }
 
                 foreach (var childElement in elementsWithResponseGroup)
                 {
-                    Process(columnIDPrefixList, childElement, cellList, submission, vecwriteRowtorFirstResponseGroup, firstResponseGroupColumn);
+                    Process(columnIDPrefixList, childElement, cellList, submission, childWriteRow, firstResponseGroupColumn);
                 }
             }
             else if (element.Name == "ResponseGroups")
@@ -571,17 +571,17 @@ namespace SolleVex
                     // nested branch produces its own rows.
                     if (isResponseGroupTheLastChild)
                     {
-                        vecwriteRowtorFirstResponseGroup = false;
+                        childWriteRow = false;
 
                         foreach (var childElement in elementsWithNoResponseGroup)
                         {
-                            Process(columnIDPrefixList, childElement, cellList, submission, vecwriteRowtorFirstResponseGroup, firstResponseGroupColumn);
+                            Process(columnIDPrefixList, childElement, cellList, submission, childWriteRow, firstResponseGroupColumn);
                         }
 
                         foreach (var childElement in elementsWithResponseGroup)
                         {
                             List<Cell> rowCellsCopy = new List<Cell>(rowCells);
-                            Process(columnIDPrefixList, childElement, rowCellsCopy, submission, vecwriteRowtorFirstResponseGroup, firstResponseGroupColumn);
+                            Process(columnIDPrefixList, childElement, rowCellsCopy, submission, childWriteRow, firstResponseGroupColumn);
                         }
                     }
                     else
@@ -607,7 +607,7 @@ namespace SolleVex
             {
                 foreach (var childElement in element.Elements())
                 {
-                    Process(columnIDPrefixList, childElement, cellList, submission, vecwriteRowtorFirstResponseGroup, firstResponseGroupColumn);
+                    Process(columnIDPrefixList, childElement, cellList, submission, childWriteRow, firstResponseGroupColumn);
                 }
             }
         }
@@ -748,16 +748,16 @@ namespace SolleVex
                                             Department = isDepartmentEnabled?sub.Attribute("Department").Value:"",
                          
                                             FormId = System.Convert.ToInt32(sub.Element("Form").Attribute("Id").Value),
-                                            FormName = sub.Element("Form").Element("Name").Value.ToString(),
+                                            FormName = sub.Element("Form").Element("Name").Value,
                                             Version = System.Convert.ToInt32(sub.Element("Form").Element("Version").Value),
                                             Status = sub.Element("Form").Element("Status").Value,
                                             CreationDate = String.Format("{0:MM/dd/yyyy HH:mm:ss}", Convert.ToDateTime(sub.Element("Date").Value)),
                                             DeviceDate = String.Format("{0:MM/dd/yyyy HH:mm:ss}", Convert.ToDateTime(sub.Element("DeviceDate").Value)),
-                                            UserName = sub.Element("UserName").Value.ToString(),
-                                            FirstName = sub.Element("FirstName").Value.ToString(),
-                                            LastName = sub.Element("LastName").Value.ToString(),
-                                            ResponseId = sub.Element("ResponseID").Value.ToString(),
-                                            SubmissionNo = sub.Element("SubmissionNumber") == null ? null : sub.Element("SubmissionNumber").Value.ToString(),
+                                            UserName = sub.Element("UserName").Value,
+                                            FirstName = sub.Element("FirstName").Value,
+                                            LastName = sub.Element("LastName").Value,
+                                            ResponseId = sub.Element("ResponseID").Value,
+                                            SubmissionNo = sub.Element("SubmissionNumber") == null ? null : sub.Element("SubmissionNumber").Value,
                                             Sections = sub.Elements("Sections").Elements("Section").ToList(),
                                             Depth = sub.Elements("Sections").Elements("Section").Descendants("ResponseGroups").Count()
                                         }).ToList()
@@ -1012,8 +1012,7 @@ namespace SolleVex
                 bool colAlreadyExist = false;
                 for (int i = 1, lastcol = ExcelUtility.GetLastColumn(workSheet); i <= lastcol; i++)
                 {
-                    bool cond1 = columnsRow.Columns[i].Value.ToUpper() == submissionImportResult.Submissions[0].Columns[reqColPos].Name.ToUpper();
-                    if (cond1)
+                    if (columnsRow.Columns[i].Value.ToUpper() == submissionImportResult.Submissions[0].Columns[reqColPos].Name.ToUpper())
                     {
                         colAlreadyExist = true;
                         break;
@@ -1267,7 +1266,7 @@ namespace SolleVex
             }
 
             // Row 1 holds the headers, so a fresh write starts at row 2.
-            int rowsWritten = 2;
+            int targetRow = 2;
             bool continueWithAppend = false;
             for (int subCnt = 0; subCnt <= submissionImportResult.Submissions.Count - 1; subCnt++)
             {
@@ -1328,9 +1327,9 @@ namespace SolleVex
                     if (append)
                     {
                         // When appending, the target row is recomputed for each row from the
-                        // sheet's last used row. The rowsWritten increments below therefore have
+                        // sheet's last used row. The targetRow increments below therefore have
                         // no effect on where the next row lands in this mode.
-                        rowsWritten = ExcelUtility.GetLastRow(workSheet) + 1;
+                        targetRow = ExcelUtility.GetLastRow(workSheet) + 1;
                     }
 
                     for (int cellCnt = 0; cellCnt <= submission.Rows[rowCnt].Cells.Count - 1; cellCnt++)
@@ -1340,7 +1339,7 @@ namespace SolleVex
                         if (submission.Rows[rowCnt].Cells[cellCnt].Data != "")
                         {
 
-                            Range rowsInSheet = (Range)workSheet.Rows[rowsWritten, Type.Missing];
+                            Range rowsInSheet = (Range)workSheet.Rows[targetRow, Type.Missing];
                             List<int> positions = null;
 
                             bool requiredColumnExistsOnDefinedVersion = false;
@@ -1405,8 +1404,8 @@ namespace SolleVex
                                                         positions = new List<int>();
                                                         foreach (int pos in this.definedColumnsByVersionColumnID[key])
                                                         {
-                                                            Tuple<int, string, int> key4 = new Tuple<int, string, int>(version, "*", pos);
-                                                            if (this.definedColumnsByVersionNamePos.ContainsKey(key4))
+                                                            Tuple<int, string, int> wildcardKey = new Tuple<int, string, int>(version, "*", pos);
+                                                            if (this.definedColumnsByVersionNamePos.ContainsKey(wildcardKey))
                                                             {
                                                                 positions.Add(pos);
                                                                 requiredColumnExistsOnDefinedVersion = true;
@@ -1422,8 +1421,8 @@ namespace SolleVex
                                                             positions = new List<int>();
                                                             foreach (int pos in this.definedColumnsByVersionName[key2])
                                                             {
-                                                                Tuple<int, string, int> key4 = new Tuple<int, string, int>(version, "*", pos);
-                                                                if (this.definedColumnsByVersionNamePos.ContainsKey(key4))
+                                                                Tuple<int, string, int> wildcardKey = new Tuple<int, string, int>(version, "*", pos);
+                                                                if (this.definedColumnsByVersionNamePos.ContainsKey(wildcardKey))
                                                                 {
                                                                     positions.Add(pos);
                                                                     requiredColumnExistsOnDefinedVersion = true;
@@ -1467,7 +1466,7 @@ namespace SolleVex
                                         String col = ExcelUtility.GetExcelColumnLetter(columnInSubmission.Pos);
                                         String cellRC = col + rowsInSheet.Cells.Row.ToString();
                                         Range cell = (Range)workSheet.Range[cellRC, Type.Missing];
-                                        workSheet.Hyperlinks.Add(cell, canvasImageURLToUse + submission.Rows[rowCnt].Cells[cellCnt].Data.ToString(), Type.Missing, Type.Missing, submission.Rows[rowCnt].Cells[cellCnt].Data.ToString());
+                                        workSheet.Hyperlinks.Add(cell, canvasImageURLToUse + submission.Rows[rowCnt].Cells[cellCnt].Data, Type.Missing, Type.Missing, submission.Rows[rowCnt].Cells[cellCnt].Data);
                                     }
                                     else
                                     {
@@ -1477,7 +1476,7 @@ namespace SolleVex
                                             String cellRC = col + rowsInSheet.Cells.Row.ToString();
                                             Range cell = (Range)workSheet.Range[cellRC, Type.Missing];
 
-                                            workSheet.Hyperlinks.Add(cell, canvasImageURLToUse + submission.Rows[rowCnt].Cells[cellCnt].Data.ToString(), Type.Missing, Type.Missing, submission.Rows[rowCnt].Cells[cellCnt].Data.ToString());
+                                            workSheet.Hyperlinks.Add(cell, canvasImageURLToUse + submission.Rows[rowCnt].Cells[cellCnt].Data, Type.Missing, Type.Missing, submission.Rows[rowCnt].Cells[cellCnt].Data);
                                         }
                                     }
                                     writtenAtLeastOnce = true;
@@ -1522,8 +1521,8 @@ namespace SolleVex
                                                         positions = new List<int>();
                                                         foreach (int pos in this.definedColumnsByVersionColumnID[key])
                                                         {
-                                                            Tuple<int, string, int> key4 = new Tuple<int, string, int>(version, "*", pos);
-                                                            if (this.definedColumnsByVersionNamePos.ContainsKey(key4))
+                                                            Tuple<int, string, int> wildcardKey = new Tuple<int, string, int>(version, "*", pos);
+                                                            if (this.definedColumnsByVersionNamePos.ContainsKey(wildcardKey))
                                                             {
                                                                 positions.Add(pos);
                                                                 requiredColumnExistsOnDefinedVersion = true;
@@ -1539,8 +1538,8 @@ namespace SolleVex
                                                             positions = new List<int>();
                                                             foreach (int pos in this.definedColumnsByVersionName[key2])
                                                             {
-                                                                Tuple<int, string, int> key4 = new Tuple<int, string, int>(version, "*", pos);
-                                                                if (this.definedColumnsByVersionNamePos.ContainsKey(key4))
+                                                                Tuple<int, string, int> wildcardKey = new Tuple<int, string, int>(version, "*", pos);
+                                                                if (this.definedColumnsByVersionNamePos.ContainsKey(wildcardKey))
                                                                 {
                                                                     positions.Add(pos);
                                                                     requiredColumnExistsOnDefinedVersion = true;
@@ -1591,7 +1590,7 @@ namespace SolleVex
                                         // The number format is set before the value so that Excel
                                         // keeps the value as text under "@" and does not convert
                                         // it.
-                                        rowsInSheet.Cells[columnInSubmission.Pos, Type.Missing].NumberFormat = GetCellFormatMask(submission.Rows[rowCnt].Cells[cellCnt].Type, submission.Rows[rowCnt].Cells[cellCnt].Data.ToString());
+                                        rowsInSheet.Cells[columnInSubmission.Pos, Type.Missing].NumberFormat = GetCellFormatMask(submission.Rows[rowCnt].Cells[cellCnt].Type, submission.Rows[rowCnt].Cells[cellCnt].Data);
                                         rowsInSheet.Cells[columnInSubmission.Pos, Type.Missing].Value = submission.Rows[rowCnt].Cells[cellCnt].Data;
                                     }
                                     else
@@ -1617,7 +1616,7 @@ namespace SolleVex
                         if (writtenAtLeastOnce == true)
                         {
                             write++;
-                            rowsWritten++;
+                            targetRow++;
                             stats.TotalRowsWritten++;
 
                             // Writes a progress line every 25 rows written across the whole
@@ -1641,7 +1640,7 @@ namespace SolleVex
                 if (writtenAtLeastOnce == true)
                 {
                     write++;
-                    rowsWritten++;
+                    targetRow++;
                     stats.TotalRowsWritten++;
                     if (stats.TotalRowsWritten % 25 == 0)
                     {
@@ -1675,7 +1674,7 @@ namespace SolleVex
                 string upperDataType = dataType.ToUpper();
                 if (upperDataType == "DECIMAL" || upperDataType == "INTEGER" || upperDataType == "CALCULATION")
                 {
-                    if (value.ToString().IndexOf(".") > 0)
+                    if (value.IndexOf(".") > 0)
                     {
                         formatMask = "0.##";
                     }
@@ -1716,8 +1715,8 @@ namespace SolleVex
         /// </summary>
         private void AddSubmissionHeader(Configuration.SubmissionImportRequestDateRange displayDateRange, Submission submission, List<Cell> rowCells, List<String> columnIDPrefixList, bool requestUsingDefinedColumns = false, bool addColumns = true, bool isDepartmentEnabled = false)
         {
-            String columnID = "Department";
-            String columnName = "Start Date";
+            String columnIDDepartment = "Department";
+            String columnIDStartDate = "Start Date";
             String columnEnd = "End Date";
             String columnIDNo = "Submission Number";
             String columnIDName = "Export App Name";
@@ -1731,7 +1730,7 @@ namespace SolleVex
             String columnIDFormVersion = "Submission Form Version";
 
             Column columnDep = null;
-            Column column = null;
+            Column columnStartDate = null;
             Column columnEndCol = null;
             Column columnNo = null;
             Column columnAppName = null;
@@ -1748,10 +1747,10 @@ namespace SolleVex
             {
                 if (isDepartmentEnabled)
                 {
-                    columnDep = addColumn(columnIDPrefixList, columnID);
+                    columnDep = addColumn(columnIDPrefixList, columnIDDepartment);
 
                 }
-                column = addColumn(columnIDPrefixList, columnName);
+                columnStartDate = addColumn(columnIDPrefixList, columnIDStartDate);
                 columnEndCol = addColumn(columnIDPrefixList, columnEnd);
                 columnNo = addColumn(columnIDPrefixList, columnIDNo);
                 columnAppName = addColumn(columnIDPrefixList, columnIDName);
@@ -1771,9 +1770,9 @@ namespace SolleVex
                 // only when departments are enabled.
                 if (isDepartmentEnabled)
                 {
-                    columnDep = this.columnsByColumnID["CXLID^" + columnID];
+                    columnDep = this.columnsByColumnID["CXLID^" + columnIDDepartment];
                 }
-                column = this.columnsByColumnID["CXLID^" + columnName];
+                columnStartDate = this.columnsByColumnID["CXLID^" + columnIDStartDate];
                 columnEndCol = this.columnsByColumnID["CXLID^" + columnEnd];
                 columnNo = this.columnsByColumnID["CXLID^" + columnIDNo];
                 columnAppName = this.columnsByColumnID["CXLID^" + columnIDName];
@@ -1800,13 +1799,13 @@ namespace SolleVex
             // the writer skips it.
             rowCells.Add(new Cell
             {
-                Data = submission.Department.ToString(),
+                Data = submission.Department,
                 Column = columnDep
             });
             rowCells.Add(new Cell
             {
                 Data = displayStartLocal.ToString(),
-                Column = column
+                Column = columnStartDate
             });
             rowCells.Add(new Cell
             {
@@ -1820,42 +1819,42 @@ namespace SolleVex
             });
             rowCells.Add(new Cell
             {
-                Data = submission.FormName.ToString(),
+                Data = submission.FormName,
                 Column = columnAppName
             });
             rowCells.Add(new Cell
             {
-                Data = submission.UserName.ToString(),
+                Data = submission.UserName,
                 Column = columnUserName
             });
             rowCells.Add(new Cell
             {
-                Data = submission.LastName.ToString(),
+                Data = submission.LastName,
                 Column = columnLastName
             });
             rowCells.Add(new Cell
             {
-                Data = submission.FirstName.ToString(),
+                Data = submission.FirstName,
                 Column = columnFirstName
             });
             rowCells.Add(new Cell
             {
-                Data = submission.ResponseId.ToString(),
+                Data = submission.ResponseId,
                 Column = columnResponseId
             });
             rowCells.Add(new Cell
             {
-                Data = submission.CreationDate.ToString(),
+                Data = submission.CreationDate,
                 Column = columnDate
             });
             rowCells.Add(new Cell
             {
-                Data = submission.DeviceDate.ToString(),
+                Data = submission.DeviceDate,
                 Column = columnDeviceDate
             });
             rowCells.Add(new Cell
             {
-                Data = submission.FormName.ToString(),
+                Data = submission.FormName,
                 Column = columnFormName
             });
             rowCells.Add(new Cell
@@ -1941,7 +1940,7 @@ namespace SolleVex
             /* by default we aren't going to find  a column */
             bool columnExists = false;
 
-            /* Step 1. check to see if hte column exists without any extentions */
+            /* check to see if hte column exists without any extentions */
             if (columnsByColumnID.ContainsKey(columnID))
             {
                 columnExists = true;

@@ -104,7 +104,7 @@ namespace SolleVex
 
                     // We want to keep the worksheet name to 31 or our API call will
                     // never be retrievable and will endlessly loop.
-                    submissionWorksheet.WorksheetName = sir.AppName.Length > 31 ? sir.AppName.Substring(0, 31) : sir.AppName;
+                    submissionWorksheet.WorksheetName = sir.AppName.Length > WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX ? sir.AppName.Substring(0, WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX) : sir.AppName;
 
                     submissionImportRequest.Worksheets.Add(submissionWorksheet);
                 }
@@ -112,7 +112,7 @@ namespace SolleVex
                 {
                     // We want to keep the worksheet name to 31 or our API call will
                     // never be retrievable and will endlessly loop.
-                    submissionWorksheet.WorksheetName = sir.AppName.Length > 31 ? sir.AppName.Substring(0, 31) : sir.AppName;
+                    submissionWorksheet.WorksheetName = sir.AppName.Length > WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX ? sir.AppName.Substring(0, WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX) : sir.AppName;
                     submissionWorksheet.MapSheetName = sir.MapSheetName;
 
 
@@ -126,12 +126,12 @@ namespace SolleVex
                         {
                             if (mapException.Column.HasValue)
                             {
-                                sir.ResultCode = 1;
+                                sir.ResultCode = (int)SolleVex.COM.SubmissionImportRequest.RESULT.INVALID_REQUEST;
                                 sir.ResultMessage = String.Format("Invalid Submission Map Sheet ({0}-{1}:{2}): {3}  ",
                                     mapException.WorkSheetName, mapException.Column, mapException.Row, mapException.Message); }
                             else
                             {
-                                sir.ResultCode = 1;
+                                sir.ResultCode = (int)SolleVex.COM.SubmissionImportRequest.RESULT.INVALID_REQUEST;
                                 sir.ResultMessage = String.Format("Invalid Submission Map Sheet ({0}): {1}  ",
                                     mapException.WorkSheetName, mapException.Message);
                             }
@@ -209,7 +209,7 @@ namespace SolleVex
                 }
 				catch (Exception e)
                 {
-                    sir.ResultCode = 3;
+                    sir.ResultCode = (int)SolleVex.COM.SubmissionImportRequest.RESULT.RETRIEVAL_ERROR;
                     sir.ResultMessage = String.Format("Error retrieving submission data:  {0}", e.Message);
 
                     return sir;
@@ -224,7 +224,7 @@ namespace SolleVex
             }
 			catch (CanvasException e)
             {
-                sir.ResultCode = 3;
+                sir.ResultCode = (int)SolleVex.COM.SubmissionImportRequest.RESULT.RETRIEVAL_ERROR;
                 sir.ResultMessage = String.Format("Error retrieving submission data:  {0}", e.Message);
 
                 return sir;
@@ -239,7 +239,7 @@ namespace SolleVex
 
 			stats = null;
 
-            sir.ResultCode = 0;
+            sir.ResultCode = (int)SolleVex.COM.SubmissionImportRequest.RESULT.SUCCESS;
             sir.ResultMessage = "Success";
 
             return sir;
@@ -279,9 +279,9 @@ namespace SolleVex
                     submissionWorksheet.MapSheetName, 1, 1);
             }
 
-            int i = 1, j = 1, col_max = 0;
+            int j = 1, col_max = 0;
             int row = 0;
-            string colName, worksheetColumnName, columnID, label;
+            string worksheetColumnName, label;
 
             bool hasSubmissionInfoColumn = false;
 
@@ -441,9 +441,9 @@ namespace SolleVex
                             if (colVal.IndexOf("^") != -1)
                             {
                                 // Convert our Custom ID (rp^etc) to a column name.
-                                columnID = Utility.getColumnNameFromColumnID(colVal);
+                                label = Utility.getColumnNameFromColumnID(colVal);
 
-                                column.Label = columnID;
+                                column.Label = label;
                                 column.ColumnID = colVal;
                             }
 
