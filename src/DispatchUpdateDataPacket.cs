@@ -246,10 +246,10 @@ namespace SolleVex
         /// </summary>
         public List<string> XmlTransformDispatchList
         {
-            set { this.xmTransformlDispatchList = value; }
-            get { return this.xmTransformlDispatchList; }
+            set { this.xmlTransformDispatchList = value; }
+            get { return this.xmlTransformDispatchList; }
         }
-        private List<string> xmTransformlDispatchList;
+        private List<string> xmlTransformDispatchList;
 
     }
     
