@@ -93,13 +93,13 @@ namespace SolleVex
            
            
             validationTimer.Stop();
-            var validvationElapsed = validationTimer.Elapsed;
+            var validationElapsed = validationTimer.Elapsed;
 
             CanvasBase.Logger.Log(new Log()
             {
                 LogLevel = Log.LogLevels.INFO,
                 Message = string.Format("Validation Completed (Elapsed time: {0:00}:{1:00}:{2:00})",
-                        validvationElapsed.Hours, validvationElapsed.Minutes, validvationElapsed.Seconds)
+                        validationElapsed.Hours, validationElapsed.Minutes, validationElapsed.Seconds)
             }, IsAsync, pause: true);
 
             //Connect to Canvas with the defined data
