@@ -22,7 +22,7 @@ namespace SolleVex
         public static int GetLastRow(Microsoft.Office.Interop.Excel.Worksheet worksheet)
         {
             var range = worksheet.UsedRange;
-            var lastCell = (Microsoft.Office.Interop.Excel.Range)range
+            var lastCell = range
                                                      .SpecialCells(XlCellType.xlCellTypeLastCell, Type.Missing);
             return lastCell.Row;
         }
@@ -33,7 +33,7 @@ namespace SolleVex
         public static int GetLastColumn(Microsoft.Office.Interop.Excel.Worksheet worksheet)
         {
             var range = worksheet.UsedRange;
-            var lastCell = (Microsoft.Office.Interop.Excel.Range)range
+            var lastCell = range
                                                      .SpecialCells(XlCellType.xlCellTypeLastCell, Type.Missing);
             return lastCell.Column;
         }
@@ -46,7 +46,7 @@ namespace SolleVex
         {
             var columnIndex = -1;
             int columnCount = GetLastColumn(worksheet);
-            Microsoft.Office.Interop.Excel.Range headerRow = (Microsoft.Office.Interop.Excel.Range)((Microsoft.Office.Interop.Excel.Range)worksheet.Rows[1]);
+            Microsoft.Office.Interop.Excel.Range headerRow = (Microsoft.Office.Interop.Excel.Range)worksheet.Rows[1];
             for (int i = 1; i <= columnCount; i++)
             {
                 Console.Write((object)((Microsoft.Office.Interop.Excel.Range)headerRow.Columns[i]).Value);
@@ -93,7 +93,7 @@ namespace SolleVex
                 // result is "AB".
                 modulo = (dividend - 1) % 26;
                 columnName = Convert.ToChar(65 + modulo).ToString() + columnName;
-                dividend = (int)((dividend - modulo) / 26);
+                dividend = (dividend - modulo) / 26;
             }
 
             return columnName;
