@@ -272,9 +272,9 @@ namespace SolleVex
             StringBuilder sb;
             // Excel caps worksheet names at 31 characters, so longer names are cut to their first
             // 31.
-            if (name.Length > 31)
+            if (name.Length > Configuration.WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX)
             {
-                sb = new StringBuilder(name, 0, 31, 31);
+                sb = new StringBuilder(name, 0, Configuration.WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX, Configuration.WorksheetConfigurationStoreConstants.EXCEL_SPREADSHEET_NAME_MAX);
             }
             else
             {
