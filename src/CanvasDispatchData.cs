@@ -339,9 +339,9 @@ namespace SolleVex
                         }
 
                         // Don't create column entries for the Status column
-                        if (values.ToString() != STATUS_COLUMN)
+                        if (values != STATUS_COLUMN)
                         {
-                            dispPacket.Columns.Add(new Column { Name = values.ToString().Trim() });
+                            dispPacket.Columns.Add(new Column { Name = values.Trim() });
                         }
                     }
 

@@ -94,10 +94,10 @@ namespace SolleVex
                                  .Select(form => new CanvasForm
                                 {
                                     Id = Convert.ToInt32(form.Attribute("Id").Value),
-                                    FormGuid = form.Attribute("GUID").Value.ToString(),
-                                    OriginatingLibraryTemplateId = form.Attribute("OriginatingLibraryTemplateId").Value.ToString(),
-                                    Name = form.Element("Name").Value.ToString(),
-                                    Status = form.Element("Status").Value.ToString(),
+                                    FormGuid = form.Attribute("GUID").Value,
+                                    OriginatingLibraryTemplateId = form.Attribute("OriginatingLibraryTemplateId").Value,
+                                    Name = form.Element("Name").Value,
+                                    Status = form.Element("Status").Value,
                                     Version = Convert.ToInt32(form.Element("Version").Value),
                                  }
                              ).ToList();
