@@ -473,9 +473,7 @@ namespace SolleVex
                              .Select(node => new CanvasError(
                                     node.Element("ErrorCode").Value, node.Element("Description").Value)
                              ).First();
-                String ErrorMessage = "";
-                ErrorMessage = String.Format(@"Error Id: {0} Error Description: {1}", CanvasError.ErrorCode, CanvasError.ErrorDescription);
-                ListOfErrors.Add(ErrorMessage);
+                ListOfErrors.Add(String.Format(@"Error Id: {0} Error Description: {1}", CanvasError.ErrorCode, CanvasError.ErrorDescription));
             }
             catch (Exception e)
             {

@@ -89,8 +89,7 @@ namespace SolleVex
 
         public List<CanvasForm> ConvertRawtoObject(string rawForms)
         {
-            List<CanvasForm> ListOfForms = new List<CanvasForm>();
-            var canvasForms = XDocument.Parse(rawForms).Element("CanvasResult").Element("Forms").Elements()
+            return XDocument.Parse(rawForms).Element("CanvasResult").Element("Forms").Elements()
                                  .Select(form => new CanvasForm
                                 {
                                     Id = Convert.ToInt32(form.Attribute("Id").Value),
@@ -101,7 +100,6 @@ namespace SolleVex
                                     Version = Convert.ToInt32(form.Element("Version").Value),
                                  }
                              ).ToList();
-            return canvasForms;
         }
     }
 }
