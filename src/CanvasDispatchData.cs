@@ -158,14 +158,14 @@ namespace SolleVex
             return retval;
         }
 
-        private List<dispatchData> CreateClone(DispatchRequest dispatchData)
+        private List<dispatchData> CreateClone(DispatchRequest dispatchRequest)
         {
             var retlist = new List<dispatchData>();
             
-            for (int i = 0; i <= dispatchData.Worksheets.Count - 1; i++)
+            for (int i = 0; i <= dispatchRequest.Worksheets.Count - 1; i++)
             {
                 var item = new dispatchData();
-                var tempItem = dispatchData.Worksheets[i];
+                var tempItem = dispatchRequest.Worksheets[i];
                 item.WorksheetName = tempItem.WorksheetName;
                 item.DestinationFormName = tempItem.DestinationFormName;
                 item.DestinationUserColumnName = tempItem.DestinationUserColumnName;
@@ -376,30 +376,30 @@ namespace SolleVex
                         // helpers rely on.
                         for (int c = 1; c <= columnCount; c++)
                         {
-                            Range dispatchRow = row.Cells[1, c];
+                            Range cell = row.Cells[1, c];
 
                             cellData = null;
 
-                            if (dispatchRow.Value != null)
+                            if (cell.Value != null)
                             {
                                 // Dates and times are reformatted from the cell's number format,
                                 // so what is sent matches what the user sees rather than the raw
                                 // stored value.
-                                char? dateOrder = IsDateCell(dispatchRow);
+                                char? dateOrder = IsDateCell(cell);
                                 if (dateOrder != null)
                                 {
-                                    cellData = ConvertCellValueToCanvasDate((char)dateOrder, dispatchRow);
+                                    cellData = ConvertCellValueToCanvasDate((char)dateOrder, cell);
                                 }
                                 else
                                 {
-                                    char? timeOrder = IsTimeCell(dispatchRow);
+                                    char? timeOrder = IsTimeCell(cell);
                                     if(timeOrder != null)
                                     {
-                                        cellData = ConvertCellValueToCanvasTime((char)timeOrder, dispatchRow);
+                                        cellData = ConvertCellValueToCanvasTime((char)timeOrder, cell);
                                     }
                                     else
                                     {
-                                        cellData = dispatchRow.Value.ToString();
+                                        cellData = cell.Value.ToString();
                                     }
                                 }
                             }
