@@ -667,16 +667,16 @@ namespace SolleVex
                 var usedRange = workSheet.Rows[startRow];
                 var headerColumns = new List<int>();
 
-                foreach (Range Cell in usedRange.Cells)
+                foreach (Range headerCell in usedRange.Cells)
                 {
-                        var val = Cell.Value;
+                        var val = headerCell.Value;
                         // Blank header cells are skipped, not treated as the end of the header. The
                         // sheet column of each name is kept, so the data is read from the same
                         // columns and a column under a blank header is not sent.
                         if(val != null)
                         {                          
                             referenceData.Columns.Add(new Column(){Name = val.ToString().Trim()});
-                            headerColumns.Add(Cell.Column);
+                            headerColumns.Add(headerCell.Column);
                         }
                 }
 
