@@ -75,7 +75,7 @@ namespace SolleVex
             OnApplyReferenceDataUploadPreProcessing(EventArgs.Empty);
 
             //Create clone of received object (during async this is important since the original object will be lost)
-            var referenceUpdateDatePacket = CreateClone(referenceUpdateData);
+            var referenceUpdateDataPackets = CreateClone(referenceUpdateData);
 
 
             CanvasBase.Logger.Log(new Log()
@@ -89,7 +89,7 @@ namespace SolleVex
 
             // Validation reads the worksheets now, and CreateXMLPostPackets reads them again
             // later. Changes made to a sheet between the two steps are not validated again.
-            Validate(referenceUpdateData, referenceUpdateDatePacket);
+            Validate(referenceUpdateData, referenceUpdateDataPackets);
            
            
             validationTimer.Stop();
@@ -125,7 +125,7 @@ namespace SolleVex
             creationTimer.Start();
 
             //the data is read from excel and the xml of every packet is built here, after validation
-            CreateXMLPostPackets(referenceUpdateDatePacket,selectedDepartment);
+            CreateXMLPostPackets(referenceUpdateDataPackets,selectedDepartment);
 
             creationTimer.Stop();
             var creationElapsed = creationTimer.Elapsed;
@@ -150,7 +150,7 @@ namespace SolleVex
             permissions.checkThatExcelConnectorIsEnabled(url, credSet.Username, credSet.Password, cancellationToken, credSet.UseApiKey, credSet.ApiKey);
 
             //Canvas Poster
-            foreach (var referenceUpdateDataPacket in referenceUpdateDatePacket)
+            foreach (var referenceUpdateDataPacket in referenceUpdateDataPackets)
             {
                 CanvasBase.Logger.Log(new Log()
                                         {
@@ -198,7 +198,7 @@ namespace SolleVex
         private void SuccessMessage(ReferenceUpdateRequest referenceUpdateData)
         {
             // This clone is not used. The messages are built from the request's worksheets.
-            var referenceUpdateDatePacket = CreateClone(referenceUpdateData);
+            var referenceUpdateDataPackets = CreateClone(referenceUpdateData);
 
             foreach (var refData in referenceUpdateData.Worksheets)
             {
@@ -225,8 +225,8 @@ namespace SolleVex
         /// 
         /// </summary>
         /// <param name="referenceUpdateData">Reference Update Request</param>
-        /// <param name="referenceUpdateDatePacket">Reference Update Packet</param>
-        private void Validate(ReferenceUpdateRequest referenceUpdateData, List<ReferenceUpdateDataPacket> referenceUpdateDatePacket)
+        /// <param name="referenceUpdateDataPackets">Reference Update Packet</param>
+        private void Validate(ReferenceUpdateRequest referenceUpdateData, List<ReferenceUpdateDataPacket> referenceUpdateDataPackets)
         {
             CanvasBase.Logger.Log(new Log(){
                 LogLevel = Log.LogLevels.INFO,
@@ -238,7 +238,7 @@ namespace SolleVex
 
             // Only the first worksheet's group column is passed, and ValidateWorkSheet does not
             // read it. The per-sheet values come from the cloned packets.
-            ValidateWorkSheet(referenceUpdateDatePacket,referenceUpdateData.Worksheets[0].UserGroupColumn);            
+            ValidateWorkSheet(referenceUpdateDataPackets,referenceUpdateData.Worksheets[0].UserGroupColumn);            
 
             CanvasBase.Logger.Log(new Log(){
                 LogLevel = Log.LogLevels.INFO,
@@ -308,15 +308,15 @@ namespace SolleVex
         /// method throws an exception if there are more than 15 columns, if any of the worksheet is empty,
         /// if the user group column cannot be found on a worksheet or if a worksheet holds invalid data
         /// </remarks>
-        /// <param name="referenceUpdateDatePacket">Reference Update Packet</param>
+        /// <param name="referenceUpdateDataPackets">Reference Update Packet</param>
         /// <param name="userGroupColumn">User Group Column (string)</param>
-        private void ValidateWorkSheet(List<ReferenceUpdateDataPacket> referenceUpdateDatePacket, string userGroupColumn)
+        private void ValidateWorkSheet(List<ReferenceUpdateDataPacket> referenceUpdateDataPackets, string userGroupColumn)
         {
             string workSheetName = string.Empty;
            
             // The column check runs before the group column and empty-data checks, so an empty
             // sheet is reported from the column count before it reaches CheckForEmptyData.
-            if(ValidateColumnLength(referenceUpdateDatePacket, ref workSheetName))
+            if(ValidateColumnLength(referenceUpdateDataPackets, ref workSheetName))
             {
              //throw ex if there are more than 15 columns
                 var message = string.Format("Too many columns for the reference data upload.  Maximum number of columns allowed is 15.");
@@ -331,7 +331,7 @@ namespace SolleVex
             }
 
             workSheetName = string.Empty;
-              if (!validUserGroupColumnsExist(referenceUpdateDatePacket, ref workSheetName))
+              if (!validUserGroupColumnsExist(referenceUpdateDataPackets, ref workSheetName))
             {
                 // This message is not used. The same text is built again for the exception.
                 var s = string.Format("No first column user group column found in worksheet {0}", workSheetName);
@@ -341,7 +341,7 @@ namespace SolleVex
 
             }
 
-            CheckWorkSheetforIvalidateData(referenceUpdateDatePacket);
+            CheckWorkSheetforIvalidateData(referenceUpdateDataPackets);
         }
 
         /// <summary>
@@ -763,11 +763,11 @@ namespace SolleVex
         /// <summary>
         /// Sets the action that should occur 
         /// </summary>
-        /// <param name="referenceUpdateDatePacket"></param>
+        /// <param name="referenceUpdateDataPackets"></param>
         /// <param name="action"></param>
-        private void SetAction(List<ReferenceUpdateDataPacket> referenceUpdateDatePacket, ReferenceUpdateBase.ActionOptions action)
+        private void SetAction(List<ReferenceUpdateDataPacket> referenceUpdateDataPackets, ReferenceUpdateBase.ActionOptions action)
         {           
-            foreach (var referencePacket in referenceUpdateDatePacket)
+            foreach (var referencePacket in referenceUpdateDataPackets)
             {
                 referencePacket.Action = action;
             }
@@ -776,11 +776,11 @@ namespace SolleVex
         /// <summary>
         /// Sets the user group setting on the object
         /// </summary>
-        /// <param name="referenceUpdateDatePacket"></param>
+        /// <param name="referenceUpdateDataPackets"></param>
         /// <param name="userGroup"></param>
-        private void SetUserGroup(List<ReferenceUpdateDataPacket> referenceUpdateDatePacket, string userGroup)
+        private void SetUserGroup(List<ReferenceUpdateDataPacket> referenceUpdateDataPackets, string userGroup)
         {        
-            foreach (var referencePacket in referenceUpdateDatePacket)
+            foreach (var referencePacket in referenceUpdateDataPackets)
             {
                 referencePacket.UserGroup = userGroup;
             }
@@ -789,11 +789,11 @@ namespace SolleVex
         /// <summary>
         /// Sets the user group column on the object
         /// </summary>
-        /// <param name="referenceUpdateDatePacket"></param>
+        /// <param name="referenceUpdateDataPackets"></param>
         /// <param name="userGroupColumn"></param>
-        private void SetUserGroupColumn(List<ReferenceUpdateDataPacket> referenceUpdateDatePacket, string userGroupColumn)
+        private void SetUserGroupColumn(List<ReferenceUpdateDataPacket> referenceUpdateDataPackets, string userGroupColumn)
         {         
-            foreach (var referencePacket in referenceUpdateDatePacket)
+            foreach (var referencePacket in referenceUpdateDataPackets)
             {
                 referencePacket.UserGroupColumn = userGroupColumn;
             }
@@ -802,11 +802,11 @@ namespace SolleVex
         /// <summary>
         /// Sets the user group column position on the object
         /// </summary>
-        /// <param name="referenceUpdateDatePacket"></param>
+        /// <param name="referenceUpdateDataPackets"></param>
         /// <param name="userGroupColumnPosition"></param>
-        private void SetUserGroupColumnPosition(List<ReferenceUpdateDataPacket> referenceUpdateDatePacket, int userGroupColumnPosition)
+        private void SetUserGroupColumnPosition(List<ReferenceUpdateDataPacket> referenceUpdateDataPackets, int userGroupColumnPosition)
         {      
-            foreach (var referencePacket in referenceUpdateDatePacket)
+            foreach (var referencePacket in referenceUpdateDataPackets)
             {
                 referencePacket.UserGroupColumnPosition = userGroupColumnPosition;
             }
