@@ -341,14 +341,14 @@ namespace SolleVex
 
             }
 
-            CheckWorkSheetforIvalidateData(referenceUpdateDataPackets);
+            CheckWorkSheetforInvalidData(referenceUpdateDataPackets);
         }
 
         /// <summary>
         /// method to check if any worksheet of the reference update packets holds empty data
         /// </summary>
         /// <param name="referenceUpdateData">Reference Update Packet</param>
-        private void CheckWorkSheetforIvalidateData(List<ReferenceUpdateDataPacket> referenceUpdateData)
+        private void CheckWorkSheetforInvalidData(List<ReferenceUpdateDataPacket> referenceUpdateData)
         {
             for (int iRow = 0; iRow <= referenceUpdateData.Count - 1; iRow++)
             {
