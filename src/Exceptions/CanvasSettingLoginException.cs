@@ -1,9 +1,5 @@
 namespace SolleVex.Exceptions
 {
-    /// <summary>
-    /// This class has no access modifier, so it is internal by default, the same as the other
-    /// plugin exceptions.
-    /// </summary>
     class CanvasSettingLoginException : CanvasException
     {
         /// <summary>

@@ -23,8 +23,6 @@ namespace SolleVex.Exceptions
         public CanvasSubmissionMapException(string message, string workSheetName = null, int? row = null, int? column = null)
             : base(message)
         {
-            // Unlike the other location exceptions, this one declares its constructor before its
-            // properties; the members are the same.
             this.workSheetName = workSheetName;
             this.row = row;
             this.column = column;
