@@ -678,8 +678,8 @@ namespace SolleVex
             {
                 var row = workSheet.Rows[rowNum];
                 // check for empty row
-                var has_value = row.Cells[System.Type.Missing, 1];
-                if (has_value.Value == null)
+                var firstCell = row.Cells[System.Type.Missing, 1];
+                if (firstCell.Value == null)
                 {
                     retval = false;
                 }
