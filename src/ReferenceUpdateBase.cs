@@ -106,7 +106,7 @@ namespace SolleVex
                 else
                 {
                     appendSet = true;
-                    append = (bool)value;
+                    append = value;
                 }
                
                 // Every assignment also overwrites Action, so true gives Append and false or null
