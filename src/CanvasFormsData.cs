@@ -89,19 +89,17 @@ namespace SolleVex
 
         public List<CanvasForm> ConvertRawtoObject(string rawForms)
         {
-            List<CanvasForm> ListOfForms = new List<CanvasForm>();
-            var canvasForms = XDocument.Parse(rawForms).Element("CanvasResult").Element("Forms").Elements()
+            return XDocument.Parse(rawForms).Element("CanvasResult").Element("Forms").Elements()
                                  .Select(form => new CanvasForm
                                 {
                                     Id = Convert.ToInt32(form.Attribute("Id").Value),
-                                    FormGuid = form.Attribute("GUID").Value.ToString(),
-                                    OriginatingLibraryTemplateId = form.Attribute("OriginatingLibraryTemplateId").Value.ToString(),
-                                    Name = form.Element("Name").Value.ToString(),
-                                    Status = form.Element("Status").Value.ToString(),
+                                    FormGuid = form.Attribute("GUID").Value,
+                                    OriginatingLibraryTemplateId = form.Attribute("OriginatingLibraryTemplateId").Value,
+                                    Name = form.Element("Name").Value,
+                                    Status = form.Element("Status").Value,
                                     Version = Convert.ToInt32(form.Element("Version").Value),
                                  }
                              ).ToList();
-            return canvasForms;
         }
     }
 }
