@@ -126,12 +126,12 @@ namespace SolleVex
                         {
                             if (mapException.Column.HasValue)
                             {
-                                sir.ResultCode = (int)SolleVex.COM.SubmissionImportRequest.RESULT.INVALID_REQUEST;
+                                sir.ResultCode = (int)COM.SubmissionImportRequest.RESULT.INVALID_REQUEST;
                                 sir.ResultMessage = String.Format("Invalid Submission Map Sheet ({0}-{1}:{2}): {3}  ",
                                     mapException.WorkSheetName, mapException.Column, mapException.Row, mapException.Message); }
                             else
                             {
-                                sir.ResultCode = (int)SolleVex.COM.SubmissionImportRequest.RESULT.INVALID_REQUEST;
+                                sir.ResultCode = (int)COM.SubmissionImportRequest.RESULT.INVALID_REQUEST;
                                 sir.ResultMessage = String.Format("Invalid Submission Map Sheet ({0}): {1}  ",
                                     mapException.WorkSheetName, mapException.Message);
                             }
@@ -209,7 +209,7 @@ namespace SolleVex
                 }
 				catch (Exception e)
                 {
-                    sir.ResultCode = (int)SolleVex.COM.SubmissionImportRequest.RESULT.RETRIEVAL_ERROR;
+                    sir.ResultCode = (int)COM.SubmissionImportRequest.RESULT.RETRIEVAL_ERROR;
                     sir.ResultMessage = String.Format("Error retrieving submission data:  {0}", e.Message);
 
                     return sir;
@@ -224,7 +224,7 @@ namespace SolleVex
             }
 			catch (CanvasException e)
             {
-                sir.ResultCode = (int)SolleVex.COM.SubmissionImportRequest.RESULT.RETRIEVAL_ERROR;
+                sir.ResultCode = (int)COM.SubmissionImportRequest.RESULT.RETRIEVAL_ERROR;
                 sir.ResultMessage = String.Format("Error retrieving submission data:  {0}", e.Message);
 
                 return sir;
@@ -239,7 +239,7 @@ namespace SolleVex
 
 			stats = null;
 
-            sir.ResultCode = (int)SolleVex.COM.SubmissionImportRequest.RESULT.SUCCESS;
+            sir.ResultCode = (int)COM.SubmissionImportRequest.RESULT.SUCCESS;
             sir.ResultMessage = "Success";
 
             return sir;
