@@ -86,14 +86,9 @@ namespace SolleVex.Configuration
                     case WorkSheetApplicationSettingsConstants.APP_SETTING_LAST_SUBMISSION_RETRIEVED:
                             tempInt = this.readInt();
 
-                            InteropLastSubmissionReceived = Convert.ToInt64(Convert.ToDouble(tempInt));
+                            // A cell holding the key text, or none, reads as null and so as 0.
+                            InteropLastSubmissionReceived = Convert.ToInt64(tempInt);
 
-                            // A long never equals the key text, so the value read is kept; a cell
-                            // holding the key text, or none, has already read as null and so as 0.
-                            if (InteropLastSubmissionReceived.Equals(WorkSheetApplicationSettingsConstants.APP_SETTING_LAST_SUBMISSION_RETRIEVED))
-                                
-                                InteropLastSubmissionReceived = 0;
-                            
                             this.applicationSettings.LastSubmissionReceived = InteropLastSubmissionReceived;
 
                             this.currentRow++;
